@@ -1,0 +1,26 @@
+namespace AnimationOrTween
+{
+	/// <summary>
+	/// The sign gives the direction: -1 reverse, 1 forward, 0 toggle. DisableCondition uses the
+	/// same signs.
+	/// </summary>
+	public enum Direction
+	{
+		Reverse = -1,
+		Toggle = 0,
+		Forward = 1,
+	}
+
+	public enum DisableCondition
+	{
+		DisableAfterReverse = -1,
+		DoNotDisable = 0,
+		DisableAfterForward = 1,
+	}
+
+	public enum EnableCondition
+	{
+		DoNothing = 0,
+		EnableThenPlay = 1,
+	}
+}
