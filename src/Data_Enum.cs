@@ -354,6 +354,7 @@ public enum EM_SoltsIconInfo
 public enum EM_IconBlockType
 {
 	None = 0,
+	noBlock = None,
 	Block2x2 = 2,
 	Block3x3 = 3,	
 }
@@ -499,6 +500,7 @@ public enum EM_SpinBonusType
 public enum EM_BigAdminType
 {
 	None = 0,
+	noLow = None,
 	BigIcon2x2 = 1,
 	BigIcon2x3,
 	BigIcon3x3,
@@ -550,3 +552,21 @@ public enum UVMoveDirection
 	Up,
 	Down,
 }
+
+/// <summary>
+/// Answers of the video-ad plug-in, sent as the int parameter of MoneyNotEnoughAd.
+/// </summary>
+public enum EM_AdVideoTypeRet
+{
+	Success = 0,
+	isonefinish,
+	error,
+	EndRequestAdmin,
+	NoNet,
+	GetVideoMainFirst,
+	GetVideoMainSecond,
+}
+
+public enum EM_WildIconType { Wild = 11 }
+
+public static class LvSys { public enum ELvSys { level = 1, fb, vipLv } }

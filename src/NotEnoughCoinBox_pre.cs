@@ -1,4 +1,4 @@
-using SettingDB;
+using NotEnoughCoinsInfo = SettingDB.NotEnoughCoinsInfo;
 using UnityEngine;
 using System;
 

@@ -77,7 +77,7 @@ public class PhoneHelper : ViewBase
     /// <summary>
     /// 检查版本号地址
     /// </summary>
-    private string m_CheckVerAdd = "http://c.slots.example/checkGameVersion";
+    public string m_CheckVerAdd = "http://c.slots.example/checkGameVersion";
 	/// <summary>
 	/// 游戏固定ID
 	/// </summary>

@@ -1,0 +1,129 @@
+using System;
+using System.Collections.Generic;
+using System.Text;
+using UnityEngine;
+
+namespace Example {
+	/// <summary>
+	/// Unity's part at run time: the typed commands, input and the screen (the renderer stand-in).
+	/// </summary>
+	public static class Host {
+
+		/// <summary>
+		/// Runs one typed command; returns false on quit.
+		/// </summary>
+		public static bool Command(string line, Action<string> print){
+			string[] words = line.Trim().Split(new[]{ ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+			if( words.Length == 0 || words[0].StartsWith("#") ){
+				return true;
+			}
+			switch( words[0] ){
+			case "click":
+				Send(words, words.Length > 2 ? words[2] : "OnClick", null, print);
+				break;
+			case "press":
+				Send(words, "OnPress", true, print);
+				break;
+			case "release":
+				Send(words, "OnPress", false, print);
+				break;
+			case "key":
+				KeyCode key;
+				if( words.Length < 2 || !Enum.TryParse(words[1], out key) ){
+					print("usage: key Escape");
+					break;
+				}
+				EngineHost.PressKey(key);
+				EngineHost.Run(EngineHost.FrameStep);
+				break;
+			case "wait":
+				float seconds;
+				if( words.Length < 2 || !float.TryParse(words[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out seconds) ){
+					print("usage: wait SECONDS");
+					break;
+				}
+				EngineHost.Run(seconds);
+				break;
+			case "screen":
+				print(Screen());
+				break;
+			case "quit":
+				return false;
+			default:
+				print("commands: click PATH [METHOD], press PATH, release PATH, key Escape, wait SECONDS, screen, quit");
+				break;
+			}
+			return !EngineHost.QuitRequested;
+		}
+
+		static void Send(string[] words, string method, object arg, Action<string> print){
+			if( words.Length < 2 ){
+				print("usage: " + words[0] + " PATH");
+				return;
+			}
+			GameObject obj = Find(words[1]);
+			if( obj == null ){
+				print("no active object " + words[1]);
+				return;
+			}
+			if( arg == null ){
+				obj.SendMessage(method, SendMessageOptions.DontRequireReceiver);
+			}else{
+				obj.SendMessage(method, arg, SendMessageOptions.DontRequireReceiver);
+			}
+			EngineHost.Run(EngineHost.FrameStep);
+		}
+
+		/// <summary>
+		/// An active object by its name, or by the end of its path (names joined with /).
+		/// </summary>
+		public static GameObject Find(string path){
+			foreach( GameObject obj in ActiveObjects() ){
+				string full = EngineHost.PathOf(obj);
+				if( full == path || full.EndsWith("/" + path) ){
+					return obj;
+				}
+			}
+			return null;
+		}
+
+		static IEnumerable<GameObject> ActiveObjects(){
+			Stack<Transform> todo = new Stack<Transform>();
+			List<GameObject> roots = new List<GameObject>(EngineHost.RootObjects());
+			for( int i = roots.Count - 1; i >= 0; i-- ){
+				todo.Push(roots[i].transform);
+			}
+			while( todo.Count > 0 ){
+				Transform t = todo.Pop();
+				if( t == null || !t.gameObject.activeSelf ){
+					continue;
+				}
+				yield return t.gameObject;
+				for( int i = t.childCount - 1; i >= 0; i-- ){
+					todo.Push(t.GetChild(i));
+				}
+			}
+		}
+
+		/// <summary>
+		/// The scene, the open popup and every shown label as "path: text".
+		/// </summary>
+		public static string Screen(){
+			StringBuilder text = new StringBuilder();
+			text.AppendLine("scene: " + Application.loadedLevelName);
+			string popup = ControlManager.instance != null ? ControlManager.instance.m_AlertMgr.F_GetNowAlertName() : string.Empty;
+			text.AppendLine("popup: " + (popup == string.Empty ? "-" : popup));
+			foreach( GameObject obj in ActiveObjects() ){
+				UILabel label = obj.GetComponent<UILabel>();
+				if( label != null && label.enabled && !string.IsNullOrEmpty(label.text) ){
+					text.AppendLine(EngineHost.PathOf(obj) + ": " + label.text);
+				}
+				UISlider slider = obj.GetComponent<UISlider>();
+				if( slider != null ){
+					text.AppendLine(EngineHost.PathOf(obj) + ": [" + slider.sliderValue.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture) + "]");
+				}
+			}
+			return text.ToString().TrimEnd();
+		}
+	}
+}

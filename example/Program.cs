@@ -1,0 +1,39 @@
+using System;
+using UnityEngine;
+
+namespace Example {
+	/// <summary>
+	/// The start: the game server stand-in on 127.0.0.1, then the game, driven by typed commands
+	/// (one a line on standard input).
+	/// </summary>
+	public static class Program {
+
+		public static int Main(string[] args){
+			EngineHost.Verbose = Environment.GetEnvironmentVariable("SLOTS_VERBOSE") == "1";
+			GameServer.Server server = new GameServer.Server();
+			for( int i = 0; i + 1 < args.Length; i += 2 ){
+				switch( args[i] ){
+				case "--data": EngineHost.DataPath = args[i + 1]; break;
+				case "--server-version": server.Version = args[i + 1]; break;
+				case "--maintenance": server.Maintenance = args[i + 1]; break;
+				}
+			}
+			int port = server.Start(0);
+			Scenes.CheckVerAdd = "http://127.0.0.1:" + port + "/checkGameVersion";
+			Console.WriteLine("game server stand-in on 127.0.0.1:" + port);
+
+			Scenes.StartGame();
+			EngineHost.Run(EngineHost.FrameStep);
+
+			string line;
+			while( !EngineHost.QuitRequested && (line = Console.ReadLine()) != null ){
+				if( !Host.Command(line, Console.WriteLine) ){
+					break;
+				}
+			}
+			Console.WriteLine("quit");
+			server.Stop();
+			return 0;
+		}
+	}
+}
