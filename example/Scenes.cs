@@ -7,7 +7,7 @@ namespace Example {
 	/// Builds what Unity's scene files would hold: the persistent DataMgr object with its popup
 	/// templates, and each scene. The only place that knows a scene's layout.
 	/// </summary>
-	public static class Scenes {
+	public static partial class Scenes {
 
 		/// <summary>
 		/// The version-check address given to PhoneHelper, as its inspector field would be.
@@ -17,7 +17,9 @@ namespace Example {
 		/// <summary>
 		/// The popup script of each alert style that has one.
 		/// </summary>
-		static readonly Dictionary<EM_AlertStyle, Type> AlertScripts = new Dictionary<EM_AlertStyle, Type> {
+		static readonly Dictionary<EM_AlertStyle, Type> AlertScripts = new Dictionary<EM_AlertStyle, Type>();
+
+		static readonly Dictionary<EM_AlertStyle, Type> LoginAlertScripts = new Dictionary<EM_AlertStyle, Type> {
 			{ EM_AlertStyle.ContactUs, typeof(ContactUs_pre) },
 			{ EM_AlertStyle.NewVersionUpdate, typeof(NeedUpdateVer_pre) },
 			{ EM_AlertStyle.errInfo, typeof(ErrInfo_pre) },
@@ -36,14 +38,35 @@ namespace Example {
 		}
 
 		public static void Build(string name){
+			bool built = false;
 			switch( name ){
-			case "UserLogin": BuildUserLogin(); break;
-			default: Console.WriteLine("[scene] no scene named " + name); break;
+			case "UserLogin": BuildUserLogin(); built = true; break;
+			}
+			BuildLobbyScene(name, ref built);
+			BuildGameScene(name, ref built);
+			if( !built ){
+				Console.WriteLine("[scene] no scene named " + name);
 			}
 		}
 
+		// Each part of the game adds its scenes and its popups in its own file.
+		static partial void BuildLobbyScene(string name, ref bool built);
+		static partial void BuildGameScene(string name, ref bool built);
+		static partial void AddLobbyAlerts(Dictionary<EM_AlertStyle, Type> scripts);
+		static partial void AddGameAlerts(Dictionary<EM_AlertStyle, Type> scripts);
+		// Wires what a popup template needs beyond blank widgets (its own prefabs, references).
+		static partial void SetUpLobbyAlert(EM_AlertStyle style, GameObject prefab);
+		static partial void SetUpGameAlert(EM_AlertStyle style, GameObject prefab);
+
 		#region DataMgr
 		public static GameObject BuildDataMgr(){
+			AlertScripts.Clear();
+			foreach( KeyValuePair<EM_AlertStyle, Type> kv in LoginAlertScripts ){
+				AlertScripts[kv.Key] = kv.Value;
+			}
+			AddLobbyAlerts(AlertScripts);
+			AddGameAlerts(AlertScripts);
+
 			GameObject dataMgr = new GameObject("DataMgr");
 			dataMgr.SetActive(false);
 			dataMgr.AddComponent<ControlManager>();
@@ -59,6 +82,8 @@ namespace Example {
 					prefab = Child(templates, style.ToString(), true);
 					prefab.AddComponent(script);
 					EngineHost.FillBlanks(prefab);
+					SetUpLobbyAlert(style, prefab);
+					SetUpGameAlert(style, prefab);
 				}
 				alertMgr.m_AlertPrefabs.Add(prefab);
 			}

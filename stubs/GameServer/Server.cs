@@ -14,7 +14,7 @@ using System.Xml;
 
 namespace GameServer
 {
-	public class Server
+	public partial class Server
 	{
 		#region Settings (command line, admin requests, or set directly in-process)
 		/// <summary>Version announced by checkGameVersion; a higher one than the client's asks for an update.</summary>
@@ -343,15 +343,27 @@ namespace GameServer
 		#endregion
 
 		#region /slot/<action>
+		// The answer of each action; the lobby's and the machine's are added in their own files.
+		readonly Dictionary<string, Func<Dictionary<string, string>, string>> m_Actions = new Dictionary<string, Func<Dictionary<string, string>, string>>();
+
+		partial void AddLobbyActions();
+
+		partial void AddGameActions();
+
 		string Action(string action, Dictionary<string, string> fields)
 		{
 			lock (m_Lock)
 			{
-				switch (action)
+				if (m_Actions.Count == 0)
 				{
-				case "getLoadingInfo": return GetLoadingInfo(fields);
-				default: return "<root><error id=\"404\" msg=\"unknown action " + Esc(action) + "\"/></root>";
+					m_Actions["getLoadingInfo"] = GetLoadingInfo;
+					AddLobbyActions();
+					AddGameActions();
 				}
+				Func<Dictionary<string, string>, string> answer;
+				if (m_Actions.TryGetValue(action, out answer))
+					return answer(fields);
+				return "<root><error id=\"404\" msg=\"unknown action " + Esc(action) + "\"/></root>";
 			}
 		}
 
