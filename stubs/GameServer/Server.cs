@@ -346,6 +346,9 @@ namespace GameServer
 		// The answer of each action; the lobby's and the machine's are added in their own files.
 		readonly Dictionary<string, Func<Dictionary<string, string>, string>> m_Actions = new Dictionary<string, Func<Dictionary<string, string>, string>>();
 
+		/// <summary>The next reply to this action is an empty root, as a lost reply is (a test's call).</summary>
+		public string EmptyReplyOnce = string.Empty;
+
 		partial void AddLobbyActions();
 
 		partial void AddGameActions();
@@ -359,6 +362,11 @@ namespace GameServer
 					m_Actions["getLoadingInfo"] = GetLoadingInfo;
 					AddLobbyActions();
 					AddGameActions();
+				}
+				if (action == EmptyReplyOnce)
+				{
+					EmptyReplyOnce = string.Empty;
+					return "<root></root>";
 				}
 				Func<Dictionary<string, string>, string> answer;
 				if (m_Actions.TryGetValue(action, out answer))
