@@ -89,6 +89,10 @@ namespace Example {
 			}
 
 			dataMgr.AddComponent<PhoneHelper>().m_CheckVerAdd = CheckVerAdd;
+
+			// The on-screen debug console: a label template cloned into a grid.
+			DebugManger debug = Child(dataMgr, "DebugConsole", true).AddComponent<DebugManger>();
+			EngineHost.FillBlanks(debug.gameObject);
 			dataMgr.SetActive(true);
 			return dataMgr;
 		}

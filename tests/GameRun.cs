@@ -33,6 +33,10 @@ namespace Tests {
 			return this;
 		}
 
+		public int Port {
+			get { return m_Port; }
+		}
+
 		public void Wait(float seconds){
 			EngineHost.Run(seconds);
 		}

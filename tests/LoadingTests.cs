@@ -47,7 +47,7 @@ namespace Tests {
 		[Fact]
 		public void EmptyReplyShowsErrorAndOkAsksAgain(){
 			using( GameRun run = new GameRun() ){
-				run.Server.EmptyReplyOnce = "getLoadingInfo";
+				run.Server.NextReply["getLoadingInfo"] = "<root></root>";
 				run.Start(2);
 				Assert.Equal("errInfo", run.Popup);
 				Assert.Contains(run.DB.F_GetStrById(99999), run.Screen());

@@ -346,8 +346,8 @@ namespace GameServer
 		// The answer of each action; the lobby's and the machine's are added in their own files.
 		readonly Dictionary<string, Func<Dictionary<string, string>, string>> m_Actions = new Dictionary<string, Func<Dictionary<string, string>, string>>();
 
-		/// <summary>The next reply to this action is an empty root, as a lost reply is (a test's call).</summary>
-		public string EmptyReplyOnce = string.Empty;
+		/// <summary>The next reply to an action, given by a test's call (an empty root, an error element...).</summary>
+		public readonly Dictionary<string, string> NextReply = new Dictionary<string, string>();
 
 		partial void AddLobbyActions();
 
@@ -363,10 +363,11 @@ namespace GameServer
 					AddLobbyActions();
 					AddGameActions();
 				}
-				if (action == EmptyReplyOnce)
+				string next;
+				if (NextReply.TryGetValue(action, out next))
 				{
-					EmptyReplyOnce = string.Empty;
-					return "<root></root>";
+					NextReply.Remove(action);
+					return next;
 				}
 				Func<Dictionary<string, string>, string> answer;
 				if (m_Actions.TryGetValue(action, out answer))
