@@ -26,8 +26,9 @@ namespace GameServer
 		/// <summary>Button text of the maintenance alert.</summary>
 		public string MaintenanceBtn = "Retry";
 
-		public string FbApp = "https://www.facebook.com/slots.example";
-		public string FbFans = "https://www.facebook.com/slots.example/like";
+		/// <summary>The Facebook page and like addresses; empty means pages of this server.</summary>
+		public string FbApp = string.Empty;
+		public string FbFans = string.Empty;
 		public string Release = "A new version is out.\\nUpdate now for new machines!";
 		public string Theme = "0";
 		public string Desc = "Spin to win!|Collect your bonus every hour.|Level up to open new machines.";
@@ -299,7 +300,7 @@ namespace GameServer
 				if (!string.IsNullOrEmpty(Maintenance))
 					return "<result id=\"1001\" msg=\"" + Esc(Maintenance) + "\" btn=\"" + Esc(MaintenanceBtn) + "\"/>";
 				return "<result version=\"" + Esc(Version) + "\" server=\"" + Host + "\" rate=\"http://" + Host + "/store\" fbapp=\""
-					+ Esc(FbApp) + "\" fbfans=\"" + Esc(FbFans) + "\" release=\"" + Esc(Release) + "\" newurl=\"http://" + Host
+					+ Esc(FbApp != string.Empty ? FbApp : "http://" + Host + "/fbpage") + "\" fbfans=\"" + Esc(FbFans != string.Empty ? FbFans : "http://" + Host + "/fblike") + "\" release=\"" + Esc(Release) + "\" newurl=\"http://" + Host
 					+ "/update\" theme=\"" + Esc(Theme) + "\" desc=\"" + Esc(Desc) + "\"/>";
 			}
 		}
