@@ -21,6 +21,10 @@ namespace Example {
 			int port = server.Start(0);
 			Scenes.CheckVerAdd = "http://127.0.0.1:" + port + "/checkGameVersion";
 			Console.WriteLine("game server stand-in on 127.0.0.1:" + port);
+			// The machine packs, by FTP as ResHelper downloads them.
+			GameServer.FtpHost ftp = new GameServer.FtpHost();
+			server.Ftp = ftp.Start(System.IO.Path.Combine(System.IO.Path.GetTempPath(), "slots-ftp-" + Guid.NewGuid().ToString("N")), server.MachineNames());
+			Console.WriteLine("machine packs by FTP on " + server.Ftp);
 
 			Scenes.StartGame();
 			EngineHost.Run(EngineHost.FrameStep);
@@ -33,6 +37,7 @@ namespace Example {
 			}
 			Console.WriteLine("quit");
 			server.Stop();
+			ftp.Dispose();
 			return 0;
 		}
 	}

@@ -1,6 +1,7 @@
 // Stand-in for the Facebook Unity SDK's FB facade: a sign-in stand-in. Init succeeds, Login signs in a
 // local user (id from FB.LocalUserId / env SLOTS_FB_USER_ID, name from FB.LocalUserName / env
-// SLOTS_FB_USER_NAME), and API / AppRequest answer from what they were given. The session is kept on
+// SLOTS_FB_USER_NAME), and API / AppRequest answer from what they were given (a request to nobody: the
+// friends picked in the dialog, FB.PickedFriends). The session is kept on
 // the phone (a file in the data folder) and Init brings it back, as the SDK does with its token. Init
 // answers at once; the other callbacks run on the next frame.
 using System.Collections.Generic;
@@ -15,6 +16,10 @@ public static class FB
 
 	/// <summary>Name of the local user; the host or a test may set it.</summary>
 	public static string LocalUserName = System.Environment.GetEnvironmentVariable("SLOTS_FB_USER_NAME") ?? "Local Player";
+
+	/// <summary>Friends the player picks in the request dialog when a request names nobody (env
+	/// SLOTS_FB_FRIENDS, comma-separated ids); the host or a test may set it.</summary>
+	public static string[] PickedFriends = (System.Environment.GetEnvironmentVariable("SLOTS_FB_FRIENDS") ?? "100000002,100000003").Split(new char[] { ',' }, System.StringSplitOptions.RemoveEmptyEntries);
 
 	static string s_UserId = string.Empty;
 	static int s_Count;
@@ -97,7 +102,7 @@ public static class FB
 		}
 		Dictionary<string, object> answer = new Dictionary<string, object>();
 		answer["request"] = (++s_Count).ToString();
-		answer["to"] = new List<object>(to ?? new string[0]);
+		answer["to"] = new List<object>(to ?? PickedFriends);
 		string text = Json.Serialize(answer);
 		FBRunner.Later(delegate { Answer(callback, text, null); });
 	}

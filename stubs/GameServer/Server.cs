@@ -63,6 +63,12 @@ namespace GameServer
 			public bool FbLike;
 			public int Days = 1;
 			public bool DailyTaken;
+			// Statistics of getSelfLog, kept by the machine's actions.
+			public long HighWin;
+			public long HighRatio;
+			public int FreeSpins;
+			public int MiniGames;
+			public long RaceWin;
 		}
 
 		#region Start / Stop
