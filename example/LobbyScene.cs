@@ -87,6 +87,13 @@ namespace Example {
 			case EM_AlertStyle.topRankInfo:
 				prefab.GetComponent<TopRankInfo_pre>().WaitAnimObj.SetActive(false);
 				break;
+			case EM_AlertStyle.NotEnoughCoinsAd:
+				// Only the waiting spinner shows until the ad plug-in answers.
+				MoneyNotEnoughAd_pre ad = prefab.GetComponent<MoneyNotEnoughAd_pre>();
+				foreach( GameObject panel in new GameObject[]{ ad.MoneyNotEnoughMainFisrt, ad.MoneyNotEnoughMain, ad.MoneyNotEnoughNoOffer, ad.MoneyNotEnoughNoError, ad.MoneyNotEnoughSuccess } ){
+					panel.SetActive(false);
+				}
+				break;
 			}
 		}
 		#endregion

@@ -15,7 +15,7 @@ namespace Tests {
 		/// Login as a guest, loading, then the lobby. With tutorialDone the tutorial is marked done
 		/// first; with closePopups the opening popups (daily wheel, promotion) are closed.
 		/// </summary>
-		static GameRun ToLobby(bool tutorialDone = true, bool closePopups = true, Action<GameRun> before = null){
+		internal static GameRun ToLobby(bool tutorialDone = true, bool closePopups = true, Action<GameRun> before = null){
 			GameRun run = new GameRun();
 			if( before != null ){
 				before(run);

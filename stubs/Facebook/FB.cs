@@ -1,7 +1,7 @@
 // Stand-in for the Facebook Unity SDK's FB facade: a sign-in stand-in. Init succeeds, Login signs in a
 // local user (id from FB.LocalUserId / env SLOTS_FB_USER_ID, name from FB.LocalUserName / env
 // SLOTS_FB_USER_NAME), and API / AppRequest answer from what they were given (a request to nobody: the
-// friends picked in the dialog, FB.PickedFriends). The session is kept on
+// friends picked in the dialog, FB.PickedFriends; the liked pages, FB.LikedPages). The session is kept on
 // the phone (a file in the data folder) and Init brings it back, as the SDK does with its token. Init
 // answers at once; the other callbacks run on the next frame.
 using System.Collections.Generic;
@@ -19,6 +19,9 @@ public static class FB
 
 	/// <summary>Friends the player picks in the request dialog when a request names nobody (env
 	/// SLOTS_FB_FRIENDS, comma-separated ids); the host or a test may set it.</summary>
+	/// <summary>Names of the pages the local user likes (env SLOTS_FB_LIKES, comma list); a test may set it.</summary>
+	public static string[] LikedPages = (System.Environment.GetEnvironmentVariable("SLOTS_FB_LIKES") ?? string.Empty).Split(new char[] { ',' }, System.StringSplitOptions.RemoveEmptyEntries);
+
 	public static string[] PickedFriends = (System.Environment.GetEnvironmentVariable("SLOTS_FB_FRIENDS") ?? "100000002,100000003").Split(new char[] { ',' }, System.StringSplitOptions.RemoveEmptyEntries);
 
 	static string s_UserId = string.Empty;
@@ -86,7 +89,12 @@ public static class FB
 		else if (path == "me/feed" && method == Facebook.HttpMethod.POST)
 			text = "{\"id\":\"" + s_UserId + "_" + (++s_Count) + "\"}";
 		else if (path == "me/likes")
-			text = "{\"data\":[]}";
+		{
+			List<object> pages = new List<object>();
+			foreach (string page in LikedPages)
+				pages.Add(new Dictionary<string, object> { { "name", page }, { "id", "page_" + pages.Count } });
+			text = Json.Serialize(new Dictionary<string, object> { { "data", pages } });
+		}
 		else
 			error = "unsupported query: " + query;
 		FBRunner.Later(delegate { Answer(callback, text, error); });

@@ -51,6 +51,7 @@ namespace GameServer
 			m_Actions["getFriendsList"] = GetFriendsList;
 			m_Actions["fbInviteFriend"] = FbInviteFriend;
 			m_Actions["sendFriendGift"] = SendFriendGift;
+			m_Actions["getPlayerFBLike"] = GetPlayerFBLike;
 		}
 
 		/// <summary>The machine names of the data file (their packs are served by FTP); after Start.</summary>
@@ -259,6 +260,24 @@ namespace GameServer
 			player.VipExp += gold / 100;
 			Add(root, "pay", "stu", 1, "gold", player.Gold);
 			return Xml(reply);
+		}
+		#endregion
+
+		#region Facebook like
+		const long LikeBonus = 5000;
+
+		// The like reward is paid once; its reply is a bare player element (LevelDB.FBLikeBonus_CallBack).
+		string GetPlayerFBLike(Dictionary<string, string> fields)
+		{
+			Player player = FindPlayer(fields);
+			long bonus = 0;
+			if (!player.FbLike && Get(fields, "like", "0") == "1")
+			{
+				player.FbLike = true;
+				bonus = LikeBonus;
+				player.Gold += bonus;
+			}
+			return "<player bonus=\"" + bonus + "\" gold=\"" + player.Gold + "\"/>";
 		}
 		#endregion
 
