@@ -16,6 +16,7 @@ namespace Example {
 				case "--data": EngineHost.DataPath = args[i + 1]; break;
 				case "--server-version": server.Version = args[i + 1]; break;
 				case "--maintenance": server.Maintenance = args[i + 1]; break;
+				case "--spins": server.QueueSpinFile(args[i + 1]); break;
 				}
 			}
 			int port = server.Start(0);

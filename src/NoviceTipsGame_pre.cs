@@ -64,6 +64,8 @@ public class NoviceTipsGame_pre : ViewBase
         this.Anim2_Obj.SetActive(true);
         this.Anim2.gameObject.SetActive(true);
         this.Anim2.F_StartPlay();
+        // The tutorial is done once the coins are collected: the back button it points at works.
+        this.m_ControlMgr.m_DBMgr.m_SettingDB.V_NoviceTips = 1;
     }
 
     public void OnSpin()

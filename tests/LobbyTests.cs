@@ -114,8 +114,9 @@ namespace Tests {
 				Assert.Equal("CastWindow2", run.Popup);
 				run.Do("click CastWindow2 EnterGame");
 				run.Wait(1);
-				Assert.Equal(0, run.DB.m_MissionDB.V_WantEnterMission);
-				Assert.NotEqual("Scence", Application.loadedLevelName);
+				// The machine is entered: its scene clears the pending choice (GameView.Awake).
+				Assert.Equal("Game", Application.loadedLevelName);
+				Assert.Equal(-1, run.DB.m_MissionDB.V_WantEnterMission);
 			}
 		}
 
