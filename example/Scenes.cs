@@ -44,6 +44,7 @@ namespace Example {
 			}
 			BuildLobbyScene(name, ref built);
 			BuildGameScene(name, ref built);
+			BuildMiniGameScene(name, ref built);
 			if( !built ){
 				Console.WriteLine("[scene] no scene named " + name);
 			}
@@ -52,6 +53,7 @@ namespace Example {
 		// Each part of the game adds its scenes and its popups in its own file.
 		static partial void BuildLobbyScene(string name, ref bool built);
 		static partial void BuildGameScene(string name, ref bool built);
+		static partial void BuildMiniGameScene(string name, ref bool built);
 		static partial void AddLobbyAlerts(Dictionary<EM_AlertStyle, Type> scripts);
 		static partial void AddGameAlerts(Dictionary<EM_AlertStyle, Type> scripts);
 		// Wires what a popup template needs beyond blank widgets (its own prefabs, references).
