@@ -24,6 +24,7 @@ namespace Example {
 			{ EM_AlertStyle.DiamondBonus, typeof(DiamondBonus_Pre) },
 			{ EM_AlertStyle.FreeBet, typeof(FreeBet_pre) },
 			{ EM_AlertStyle.SpinBonusNew, typeof(SpinBonusNew_pre) },
+			{ EM_AlertStyle.SpinBonus, typeof(SpinBonus_pre) },
 		};
 
 		static partial void AddGameAlerts(Dictionary<EM_AlertStyle, Type> scripts){
@@ -34,6 +35,7 @@ namespace Example {
 
 		#region Popups
 		static partial void SetUpGameAlert(EM_AlertStyle style, GameObject prefab){
+			SetUpFeatureAlert(style, prefab);
 			switch( style ){
 			case EM_AlertStyle.SpecRuleShow:
 				// After 4 s the card fades out, and the fade's end closes it.
@@ -55,11 +57,20 @@ namespace Example {
 				Finish(superWin.ChangeAnim, prefab, "AnimEnd", 2f);
 				break;
 			case EM_AlertStyle.FreeBet:
+				// The win before slides in, then the multiplier, then the win after; then the
+				// frames play twice and the popup closes itself.
 				FreeBet_pre freeBet = prefab.GetComponent<FreeBet_pre>();
+				TweenPosition left = freeBet.StartLab.gameObject.AddComponent<TweenPosition>();
+				left.duration = 0.5f;
+				left.eventReceiver = prefab;
+				left.callWhenFinished = "OnLeftEnd";
 				Finish(freeBet.MidPos, prefab, "OnMidEnd", 0.5f);
 				Finish(freeBet.MidScale, prefab, string.Empty, 0.5f);
-				Finish(freeBet.RightScale, prefab, string.Empty, 0.5f);
+				Finish(freeBet.RightScale, prefab, "SatrtPlayFreeBetAnim", 0.5f);
 				Frames(freeBet.FreeBetAtlas, 10);
+				break;
+			case EM_AlertStyle.PlayGameMovie:
+				SetUpMovieAlert(prefab);
 				break;
 			case EM_AlertStyle.SpinBonusNew:
 				// The pick tiles, and the result screen that tells the popup when it is done.
@@ -163,6 +174,7 @@ namespace Example {
 			rewardMgr.MiddleBigIconMainPre = Template<MiddleBigIconMain_pre>(prefabs, "MiddleBigIconMain");
 			rewardMgr.MiddleBigIconMainPre.GetComponent<MiddleBigIconMain_pre>().IconAdnim = Template<MiddleBigIconSon_pre>(prefabs, "MiddleBigIconSon");
 			rewardMgr.FreeSpinAniAnim_pre = Template<FreeSpinAniAnim_pre>(prefabs, "FreeSpinAniAnim");
+			BuildReelEffects(view, rewardMgr, prefabs);
 
 			// The win lines: a pool item with a box on each of the five cells, and the side labels.
 			GameObject winLine = Child(panel, "WinLine", true);
@@ -244,6 +256,8 @@ namespace Example {
 			GameObject childRoot = Child(table, "ChildRoot", false);
 			childRoot.AddComponent<UICenterOnChild>();
 			childRoot.AddComponent<GroupCenterOnChild>();
+			// Tells the TV caster when the pages show (CastMgr's "close" re-shows them by this object).
+			childRoot.AddComponent<PlayTableCast>();
 			tablePanel.ChildRoot = childRoot.transform;
 			GameObject page = Child(prefabs, "PlayTablePage", true);
 			PlayTableSon_pre pageScr = page.AddComponent<PlayTableSon_pre>();
@@ -300,6 +314,7 @@ namespace Example {
 			cast.m_label = new LableMove[0];
 
 			EngineHost.FillBlanks(root);
+			BuildFeatureEffects(rewardMgr, barMgr);
 
 			// What the scene file has hidden or still.
 			console.BuyEffect.SetActive(false);

@@ -13,13 +13,14 @@ namespace Example {
 		/// Runs one typed command; returns false on quit.
 		/// </summary>
 		public static bool Command(string line, Action<string> print){
-			string[] words = line.Trim().Split(new[]{ ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+			string[] words = line.Trim().Split(new[]{ ' ' }, 4, StringSplitOptions.RemoveEmptyEntries);
 			if( words.Length == 0 || words[0].StartsWith("#") ){
 				return true;
 			}
 			switch( words[0] ){
 			case "click":
-				Send(words, words.Length > 2 ? words[2] : "OnClick", null, print);
+				// A string argument after the method, as Java's UnitySendMessage passes one.
+				Send(words, words.Length > 2 ? words[2] : "OnClick", words.Length > 3 ? words[3] : null, print);
 				break;
 			case "press":
 				Send(words, "OnPress", true, print);
@@ -36,6 +37,18 @@ namespace Example {
 				EngineHost.PressKey(key);
 				EngineHost.Run(EngineHost.FrameStep);
 				break;
+			case "shake":
+				// The accelerometer reads X Y Z from now on; a change over 0.8 on an axis is a shake.
+				float[] axes = new float[3];
+				for( int i = 0; i < 3; i++ ){
+					if( words.Length < 4 || !float.TryParse(words[1 + i], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out axes[i]) ){
+						print("usage: shake X Y Z");
+						return true;
+					}
+				}
+				EngineHost.Acceleration = new Vector3(axes[0], axes[1], axes[2]);
+				EngineHost.Run(EngineHost.FrameStep);
+				break;
 			case "wait":
 				float seconds;
 				if( words.Length < 2 || !float.TryParse(words[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out seconds) ){
@@ -50,7 +63,7 @@ namespace Example {
 			case "quit":
 				return false;
 			default:
-				print("commands: click PATH [METHOD], press PATH, release PATH, key Escape, wait SECONDS, screen, quit");
+				print("commands: click PATH [METHOD [ARG]], press PATH, release PATH, key Escape, shake X Y Z, wait SECONDS, screen, quit");
 				break;
 			}
 			return !EngineHost.QuitRequested;

@@ -17,6 +17,8 @@ namespace Example {
 				case "--server-version": server.Version = args[i + 1]; break;
 				case "--maintenance": server.Maintenance = args[i + 1]; break;
 				case "--spins": server.QueueSpinFile(args[i + 1]); break;
+				case "--not-enough": server.NotEnoughShop = int.Parse(args[i + 1]); break;
+				case "--level": server.StartLevel = int.Parse(args[i + 1]); break;
 				}
 			}
 			int port = server.Start(0);

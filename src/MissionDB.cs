@@ -50,6 +50,7 @@ public class MissionDB : DataBase
 		public List<SlotsMachineDB.JackPotData> JackPot = new List<SlotsMachineDB.JackPotData>();
 		public bool IsMovieBack;
 		public bool IsUseMiniGame;
+		public bool IsLeftMiniGame;//有未完成的小游戏
 		public int GameType;//EM_MiniGameType
 		public List<EM_PlayMovieTrigger> requireMovie = new List<EM_PlayMovieTrigger>();
 	}
@@ -327,6 +328,7 @@ public class MissionDB : DataBase
 
 		if (node.HasAttribute("movieback")) info.IsMovieBack = node.GetAttribute("movieback") == "1";
 		if (node.HasAttribute("minigame")) info.IsUseMiniGame = node.GetAttribute("minigame") == "1";
+		if (node.HasAttribute("leftgame")) info.IsLeftMiniGame = node.GetAttribute("leftgame") == "1";
 		if (node.HasAttribute("gametype")) info.GameType = int.Parse(node.GetAttribute("gametype"));
 		if (node.HasAttribute("movie"))
 		{

@@ -1,12 +1,16 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
+using System.Xml;
 using UnityEngine;
 
 /// <summary>
-/// The pick-a-box bonus game (scenes MiniGame, Redouble, SameDouble, PicksDouble, PicksMutli): the
-/// box prizes of one game, the running win, and the totals the game scene rolls in afterwards.
-/// Boxes are opened until an empty one ends the game; later openings only reveal what was left.
+/// The pick-a-box bonus game (scenes MiniGame, Redouble, SameDouble, PicksDouble, PicksMutli). The
+/// server owns the game: F_InitMiniGame asks it for the game of the machine being played
+/// (getMiniGameInfo: the box prizes in opening order and the scene layout); the box that ends the
+/// game asks it to pay (getMiniGameEnd: the win and the new balance). Boxes are opened until an
+/// empty one ends the game; later openings only reveal what was left.
 /// </summary>
 public class RedoubleDB : DataBase
 {
@@ -31,29 +35,28 @@ public class RedoubleDB : DataBase
 		public string LabFails = "X";//空盒子显示
 	}
 
-	/// <summary>
-	/// Prizes of the boxes as multiples of the bet; the zeros are the empty boxes.
-	/// </summary>
-	private static readonly int[] BoxBetRate = { 50, 30, 20, 15, 12, 10, 8, 6, 5, 4, 3, 0, 0, 0, 0 };
+	const string INFO_ACTION = "getMiniGameInfo";
+	const string END_ACTION = "getMiniGameEnd";
+
+	XmlDocument m_xmlDoc = new XmlDocument();
 
 	GamePos m_GamePos = new GamePos();
 	List<int> m_BoxScore = new List<int>();//按打开顺序
+	private int m_BoxNum;
+	private int m_MissionId;
+	private bool m_IsGameReady;//服务器的小游戏已到
 	private bool m_IsGameEnd = true;
 	private int m_SelectReward;
 	private int m_PlayMiniGameGet;
 	private int m_PlayMiniGameGetSpc;
 	private int m_GetAllReward;
 	private bool m_IsPlayedMiniGame;
-	System.Random m_Random = new System.Random();
 
 	#endregion
 
 	public RedoubleDB()
 	{
-		for (int i = 0; i < BoxBetRate.Length; i++)
-		{
-			m_GamePos.CovertImgZoom.Add(1f);
-		}
+		m_xmlDoc.XmlResolver = null;
 	}
 
 	#region Override
@@ -73,6 +76,8 @@ public class RedoubleDB : DataBase
 	public override void F_ReSetData()
 	{
 		m_BoxScore.Clear();
+		m_BoxNum = 0;
+		m_IsGameReady = false;
 		m_IsGameEnd = true;
 		m_SelectReward = 0;
 	}
@@ -94,7 +99,7 @@ public class RedoubleDB : DataBase
 	public int V_PlayMiniGameGet { get { return m_PlayMiniGameGet; } set { m_PlayMiniGameGet = value; } }
 
 	/// <summary>
-	/// Above 0 right after a finished game; the game scene reads and resets it.
+	/// Above 0 once the server has answered the end of a game; the game scene reads and resets it.
 	/// </summary>
 	public int V_PlayMiniGameGetSpc { get { return m_PlayMiniGameGetSpc; } set { m_PlayMiniGameGetSpc = value; } }
 
@@ -106,24 +111,41 @@ public class RedoubleDB : DataBase
 	public bool V_IsPlayedMiniGame { get { return m_IsPlayedMiniGame; } set { m_IsPlayedMiniGame = value; } }
 
 	/// <summary>
-	/// 进入小游戏前准备: shuffles the box prizes for the current bet.
+	/// The server's game is in (sent with miniGameOk); false when it refused or did not answer.
+	/// </summary>
+	public bool V_IsGameReady { get { return m_IsGameReady; } }
+
+	/// <summary>
+	/// The last box opened ended the game (or no game is running).
+	/// </summary>
+	public bool V_IsGameEnd { get { return m_IsGameEnd; } }
+
+	/// <summary>
+	/// 盒子数量
+	/// </summary>
+	public int V_BoxNum { get { return m_BoxNum; } }
+
+	/// <summary>
+	/// 进入小游戏前准备: asks the server for the game of the machine being played; the reply sends
+	/// miniGameOk.
 	/// </summary>
 	public void F_InitMiniGame()
 	{
-		float bet = m_ControlMgr.m_DBMgr.m_LvDB.V_UseBet;
-		m_BoxScore.Clear();
-		for (int i = 0; i < BoxBetRate.Length; i++)
-		{
-			m_BoxScore.Insert(m_Random.Next(m_BoxScore.Count + 1), (int)(BoxBetRate[i] * bet));
-		}
-		m_SelectReward = 0;
-		m_IsGameEnd = false;
+		F_ReSetData();
 		m_IsPlayedMiniGame = true;
+		m_PlayMiniGameGetSpc = 0;
+		m_MissionId = m_ControlMgr.m_DBMgr.m_slotsDB.V_NowMission.Id;
+
+		NetManager.RequestCallbackStringTable callBack = MiniGameInfo_CallBack;
+		Hashtable hash = new Hashtable();
+		hash.Add("slotId", m_MissionId);
+		m_ControlMgr.m_WebHelper.F_PostInfoGetResult(INFO_ACTION, hash, callBack, true);
 	}
 
 	/// <summary>
 	/// Prize of the next box opened, 0 for an empty one. While the game runs a prize adds to
-	/// V_SelectReward and an empty box ends the game (miniGameEnd); afterwards it only reveals.
+	/// V_SelectReward, and an empty box (or the last one) ends the game and asks the server to pay;
+	/// afterwards it only reveals.
 	/// </summary>
 	public int F_GetShowScore()
 	{
@@ -149,22 +171,137 @@ public class RedoubleDB : DataBase
 
 	#endregion
 
-	#region Private
+	#region Web_CallBack
 
 	/// <summary>
-	/// The win goes to the balance now and is held back by the HUD until it rolls it in.
+	/// 小游戏
+	/// xml格式
+	/// <root>
+	/// <minigame id="1" box="15000,0,2000,1000" />
+	/// <gamepos uplabpos="0,40" uplabsize="36,36" labsize="48,48" scor="0,300" startwinpos="0,0"
+	///   startbtnpos="0,-160" startinfopos="0,60" zoom="1,1,1,1" scorecolor="1,0.85,0.2"
+	///   notselcolor="0.5,0.5,0.5" labcolor="1,1,1" labfails="X" />
+	/// </root>
+	/// box: the prizes in opening order, one per box (0 = empty); gamepos attributes are optional.
+	/// An error or no network gives an empty root: no game.
 	/// </summary>
+	public void MiniGameInfo_CallBack(string xml)
+	{
+		m_xmlDoc.LoadXml(xml);
+		XmlElement node = (XmlElement)m_xmlDoc.SelectSingleNode("root/minigame");
+		if (node != null)
+		{
+			foreach (string sig in SplitList(node.GetAttribute("box")))
+			{
+				m_BoxScore.Add(int.Parse(sig, CultureInfo.InvariantCulture));
+			}
+		}
+		m_BoxNum = m_BoxScore.Count;
+		m_GamePos = ReadGamePos((XmlElement)m_xmlDoc.SelectSingleNode("root/gamepos"));
+		m_IsGameReady = m_BoxNum > 0;
+		m_IsGameEnd = !m_IsGameReady;
+		m_ControlMgr.m_EventMgr.SendEvent(EM_GAMEEVENT.miniGameOk, null, null);
+	}
+
+	/// <summary>
+	/// 小游戏结算
+	/// xml格式
+	/// <root>
+	/// <minigame id="1" win="15000" gold="65000" />
+	/// </root>
+	/// The win is in the new balance; the game scene holds it back and rolls it in. Without an
+	/// answer the server keeps the game, and the machine offers it again on the next entry.
+	/// </summary>
+	public void MiniGameEnd_CallBack(string xml)
+	{
+		m_xmlDoc.LoadXml(xml);
+		XmlElement node = (XmlElement)m_xmlDoc.SelectSingleNode("root/minigame");
+		if (node != null)
+		{
+			int win = int.Parse(node.GetAttribute("win"), CultureInfo.InvariantCulture);
+			m_GetAllReward = win;
+			m_PlayMiniGameGet = win;
+			m_ControlMgr.m_DBMgr.m_LvDB.F_SetPlayerPoint(long.Parse(node.GetAttribute("gold"), CultureInfo.InvariantCulture));
+			MissionDB.MissionInfo info = m_ControlMgr.m_DBMgr.m_MissionDB.F_GetChapterInfoById(m_MissionId);
+			if (info != null)
+			{
+				info.IsLeftMiniGame = false;
+			}
+		}
+		m_PlayMiniGameGetSpc = 1;
+	}
+
+	#endregion
+
+	#region Private
+
 	private void EndMiniGame()
 	{
 		m_IsGameEnd = true;
-		m_GetAllReward = m_SelectReward;
-		m_PlayMiniGameGet = m_SelectReward;
-		m_PlayMiniGameGetSpc = 1;
-		if (m_SelectReward > 0)
+		NetManager.RequestCallbackStringTable callBack = MiniGameEnd_CallBack;
+		Hashtable hash = new Hashtable();
+		hash.Add("slotId", m_MissionId);
+		m_ControlMgr.m_WebHelper.F_PostInfoGetResult(END_ACTION, hash, callBack, true);
+	}
+
+	// Missing attributes keep the defaults; every box gets a zoom (1 by default).
+	private GamePos ReadGamePos(XmlElement node)
+	{
+		GamePos pos = new GamePos();
+		if (node != null)
 		{
-			m_ControlMgr.m_DBMgr.m_LvDB.F_ChangePlayerPoint(m_SelectReward);
+			pos.UpLabPos = ReadVector2(node, "uplabpos", pos.UpLabPos);
+			pos.UpLabSize = ReadVector2(node, "uplabsize", pos.UpLabSize);
+			pos.LabSize = ReadVector2(node, "labsize", pos.LabSize);
+			pos.scor = ReadVector2(node, "scor", pos.scor);
+			pos.startWinPos = ReadVector2(node, "startwinpos", pos.startWinPos);
+			pos.startBtnPos = ReadVector2(node, "startbtnpos", pos.startBtnPos);
+			pos.startInfoPos = ReadVector2(node, "startinfopos", pos.startInfoPos);
+			pos.CovertImgZoom = ReadFloatList(node.GetAttribute("zoom"));
+			pos.ScoreColor = ReadColor(node, "scorecolor", pos.ScoreColor);
+			pos.NotSelColor = ReadColor(node, "notselcolor", pos.NotSelColor);
+			pos.LabColor = ReadColor(node, "labcolor", pos.LabColor);
+			if (node.HasAttribute("labfails"))
+			{
+				pos.LabFails = node.GetAttribute("labfails");
+			}
 		}
-		m_ControlMgr.m_EventMgr.SendEvent(EM_GAMEEVENT.miniGameEnd, null, null);
+		while (pos.CovertImgZoom.Count < m_BoxNum)
+		{
+			pos.CovertImgZoom.Add(1f);
+		}
+		return pos;
+	}
+
+	private Vector2 ReadVector2(XmlElement node, string name, Vector2 def)
+	{
+		List<float> val = ReadFloatList(node.GetAttribute(name));
+		return val.Count >= 2 ? new Vector2(val[0], val[1]) : def;
+	}
+
+	private Color ReadColor(XmlElement node, string name, Color def)
+	{
+		List<float> val = ReadFloatList(node.GetAttribute(name));
+		if (val.Count < 3)
+		{
+			return def;
+		}
+		return new Color(val[0], val[1], val[2], val.Count > 3 ? val[3] : 1f);
+	}
+
+	private List<float> ReadFloatList(string value)
+	{
+		List<float> list = new List<float>();
+		foreach (string sig in SplitList(value))
+		{
+			list.Add(float.Parse(sig, CultureInfo.InvariantCulture));
+		}
+		return list;
+	}
+
+	private string[] SplitList(string value)
+	{
+		return value.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
 	}
 
 	#endregion

@@ -304,6 +304,8 @@ public class SlotsMachineDB : DataBase
 			m_IconBonus = mission.IconBonus;
 			F_SetJackPotMission(mission.JackPot);
 			InitMissionBet(mission);
+			//上次未完成的小游戏 (SlotsWinLineMgr.CheckIsFinshLastMiniGame)
+			m_IsLeftMiniGame = mission.IsLeftMiniGame;
 		}
 		m_ControlMgr.m_EventMgr.SendEvent(EM_GAMEEVENT.slotsInfoChange, null, null);
 	}
@@ -448,6 +450,7 @@ public class SlotsMachineDB : DataBase
 	///   <spec id="" cells="" icon="" />
 	///   <jackpot type="" value="" go="" all="" bonus="" />
 	/// </spin>
+	/// <raceend rank="" reward="" vipmore="" mission="" />   (optional: RaceDB.RaceInfo_CallBack)
 	/// </root>
 	/// </summary>
 	public void SlotsSpin_CallBack(string xml)
@@ -474,6 +477,8 @@ public class SlotsMachineDB : DataBase
 		if (node != null)
 		{
 			ParseSpinResult(node);
+			//比赛结束 (root/raceend, shown at the end of the win display)
+			m_ControlMgr.m_DBMgr.m_RaceDB.RaceInfo_CallBack(xml);
 		}
 		else
 		{
@@ -482,6 +487,25 @@ public class SlotsMachineDB : DataBase
 		}
 		// Sent in every case: the reels stop only on this event.
 		m_ControlMgr.m_EventMgr.SendEvent(EM_GAMEEVENT.slotsResultOk, null, null);
+		if (node != null)
+		{
+			CheckLowBalance();
+		}
+	}
+
+	/// <summary>
+	/// 余额不足提示: the balance no longer pays this bet but pays a smaller one, and no free spin
+	/// is left; closing the notice drops the bet (MoneyNotEnough_pre). With less than the smallest
+	/// bet the next spin is refused by the server (20001: shop or offer).
+	/// </summary>
+	private void CheckLowBalance()
+	{
+		LevelDB lvDB = m_ControlMgr.m_DBMgr.m_LvDB;
+		float leastBet = Math.Max(lvDB.V_MinBet, m_NowMission.MinBet);
+		if (m_FreeSpinNum == 0 && !lvDB.F_IsEnoughPoint((long)V_PlayCost) && lvDB.F_IsEnoughPoint((long)(m_LineNum * leastBet)))
+		{
+			m_ControlMgr.m_AlertMgr.F_ShowAlert(EM_AlertStyle.MoneyNotEnough, string.Empty, null, string.Empty, true);
+		}
 	}
 
 	public int F_GetIconIntByIndex(int cell)
@@ -751,7 +775,11 @@ public class SlotsMachineDB : DataBase
 
 	public int V_MiddleBigIconListCount { get { return m_MiddleBigIconList.Count; } }
 
-	public bool V_IfMiddleBigIcon { get { return m_IfMiddleBigIcon; } set { m_IfMiddleBigIcon = value; } }
+	/// <summary>
+	/// Play the middle-big-icon effect after the stop; read once: without a follow-up event the
+	/// effect calls back at once, and SlotsWinLineMgr clears the flag only after that call returns.
+	/// </summary>
+	public bool V_IfMiddleBigIcon { get { if (m_IfMiddleBigIcon) { m_IfMiddleBigIcon = false; return true; } else { return false; } } set { m_IfMiddleBigIcon = value; } }
 
 	public bool V_IfMiddleBigIconEvent { get { return m_IfMiddleBigIconEvent; } }
 

@@ -20,13 +20,14 @@ namespace Tests {
 
 		#region Helpers
 		/// <summary>
-		/// From the start to the machine Pharaoh (its pack on disk as if downloaded): the lobby's
-		/// popups closed, the tile tapped, the cast window's enter button.
+		/// From the start to a machine, Pharaoh by default (its pack on disk as if downloaded; a
+		/// locked one needs the server's StartLevel): the lobby's popups closed, its tile
+		/// (Mission_index) tapped, the cast window's enter button.
 		/// </summary>
-		static GameRun EnterMachine(bool tutorialDone = true, Action<GameRun> before = null){
+		internal static GameRun EnterMachine(bool tutorialDone = true, Action<GameRun> before = null, string machine = "Pharaoh"){
 			GameRun run = new GameRun();
 			Directory.CreateDirectory(Path.Combine(run.DataPath, "ms"));
-			File.WriteAllBytes(Path.Combine(run.DataPath, "ms", "Pharaoh.assetbundle"), GameServer.Packs.Build("Pharaoh"));
+			File.WriteAllBytes(Path.Combine(run.DataPath, "ms", machine + ".assetbundle"), GameServer.Packs.Build(machine));
 			if( before != null ){
 				before(run);
 			}
@@ -42,7 +43,7 @@ namespace Tests {
 				run.Do("key Escape");
 				run.Wait(2.5f);
 			}
-			run.Do("click Mission_0");
+			run.Do("click Mission_" + run.DB.m_MissionDB.F_GetChapterInfoByName(machine).Index);
 			Assert.Equal("CastWindow2", run.Popup);
 			run.Do("click CastWindow2 EnterGame");
 			for( int i = 0; i < 20 && Application.loadedLevelName != "Game"; i++ ){
@@ -53,7 +54,7 @@ namespace Tests {
 		}
 
 		// In the machine with the rule card gone and the smallest bet (30 lines x 1).
-		static GameRun AtSmallBet(){
+		internal static GameRun AtSmallBet(){
 			GameRun run = EnterMachine();
 			run.Wait(5f);
 			Assert.Equal(string.Empty, run.Popup);
@@ -62,15 +63,15 @@ namespace Tests {
 			return run;
 		}
 
-		static string Label(string path){
+		internal static string Label(string path){
 			return Host.Find(path).GetComponent<UILabel>().text;
 		}
 
-		static T Get<T>(string path) where T : Component {
+		internal static T Get<T>(string path) where T : Component {
 			return Host.Find(path).GetComponent<T>();
 		}
 
-		static long Gold(GameRun run){
+		internal static long Gold(GameRun run){
 			return run.DB.m_LvDB.V_GetNowPoint;
 		}
 
@@ -85,14 +86,14 @@ namespace Tests {
 			return string.Join(",", icons);
 		}
 
-		static int Spins(GameRun run){
+		internal static int Spins(GameRun run){
 			lock( run.Server.Requests ){
 				return run.Server.Requests.Count(r => r.StartsWith("getSlotSpin"));
 			}
 		}
 
 		// Waits until the console takes a spin again (the spin button lit).
-		static void WaitCanSpin(GameRun run, float most = 8f){
+		internal static void WaitCanSpin(GameRun run, float most = 8f){
 			for( float t = 0; t < most && Get<UISprite>("SpinBox/SpinBG").spriteName != "spin"; t += 0.25f ){
 				run.Wait(0.25f);
 			}

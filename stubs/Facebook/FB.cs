@@ -1,7 +1,8 @@
 // Stand-in for the Facebook Unity SDK's FB facade: a sign-in stand-in. Init succeeds, Login signs in a
 // local user (id from FB.LocalUserId / env SLOTS_FB_USER_ID, name from FB.LocalUserName / env
 // SLOTS_FB_USER_NAME), and API / AppRequest answer from what they were given (a request to nobody: the
-// friends picked in the dialog, FB.PickedFriends; the liked pages, FB.LikedPages). The session is kept on
+// friends picked in the dialog, FB.PickedFriends; the liked pages, FB.LikedPages; an API call's form, such as
+// a wall post, is printed and kept in FB.LastFormData). The session is kept on
 // the phone (a file in the data folder) and Init brings it back, as the SDK does with its token. Init
 // answers at once; the other callbacks run on the next frame.
 using System.Collections.Generic;
@@ -63,9 +64,18 @@ public static class FB
 			File.Delete(SessionFile);
 	}
 
+	/// <summary>The form of the last API call (a wall post's fields), or null; a test may read it.</summary>
+	public static Dictionary<string, string> LastFormData;
+
 	public static void API(string query, Facebook.HttpMethod method, FacebookDelegate callback = null, Dictionary<string, string> formData = null)
 	{
+		LastFormData = formData == null ? null : new Dictionary<string, string>(formData);
 		Log("API " + method + " " + query);
+		if (formData != null)
+		{
+			foreach (KeyValuePair<string, string> field in formData)
+				Log("  " + field.Key + ": " + field.Value);
+		}
 		if (!IsLoggedIn)
 		{
 			FBRunner.Later(delegate { Answer(callback, null, "not logged in"); });

@@ -23,11 +23,12 @@ namespace GameServer
 		// A blank clip: a WAV header with no samples.
 		static readonly byte[] s_BlankWav = BlankWav();
 
-		/// <summary>Textures the Game scene loads by a fixed name.</summary>
+		/// <summary>Textures the Game and mini-game scenes load by a fixed name.</summary>
 		static readonly string[] s_Textures = {
 			"icon", "slots", "boxAnim", "WildAnim", "BonusAnim", "ScatterAnim", "icon_8_Anim", "icon_9_Anim", "SpinBonusEff",
 			"CollectAnim", "icon_16_Anim", "Mulitiply_1", "Mulitiply_2", "Mulitiply_3", "Mulitiply_5", "PickPic", "Arrow",
-			"PickTitle", "Pick", "SpinBonusMain", "SpinBonusAnim",
+			"PickTitle", "Pick", "SpinBonusMain", "SpinBonusAnim", "JackPotAnim", "MulitiplyAtlas",
+			"MiniGameCover", "MiniGameScore", "MiniGameFails",
 		};
 
 		/// <summary>Clips the Game scene loads by a fixed name.</summary>

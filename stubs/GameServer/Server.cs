@@ -360,6 +360,8 @@ namespace GameServer
 
 		partial void AddGameActions();
 
+		partial void AddMiniGameActions();
+
 		string Action(string action, Dictionary<string, string> fields)
 		{
 			lock (m_Lock)
@@ -369,6 +371,7 @@ namespace GameServer
 					m_Actions["getLoadingInfo"] = GetLoadingInfo;
 					AddLobbyActions();
 					AddGameActions();
+					AddMiniGameActions();
 				}
 				string next;
 				if (NextReply.TryGetValue(action, out next))
@@ -406,7 +409,7 @@ namespace GameServer
 			player = new Player();
 			player.Id = id;
 			player.Gold = long.Parse(start.GetAttribute("gold"));
-			player.Lv = int.Parse(start.GetAttribute("lv"));
+			player.Lv = StartLevel > 0 ? StartLevel : int.Parse(start.GetAttribute("lv"));
 			player.Exp = TotalExpUpTo(player.Lv);
 			player.FirstFb = fb;
 			m_Players[id] = player;

@@ -4,6 +4,8 @@
 // random, or the next result queued by a test (QueueSpinResult) or a file (QueueSpinFile, the
 // start's --spins): its grid and feature fields; a tutorial spin wins (NoviceGrid). The server pays the grid's line wins from
 // Data/paytable.txt on the pay lines of Data/Rule.txt (the client's Resources/Config/Rule).
+// It also keeps each machine's jackpot tiers (a result's jpcells move them on), pays a race's end
+// (a result's raceend="rank") and answers too few coins with the data file's <notenough>/<offer>.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -21,6 +23,15 @@ namespace GameServer
 
 		/// <summary>The grid of a tutorial spin (novice=1) when none is queued: pays lines 2 and 3.</summary>
 		public string NoviceGrid = "1,2,3,1,4,3,1,6,3,8,9,10,2,3,4";
+
+		/// <summary>The level a new player starts at (0 = the data file's), so a test may open a machine.</summary>
+		public int StartLevel;
+
+		/// <summary>
+		/// What a spin refused for too few coins offers (EM_NotEnoughType: 1 the shop, then the special
+		/// offer; 2 the offer only; 3 the shop only); 0 = the data file's &lt;notenough shop&gt;.
+		/// </summary>
+		public int NotEnoughShop;
 		#endregion
 
 		// Free spins of a player on a machine (key "player:slot").
@@ -33,6 +44,18 @@ namespace GameServer
 
 		readonly Dictionary<string, FreeState> m_Free = new Dictionary<string, FreeState>();
 		readonly HashSet<string> m_LvUpPending = new HashSet<string>();
+
+		// A jackpot tier of a player on a machine (key "player:slot"), from the slot's jackpot data.
+		class JackPotTier
+		{
+			public int Type;
+			public float Start;
+			public float Value;
+			public int Go;
+			public int All;
+		}
+
+		readonly Dictionary<string, List<JackPotTier>> m_JackPots = new Dictionary<string, List<JackPotTier>>();
 		Dictionary<int, int[]> m_PayTable;
 		Dictionary<int, int[]> m_PayLines;
 
@@ -126,11 +149,17 @@ namespace GameServer
 			}
 			else
 			{
+				// Revealed cells pay as the icon they turn into.
+				int[] payCells = Revealed(spin, cells);
 				for (int id = 1; id <= lines; id++)
-					win += PayLine(spin, cells, id, bet);
+					win += PayLine(spin, payCells, id, bet);
 			}
 			if (spin.HasAttribute("win"))
 				win = float.Parse(spin.GetAttribute("win"), CultureInfo.InvariantCulture);
+			// The win multiplier (freebet 2, 3 or 5) multiplies the whole win.
+			long freeBet = ParseLong(spin.GetAttribute("freebet"));
+			if (freeBet > 1)
+				win *= freeBet;
 			if (spin.SelectNodes("spec").Count == 0)
 			{
 				AddSpec(spin, cells, 12);
@@ -138,12 +167,20 @@ namespace GameServer
 				AddSpec(spin, cells, 17);
 			}
 
+			// The jackpot symbols move the machine's tiers on; a full tier pays its pot.
+			XmlElement slot = SlotData(slotId);
+			if (slot != null && spin.HasAttribute("jpcells") && spin.SelectNodes("jackpot").Count == 0)
+				AddJackPots(spin, slot, key, cost);
+
 			// Coins the result carries beside the lines: diamond bar, jackpot, pick bonus.
 			long extra = ParseLong(spin.GetAttribute("iconcoll"));
 			foreach (XmlElement jackpot in spin.SelectNodes("jackpot"))
 				extra += (long)ParseFloat(jackpot.GetAttribute("bonus"));
-			foreach (string pick in spin.GetAttribute("spinbonus").Split(','))
-				extra += ParseLong(pick);
+			// The pick game wins its first picks (spinbonusnum; the older one-pick game the first value).
+			string[] picks = spin.GetAttribute("spinbonus").Split(',');
+			long pickNum = Math.Max(1, ParseLong(spin.GetAttribute("spinbonusnum")));
+			for (int i = 0; i < picks.Length && i < pickNum; i++)
+				extra += ParseLong(picks[i]);
 
 			// Free spins: this one used, the new ones added.
 			int newFree = (int)ParseLong(spin.GetAttribute("newfree"));
@@ -191,7 +228,12 @@ namespace GameServer
 			spin.SetAttribute("exp", player.Exp.ToString(CultureInfo.InvariantCulture));
 			spin.SetAttribute("cutexp", (player.Exp - TotalExpUpTo(player.Lv)).ToString(CultureInfo.InvariantCulture));
 			spin.SetAttribute("lvup", lvUp ? "1" : "0");
-			return "<root>" + spin.OuterXml + "</root>";
+			// A race of this machine that ended (the queued rank): its prize with the reply.
+			string raceEnd = spin.HasAttribute("raceend") ? RaceEnd(player, slot, spin.GetAttribute("raceend")) : string.Empty;
+			spin.RemoveAttribute("raceend");
+			if (raceEnd.Length > 0)
+				spin.SetAttribute("gold", player.Gold.ToString(CultureInfo.InvariantCulture));
+			return "<root>" + spin.OuterXml + raceEnd + "</root>";
 		}
 
 		// 3, 4 or 5 of a kind from the first reel on pay line id; wilds (11) stand for plain icons.
@@ -225,6 +267,20 @@ namespace GameServer
 			return win;
 		}
 
+		// The grid after the reveal: the cells of "reveal" hold "revealicon".
+		static int[] Revealed(XmlElement spin, int[] grid)
+		{
+			int[] cells = (int[])grid.Clone();
+			int icon = (int)ParseLong(spin.GetAttribute("revealicon"));
+			foreach (string cell in spin.GetAttribute("reveal").Split(','))
+			{
+				int index;
+				if (icon > 0 && int.TryParse(cell.Trim(), out index) && index >= 0 && index < cells.Length)
+					cells[index] = icon;
+			}
+			return cells;
+		}
+
 		// Three or more bonus (12), scatter (13) or spin-bonus (17) icons anywhere: a special win.
 		static void AddSpec(XmlElement spin, int[] grid, int icon)
 		{
@@ -243,13 +299,98 @@ namespace GameServer
 			spin.AppendChild(node);
 		}
 
-		// The error the client's WebHelper handles: the balance, then the shop (shop="3") with the offer.
+		// The error the client's WebHelper handles: the balance, then what the data file's <notenough>
+		// (or NotEnoughShop) offers, with the data file's special offers.
 		string NotEnoughCoins(Player player)
 		{
-			return "<root><error id=\"20001\" msg=\"" + player.Gold.ToString(CultureInfo.InvariantCulture) + "\"/>"
-				+ "<notenough id=\"1\" shop=\"3\" ad=\"0\"/>"
-				+ "<offer id=\"1\" pid=\"coins_2\" back=\"http://" + Host + "/img/offer_1_back.png\" goto=\"http://" + Host + "/img/offer_1_goto.png\" close=\"http://"
-				+ Host + "/img/offer_1_close.png\" gotoinfo=\"0,-200,300,100\" closeinfo=\"300,250,80,80\"/></root>";
+			StringBuilder reply = new StringBuilder("<root><error id=\"20001\" msg=\"" + player.Gold.ToString(CultureInfo.InvariantCulture) + "\"/>");
+			foreach (XmlElement data in m_Data.DocumentElement.SelectNodes("notenough|offer"))
+			{
+				XmlElement node = (XmlElement)data.CloneNode(true);
+				if (node.Name == "notenough" && NotEnoughShop > 0)
+					node.SetAttribute("shop", NotEnoughShop.ToString());
+				reply.Append(node.OuterXml);
+			}
+			return reply.Append("</root>").ToString().Replace("{host}", Host);
+		}
+
+		// <slot id> of the data file, or null.
+		XmlElement SlotData(string slotId)
+		{
+			foreach (XmlElement slot in m_Data.DocumentElement.SelectNodes("slot"))
+			{
+				if (slot.GetAttribute("id") == slotId)
+					return slot;
+			}
+			return null;
+		}
+
+		// The tiers of the slot's jackpot data ("type_value_go_all,..."): each jackpot cell of the
+		// result takes every tier one step on (Grand only from the config's JackPotMinBet); a tier that
+		// reaches its target pays its pot and starts again. The reply carries every tier.
+		void AddJackPots(XmlElement spin, XmlElement slot, string key, long cost)
+		{
+			List<JackPotTier> tiers;
+			if (!m_JackPots.TryGetValue(key, out tiers))
+			{
+				tiers = new List<JackPotTier>();
+				foreach (string tier in slot.GetAttribute("jackpot").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
+				{
+					string[] parts = tier.Split('_');
+					if (parts.Length < 4)
+						continue;
+					JackPotTier data = new JackPotTier();
+					data.Type = (int)ParseLong(parts[0]);
+					data.Start = data.Value = ParseFloat(parts[1]);
+					data.Go = (int)ParseLong(parts[2]);
+					data.All = (int)ParseLong(parts[3]);
+					tiers.Add(data);
+				}
+				m_JackPots[key] = tiers;
+			}
+			XmlElement config = slot.SelectSingleNode("config") as XmlElement;
+			float minBet = config != null ? ParseFloat(config.GetAttribute("JackPotMinBet")) : 0f;
+			int symbols = spin.GetAttribute("jpcells").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Length;
+			// The symbols fly to the bar even when no tier is full.
+			if (symbols > 0 && !spin.HasAttribute("jphit"))
+				spin.SetAttribute("jphit", "1");
+			foreach (JackPotTier tier in tiers)
+			{
+				float bonus = 0f;
+				if (tier.Type != 4 || cost >= minBet)
+				{
+					tier.Go += symbols;
+					if (tier.All > 0 && tier.Go >= tier.All)
+					{
+						bonus = tier.Value;
+						tier.Go = 0;
+						tier.Value = tier.Start;
+					}
+				}
+				XmlElement node = spin.OwnerDocument.CreateElement("jackpot");
+				node.SetAttribute("type", tier.Type.ToString());
+				node.SetAttribute("value", tier.Value.ToString(CultureInfo.InvariantCulture));
+				node.SetAttribute("go", tier.Go.ToString());
+				node.SetAttribute("all", tier.All.ToString());
+				node.SetAttribute("bonus", bonus.ToString(CultureInfo.InvariantCulture));
+				spin.AppendChild(node);
+			}
+		}
+
+		// The end of the machine's race at that rank: the pool shared 50/30/20 by the first three
+		// (1% from the fourth on), plus the VIP level's race perk; paid into the balance.
+		string RaceEnd(Player player, XmlElement slot, string rankText)
+		{
+			int rank = (int)ParseLong(rankText);
+			if (slot == null || rank <= 0)
+				return string.Empty;
+			float[] shares = { 0.5f, 0.3f, 0.2f };
+			long reward = (long)(ParseLong(slot.GetAttribute("racepool")) * (rank <= shares.Length ? shares[rank - 1] : 0.01f));
+			string[] perks = ((XmlElement)m_Data.DocumentElement.SelectNodes("vip")[VipLevel(player)]).GetAttribute("perks").Split(',');
+			long vipMore = (long)(reward * (perks.Length > 2 ? ParseFloat(perks[2]) : 0f));
+			player.Gold += reward + vipMore;
+			player.RaceWin += reward + vipMore;
+			return "<raceend rank=\"" + rank + "\" reward=\"" + reward + "\" vipmore=\"" + vipMore + "\" mission=\"" + Esc(slot.GetAttribute("name")) + "\"/>";
 		}
 		#endregion
 

@@ -415,7 +415,14 @@ namespace UnityEngine
 		static void CopyFields(Component src, object dst, Dictionary<object, object> map)
 		{
 			foreach (FieldInfo f in CopyableFields(src.GetType()))
-				f.SetValue(dst, CopyValue(f.GetValue(src), map));
+			{
+				object v = f.GetValue(src);
+				// Unity serializes no instance of a plain class (an AnimHandle...): the clone keeps its own.
+				if (v != null && !(v is Object) && !(v is string) && !(v is Array) && !(v is Delegate) && !v.GetType().IsValueType
+					&& !v.GetType().IsGenericType && !v.GetType().IsSerializable)
+					continue;
+				f.SetValue(dst, CopyValue(v, map));
+			}
 		}
 
 		static object Remap(object v, Dictionary<object, object> map)
