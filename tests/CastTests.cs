@@ -14,33 +14,6 @@ namespace Tests {
 		const string NoWin = "grid=\"1,2,3,4,5,6,7,8,9,10,1,2,3,4,5\"";
 
 		#region Helpers
-		// As GameTests.EnterMachine, but the player logs in with Facebook on the login panel.
-		static GameRun EnterMachineWithFacebook(){
-			GameRun run = new GameRun();
-			Directory.CreateDirectory(Path.Combine(run.DataPath, "ms"));
-			File.WriteAllBytes(Path.Combine(run.DataPath, "ms", "Pharaoh.assetbundle"), GameServer.Packs.Build("Pharaoh"));
-			run.Start(0.05f);
-			run.Do("click UserLoginView ShowLoginPanel");
-			run.Wait(1);
-			run.Do("click LoginPanel OnClickFBLogin");
-			run.DB.m_SettingDB.V_NoviceTips = 1;
-			for( int i = 0; i < 40 && Application.loadedLevelName != "Scence"; i++ ){
-				run.Wait(0.25f);
-			}
-			run.Wait(1.5f);
-			for( int i = 0; i < 4 && run.Popup != string.Empty; i++ ){
-				run.Do("key Escape");
-				run.Wait(2.5f);
-			}
-			run.Do("click Mission_0");
-			run.Do("click CastWindow2 EnterGame");
-			for( int i = 0; i < 20 && Application.loadedLevelName != "Game"; i++ ){
-				run.Wait(0.25f);
-			}
-			Assert.Equal("Game", Application.loadedLevelName);
-			return run;
-		}
-
 		static string Label(string path){
 			return Host.Find(path).GetComponent<UILabel>().text;
 		}
@@ -125,7 +98,7 @@ namespace Tests {
 
 		[Fact]
 		public void LevelUpIsSharedOnTheWall(){
-			using( GameRun run = EnterMachineWithFacebook() ){
+			using( GameRun run = GameTests.EnterMachine(facebook: true) ){
 				run.Wait(5f);
 				// One spin at the start bet (3,000) brings exp 3,000: level 3.
 				run.Server.QueueSpinResult(NoWin);

@@ -24,7 +24,7 @@ namespace Tests {
 		/// locked one needs the server's StartLevel): the lobby's popups closed, its tile
 		/// (Mission_index) tapped, the cast window's enter button.
 		/// </summary>
-		internal static GameRun EnterMachine(bool tutorialDone = true, Action<GameRun> before = null, string machine = "Pharaoh"){
+		internal static GameRun EnterMachine(bool tutorialDone = true, Action<GameRun> before = null, string machine = "Pharaoh", bool facebook = false){
 			GameRun run = new GameRun();
 			Directory.CreateDirectory(Path.Combine(run.DataPath, "ms"));
 			File.WriteAllBytes(Path.Combine(run.DataPath, "ms", machine + ".assetbundle"), GameServer.Packs.Build(machine));
@@ -32,6 +32,12 @@ namespace Tests {
 				before(run);
 			}
 			run.Start(0.05f);
+			if( facebook ){
+				// Logs in with Facebook on the login panel.
+				run.Do("click UserLoginView ShowLoginPanel");
+				run.Wait(1);
+				run.Do("click LoginPanel OnClickFBLogin");
+			}
 			if( tutorialDone ){
 				run.DB.m_SettingDB.V_NoviceTips = 1;
 			}

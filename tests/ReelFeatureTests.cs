@@ -17,29 +17,11 @@ namespace Tests {
 
 		#region Helpers
 		/// <summary>
-		/// From the start to the machine on that tile (its pack on disk as if downloaded), at the
+		/// From the start to that machine (GameTests.EnterMachine), at the
 		/// smallest bet (30 lines x 1).
 		/// </summary>
-		static GameRun EnterMachine(string name, int tile){
-			GameRun run = new GameRun();
-			Directory.CreateDirectory(Path.Combine(run.DataPath, "ms"));
-			File.WriteAllBytes(Path.Combine(run.DataPath, "ms", name + ".assetbundle"), GameServer.Packs.Build(name));
-			run.Start(0.05f);
-			run.DB.m_SettingDB.V_NoviceTips = 1;
-			for( int i = 0; i < 40 && Application.loadedLevelName != "Scence"; i++ ){
-				run.Wait(0.25f);
-			}
-			run.Wait(1.5f);
-			for( int i = 0; i < 4 && run.Popup != string.Empty; i++ ){
-				run.Do("key Escape");
-				run.Wait(2.5f);
-			}
-			run.Do("click Mission_" + tile);
-			run.Do("click CastWindow2 EnterGame");
-			for( int i = 0; i < 20 && Application.loadedLevelName != "Game"; i++ ){
-				run.Wait(0.25f);
-			}
-			Assert.Equal("Game", Application.loadedLevelName);
+		static GameRun EnterMachine(string name){
+			GameRun run = GameTests.EnterMachine(machine: name);
 			Assert.Equal(name, run.DB.m_slotsDB.V_NowMission.name);
 			run.Wait(1f);
 			run.Do("click AddBox");
@@ -94,7 +76,7 @@ namespace Tests {
 		#region Wilds
 		[Fact]
 		public void ChangeWildShootsWildsOntoTheCells(){
-			using( GameRun run = EnterMachine("Wonder", 12) ){
+			using( GameRun run = EnterMachine("Wonder") ){
 				// Cells 4 and 9 turn wild; line 1 (cells 1,4,7) pays three 5s with the wild.
 				HashSet<string> flying = new HashSet<string>();
 				Spin(run, "grid=\"1,5,2,3,11,4,6,5,7,11,2,8,9,10,3\" changewild=\"4,9\"", () => {
@@ -119,7 +101,7 @@ namespace Tests {
 
 		[Fact]
 		public void StandWildStandsOnItsReelAndThenLoops(){
-			using( GameRun run = EnterMachine("Wonder", 12) ){
+			using( GameRun run = EnterMachine("Wonder") ){
 				HashSet<string> sheets = new HashSet<string>();
 				float took = Spin(run, "grid=\"1,2,3,11,11,11,1,6,7,8,9,10,2,3,4\" standwild=\"3\"", () => {
 					foreach( StandWildAnim_pre stand in Effects<StandWildAnim_pre>("StandWild_3") ){
@@ -140,7 +122,7 @@ namespace Tests {
 
 		[Fact]
 		public void LockWildsStayAcrossTheFreeSpins(){
-			using( GameRun run = EnterMachine("Ocean", 1) ){
+			using( GameRun run = EnterMachine("Ocean") ){
 				// The spin that wins 2 free spins locks a wild on cell 7; the first free spin keeps it,
 				// the last adds cell 4.
 				run.Server.QueueSpinResult("grid=\"1,2,3,4,5,6,7,11,9,10,1,2,3,4,5\" newfree=\"2\" lockwild=\"7\"");
@@ -170,7 +152,7 @@ namespace Tests {
 
 		[Fact]
 		public void MultiWildPlaysTheSheetOfItsMultiplier(){
-			using( GameRun run = EnterMachine("Wonder", 12) ){
+			using( GameRun run = EnterMachine("Wonder") ){
 				HashSet<string> sheets = new HashSet<string>();
 				// Line 1 (cells 1,4,7): 5, wild x2, 5.
 				Spin(run, "grid=\"1,5,2,3,11,4,6,5,7,8,2,9,10,3,1\" multiwild=\"2\"", () => {
@@ -190,7 +172,7 @@ namespace Tests {
 
 		[Fact]
 		public void CloneCopiesAReelOntoTheNext(){
-			using( GameRun run = EnterMachine("Wonder", 12) ){
+			using( GameRun run = EnterMachine("Wonder") ){
 				HashSet<string> clones = new HashSet<string>();
 				// Reel 0's sevens move onto reel 1.
 				Spin(run, "grid=\"7,7,7,7,7,7,1,2,3,4,5,6,8,9,10\" clone=\"0:7\"", () => {
@@ -209,7 +191,7 @@ namespace Tests {
 		#region Blocks, big icon, movie
 		[Fact]
 		public void BlockFramesTwoByTwoAndTheThreeByThreePlaysTheMovie(){
-			using( GameRun run = EnterMachine("Wonder", 12) ){
+			using( GameRun run = EnterMachine("Wonder") ){
 				Spin(run, "grid=\"8,8,3,8,8,6,7,1,9,10,1,2,3,4,5\" block=\"2\" blockcell=\"0\"");
 				run.Wait(0.5f);
 				CombBlockAnim_pre block = Effects<CombBlockAnim_pre>("block").Single();
@@ -234,7 +216,7 @@ namespace Tests {
 
 		[Fact]
 		public void BigIconPlaysItsSheetBeforeTheLines(){
-			using( GameRun run = EnterMachine("Wonder", 12) ){
+			using( GameRun run = EnterMachine("Wonder") ){
 				HashSet<string> sheets = new HashSet<string>();
 				// A 2x2 nine on cells 0,1,3,4.
 				float took = Spin(run, "grid=\"9,9,3,9,9,6,7,1,2,10,1,2,3,4,5\" bigicon=\"1\" bigiconcell=\"0\"", () => {
@@ -254,7 +236,7 @@ namespace Tests {
 		#region Reveal, middle big icon, anticipation
 		[Fact]
 		public void RevealTurnsTheMysteryCellsIntoOneIcon(){
-			using( GameRun run = EnterMachine("Wonder", 12) ){
+			using( GameRun run = EnterMachine("Wonder") ){
 				int sons = 0;
 				// Cells 1, 4 and 7 (line 1) hide fives: three 5s pay 4.
 				Spin(run, "grid=\"1,14,2,3,14,6,7,14,8,10,1,2,3,4,9\" reveal=\"1,4,7\" revealicon=\"5\"", () => {
@@ -271,7 +253,7 @@ namespace Tests {
 
 		[Fact]
 		public void MiddleBigIconsShowOneAfterAnotherBeforeTheReelsStop(){
-			using( GameRun run = EnterMachine("Wonder", 12) ){
+			using( GameRun run = EnterMachine("Wonder") ){
 				List<string> shown = new List<string>();
 				bool stoppedUnder = false;
 				Spin(run, "grid=\"1,2,3,4,5,6,7,8,9,10,1,2,3,4,5\" middlebig=\"BigIcon8,BigIcon9\"", () => {
@@ -291,7 +273,7 @@ namespace Tests {
 
 		[Fact]
 		public void TwoScattersSlowTheReelsThatFollow(){
-			using( GameRun run = EnterMachine("Wonder", 12) ){
+			using( GameRun run = EnterMachine("Wonder") ){
 				float plain = Spin(run, "grid=\"1,2,3,4,5,6,7,8,9,10,1,2,3,4,5\"");
 				HashSet<string> glowing = new HashSet<string>();
 				float slowed = Spin(run, "grid=\"13,2,3,13,5,6,7,8,9,10,1,2,3,4,5\"", () => {
