@@ -567,6 +567,23 @@ public enum EM_AdVideoTypeRet
 	GetVideoMainSecond,
 }
 
-public enum EM_WildIconType { Wild = 11 }
+/// <summary>
+/// The wild icon's id (EM_SoltsIconInfo 11).
+/// </summary>
+public enum EM_WildIconType
+{
+	Wild = 11,
+}
 
-public static class LvSys { public enum ELvSys { level = 1, fb, vipLv } }
+/// <summary>
+/// What unlocks a machine (MissionInfo.askType): a level, a Facebook login or a VIP level.
+/// </summary>
+public static class LvSys
+{
+	public enum ELvSys
+	{
+		level = 1,
+		fb,
+		vipLv,
+	}
+}

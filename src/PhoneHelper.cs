@@ -471,7 +471,8 @@ public class PhoneHelper : ViewBase
         public void F_FBSendGift()
         {
             string message = string.Format(m_ControlMgr.m_DBMgr.F_GetStrById(40010), m_ControlMgr.m_DBMgr.F_GetStrById(50001));
-            FB.AppRequest(message, null, "[\"app_users\"]", null, null, "{}", m_ControlMgr.m_DBMgr.F_GetStrById(40009), SendGift_Callback);
+            string title = string.Format(m_ControlMgr.m_DBMgr.F_GetStrById(40009), m_ControlMgr.m_DBMgr.F_GetStrById(50001));
+            FB.AppRequest(message, null, "[\"app_users\"]", null, null, "{}", title, SendGift_Callback);
         }
         
         /// <summary>
