@@ -470,9 +470,7 @@ public class PhoneHelper : ViewBase
         /// </summary>
         public void F_FBSendGift()
         {
-            string message = string.Format(m_ControlMgr.m_DBMgr.F_GetStrById(40010), m_ControlMgr.m_DBMgr.F_GetStrById(50001));
-            string title = string.Format(m_ControlMgr.m_DBMgr.F_GetStrById(40009), m_ControlMgr.m_DBMgr.F_GetStrById(50001));
-            FB.AppRequest(message, null, "[\"app_users\"]", null, null, "{}", title, SendGift_Callback);
+            
         }
         
         /// <summary>

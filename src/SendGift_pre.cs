@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Sends free coins to Facebook friends: OK opens Facebook's request dialog
-/// (PhoneHelper.F_FBSendGift); the friends picked there are reported to the server.
+/// Sends free coins to Facebook friends: OK asks PhoneHelper.F_FBSendGift to choose them, which the
+/// phone (Android) leaves switched off.
 /// </summary>
 public class SendGift_pre : ViewBase, AlertHandler, EventHandler
 {

@@ -253,6 +253,15 @@ public class SettingDB : DataBase
 	}
 
 	/// <summary>
+	/// 关卡上次的下注，没有记录为0
+	/// </summary>
+	public float F_GetMissionUseBet(int missionId)
+	{
+		float bet;
+		return m_MissionBet.TryGetValue(missionId, out bet) ? bet : 0;
+	}
+
+	/// <summary>
 	/// 清除所有关卡的下注记录
 	/// </summary>
 	public void F_CleanUseBetInfo()

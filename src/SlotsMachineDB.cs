@@ -386,7 +386,12 @@ public class SlotsMachineDB : DataBase
 	{
 		LevelDB lvDB = m_ControlMgr.m_DBMgr.m_LvDB;
 		float savedBet;
-		if (m_MissionBet.TryGetValue(mission.Id, out savedBet))
+		// This session's bet on the machine, else the one kept on the phone.
+		if (!m_MissionBet.TryGetValue(mission.Id, out savedBet))
+		{
+			savedBet = m_ControlMgr.m_DBMgr.m_SettingDB.F_GetMissionUseBet(mission.Id);
+		}
+		if (savedBet > 0)
 		{
 			lvDB.F_SetPlayUseBet(savedBet);
 		}

@@ -19,9 +19,7 @@ namespace Tests {
 		}
 
 		static int Spins(GameRun run){
-			lock( run.Server.Requests ){
-				return run.Server.Requests.Count(r => r.StartsWith("getSlotSpin"));
-			}
+			return run.Server.RequestsSoFar().Count(r => r.StartsWith("getSlotSpin"));
 		}
 
 		static void WaitCanSpin(GameRun run){

@@ -30,14 +30,14 @@ namespace Tests {
 				run.Server.Start(run.Port);
 				run.Do("click errInfo OnClickOK");
 				run.Wait(1);
-				Assert.Contains(run.Server.Requests, r => r.StartsWith("getLoadingInfo"));
+				Assert.Contains(run.Server.RequestsSoFar(), r => r.StartsWith("getLoadingInfo"));
 			}
 		}
 
 		[Fact]
 		public void ServerErrorsShowTheirText(){
 			using( GameRun run = AtLoginPanel() ){
-				run.Server.NextReply["getLoadingInfo"] = "<root><error id=\"20003\"/></root>";
+				run.Server.SetNextReply("getLoadingInfo", "<root><error id=\"20003\"/></root>");
 				run.Do("click LoginPanel OnClickGuestLogin");
 				run.Wait(1);
 				Assert.Equal("errInfo", run.Popup);

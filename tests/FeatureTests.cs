@@ -121,7 +121,7 @@ namespace Tests {
 				// Three free spins, none paid for; the skin and the music change.
 				WaitPopup(run, "FreeSpinEnd", 40f);
 				Assert.Equal(4, Spins(run));
-				Assert.Equal(3, run.Server.Requests.Count(r => r.StartsWith("getSlotSpin") && r.Contains("free=1")));
+				Assert.Equal(3, run.Server.RequestsSoFar().Count(r => r.StartsWith("getSlotSpin") && r.Contains("free=1")));
 				Assert.Equal("slotsFree", Get<UISprite>("GameView/BackGround").atlas.texture.name);
 				Assert.True(Playing("BGFreeMusic"));
 				Assert.Equal("3", Label("FreeSpinEnd/FreeTime"));

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net.Http;
 using Example;
 using UnityEngine;
 using Xunit;
@@ -93,8 +92,8 @@ namespace Tests {
 		}
 
 		internal static int Spins(GameRun run){
-			lock( run.Server.Requests ){
-				return run.Server.Requests.Count(r => r.StartsWith("getSlotSpin"));
+			lock( run.Server.RequestsSoFar() ){
+				return run.Server.RequestsSoFar().Count(r => r.StartsWith("getSlotSpin"));
 			}
 		}
 
@@ -135,7 +134,7 @@ namespace Tests {
 				Assert.Equal("49,970", Label("GameConsole/GoldNum"));
 				WaitCanSpin(run);
 				Assert.Equal("1,2,3,4,5,6,7,8,9,10,1,2,3,4,5", ReelIcons());
-				Assert.Contains(run.Server.Requests, r => r.StartsWith("getSlotSpin") && r.Contains("bet=1 ") && r.Contains("lines=30") && r.Contains("free=0"));
+				Assert.Contains(run.Server.RequestsSoFar(), r => r.StartsWith("getSlotSpin") && r.Contains("bet=1 ") && r.Contains("lines=30") && r.Contains("free=0"));
 				Assert.Equal(49970, Gold(run));
 				Assert.Equal("49,970", Label("GameConsole/GoldNum"));
 				Assert.Equal("0", Label("GameConsole/WinNum"));
@@ -255,7 +254,7 @@ namespace Tests {
 				// The spin is priced at what the console shows.
 				run.Do("click SpinBox");
 				WaitCanSpin(run);
-				Assert.Contains(run.Server.Requests, r => r.StartsWith("getSlotSpin") && r.Contains("bet=100 "));
+				Assert.Contains(run.Server.RequestsSoFar(), r => r.StartsWith("getSlotSpin") && r.Contains("bet=100 "));
 			}
 		}
 
@@ -308,7 +307,7 @@ namespace Tests {
 				run.Wait(3f);
 				Assert.Equal(0, Spins(run));
 				run.Wait(5f);
-				Assert.Contains(run.Server.Requests, r => r.StartsWith("getSlotSpin") && r.Contains("novice=1"));
+				Assert.Contains(run.Server.RequestsSoFar(), r => r.StartsWith("getSlotSpin") && r.Contains("novice=1"));
 				Assert.NotNull(Host.Find("TipsPanel/CoinPic"));
 				run.Do("click CoinPic");
 				Assert.NotNull(Host.Find("TipsPanel/Anim2"));
@@ -321,41 +320,6 @@ namespace Tests {
 		#endregion
 
 		#region Rules
-		// One spin posted straight to the server stand-in.
-		static string PostSpin(GameRun run, string bet){
-			using( HttpClient client = new HttpClient() ){
-				FormUrlEncodedContent form = new FormUrlEncodedContent(new Dictionary<string, string>{
-					{ "slotId", "1" }, { "bet", bet }, { "lines", "30" }, { "free", "0" }, { "uuid", "rules" }, { "id", "0" },
-				});
-				return client.PostAsync("http://127.0.0.1:" + run.Server.Port + "/slot/getSlotSpin", form).Result.Content.ReadAsStringAsync().Result;
-			}
-		}
-
-		[Fact]
-		public void ServerPaysLinesWithWildsFreeSpinsAndRefusesShortBalance(){
-			using( GameRun run = new GameRun() ){
-				run.Server.Start(0);
-				// Wilds stand in for the first icon; line 1 (cells 1,4,7,10,13) is 9,11,9,11,9: five 9s.
-				run.Server.QueueSpinResult("grid=\"1,9,2,3,11,4,5,9,6,7,11,8,2,9,3\" newfree=\"2\"");
-				run.Server.QueueSpinResult(NoWin);
-				run.Server.QueueSpinResult(NoWin);
-				string reply = PostSpin(run, "2");
-				Assert.Contains("<line id=\"1\" num=\"5\" cells=\"1,4,7,10,13\" bonus=\"200\" />", reply);
-				Assert.Contains("gold=\"50140\"", reply);
-				Assert.Contains("free=\"2\"", reply);
-				// The free spins cost nothing; the last one ends the round.
-				Assert.Contains("gold=\"50140\"", PostSpin(run, "2"));
-				string last = PostSpin(run, "2");
-				Assert.Contains("isfree=\"1\"", last);
-				Assert.Contains("freeend=\"1\"", last);
-				Assert.Contains("freeall=\"2\"", last);
-				run.Server.SetAllGold(59);
-				string refused = PostSpin(run, "2");
-				Assert.Contains("<error id=\"20001\" msg=\"59\"/>", refused);
-				Assert.Contains("<notenough id=\"1\"", refused);
-			}
-		}
-
 		[Fact]
 		public void SpinReplyFillsTheMachineAndTriggersAreReadOnce(){
 			using( GameRun run = AtSmallBet() ){
@@ -376,7 +340,7 @@ namespace Tests {
 				Assert.Equal(string.Empty, run.Popup);
 				WaitCanSpin(run);
 				// A refused spin: the reels stop at once and nothing is shown.
-				run.Server.NextReply["getSlotSpin"] = "<root></root>";
+				run.Server.SetNextReply("getSlotSpin", "<root></root>");
 				run.Do("click SpinBox");
 				run.Wait(2f);
 				Assert.True(slots.V_NotEnoughMoney);

@@ -38,7 +38,7 @@ namespace Tests {
 				run.Do("click LoginPanel OnClickFBLogin");
 				run.Wait(6);
 				Assert.Equal("Ann", run.DB.m_SettingDB.V_FBNickName);
-				Assert.Contains(run.Server.Requests, r => r.StartsWith("getLoadingInfo") && r.Contains("acc=Ann"));
+				Assert.Contains(run.Server.RequestsSoFar(), r => r.StartsWith("getLoadingInfo") && r.Contains("acc=Ann"));
 				Assert.Equal("Scence", Application.loadedLevelName);
 			}
 			FB.LocalUserName = name;
@@ -47,13 +47,13 @@ namespace Tests {
 		[Fact]
 		public void EmptyReplyShowsErrorAndOkAsksAgain(){
 			using( GameRun run = new GameRun() ){
-				run.Server.NextReply["getLoadingInfo"] = "<root></root>";
+				run.Server.SetNextReply("getLoadingInfo", "<root></root>");
 				run.Start(2);
 				Assert.Equal("errInfo", run.Popup);
 				Assert.Contains(run.DB.F_GetStrById(99999), run.Screen());
 				run.Do("click errInfo OnClickOK");
 				run.Wait(5);
-				Assert.Equal(2, run.Server.Requests.Count(r => r.StartsWith("getLoadingInfo")));
+				Assert.Equal(2, run.Server.RequestsSoFar().Count(r => r.StartsWith("getLoadingInfo")));
 				Assert.Equal("Scence", Application.loadedLevelName);
 			}
 		}
@@ -65,7 +65,7 @@ namespace Tests {
 				Assert.Equal("10001", run.DB.m_SettingDB.V_UsedUserId);
 			}
 			using( GameRun run = new GameRun(data).Start(3) ){
-				Assert.Contains(run.Server.Requests, r => r.StartsWith("getLoadingInfo") && r.Contains("id=10001"));
+				Assert.Contains(run.Server.RequestsSoFar(), r => r.StartsWith("getLoadingInfo") && r.Contains("id=10001"));
 				Assert.Equal("10001", run.DB.m_LvDB.V_UserId);
 			}
 		}

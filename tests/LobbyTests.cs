@@ -50,7 +50,7 @@ namespace Tests {
 		}
 
 		static int Count(GameRun run, string action){
-			return run.Server.Requests.Count(r => r.StartsWith(action + " "));
+			return run.Server.RequestsSoFar().Count(r => r.StartsWith(action + " "));
 		}
 
 		[Fact]
@@ -269,7 +269,6 @@ namespace Tests {
 		public void GetMoreGoldAdds2000Locally(){
 			using( GameRun run = ToLobby() ){
 				long gold = Gold(run);
-				int posts = run.Server.Requests.Count;
 				run.Do("click ScenceView OnClickGetMoreGold");
 				run.Wait(3);
 				Assert.Equal(gold + 2000, Gold(run));
@@ -293,7 +292,7 @@ namespace Tests {
 				run.Do("click SettingPanel OnClickFB");
 				run.Wait(8);
 				Assert.Equal(EM_AccoutStyle.FaceBook, run.DB.m_SettingDB.V_FBState);
-				Assert.Contains(run.Server.Requests, r => r.StartsWith("getLoadingInfo") && r.Contains("accType=1"));
+				Assert.Contains(run.Server.RequestsSoFar(), r => r.StartsWith("getLoadingInfo") && r.Contains("accType=1"));
 				Assert.Equal("Scence", Application.loadedLevelName);
 			}
 		}
@@ -362,7 +361,7 @@ namespace Tests {
 				Assert.Equal("InviteFriend", run.Popup);
 				run.Do("click InviteFriend OnClickOK");
 				run.Wait(1);
-				Assert.Contains(run.Server.Requests, r => r.StartsWith("fbInviteFriend") && r.Contains("aids=100000002,100000003"));
+				Assert.Contains(run.Server.RequestsSoFar(), r => r.StartsWith("fbInviteFriend") && r.Contains("aids=100000002,100000003"));
 				Assert.Equal(gold + 2000, Gold(run));
 				// The same friends again bring nothing more.
 				run.Do("click GoldGiftsFriendBox OnClickFriend");
@@ -373,7 +372,9 @@ namespace Tests {
 				Assert.Equal("SendGift", run.Popup);
 				run.Do("click SendGift OnClickOK");
 				run.Wait(1);
-				Assert.Contains(run.Server.Requests, r => r.StartsWith("sendFriendGift") && r.Contains("aids=100000002,100000003"));
+				// Choosing gift friends is switched off on Android (PhoneHelper.F_FBSendGift).
+				Assert.Equal(string.Empty, run.Popup);
+				Assert.DoesNotContain(run.Server.RequestsSoFar(), r => r.StartsWith("sendFriendGift"));
 			}
 		}
 

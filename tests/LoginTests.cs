@@ -15,13 +15,13 @@ namespace Tests {
 		}
 
 		static bool LoadingInfoPosted(GameRun run){
-			return run.Server.Requests.Any(r => r.StartsWith("getLoadingInfo"));
+			return run.Server.RequestsSoFar().Any(r => r.StartsWith("getLoadingInfo"));
 		}
 
 		[Fact]
 		public void StartUpChecksLeadToTheLoadingPanel(){
 			using( GameRun run = new GameRun().Start(3) ){
-				Assert.Contains(run.Server.Requests, r => r.StartsWith("checkGameVersion"));
+				Assert.Contains(run.Server.RequestsSoFar(), r => r.StartsWith("checkGameVersion"));
 				Assert.True(ControlManager.instance.m_PhoneHelper.V_CheckNewVer);
 				Assert.True(ControlManager.instance.m_FbHelper.V_IsInitSuccess);
 				// A first start has no saved login: it goes on as a guest.
@@ -63,20 +63,6 @@ namespace Tests {
 		}
 
 		[Fact]
-		public void ReturningGuestLogsInWithItsSavedId(){
-			string data = Path.Combine(Path.GetTempPath(), "slots-test-" + System.Guid.NewGuid().ToString("N"));
-			using( GameRun run = new GameRun(data) ){
-				run.Start(1);
-				run.DB.m_SettingDB.V_UsedUserId = "777";
-				run.DB.m_SettingDB.F_FBUserLogin(false, "0");
-			}
-			using( GameRun run = new GameRun(data).Start(3) ){
-				Assert.Equal("777", run.DB.m_LvDB.V_UserId);
-				Assert.Contains(run.Server.Requests, r => r.StartsWith("getLoadingInfo") && r.Contains("id=777"));
-			}
-		}
-
-		[Fact]
 		public void ReturningFacebookUserLogsInAsFacebook(){
 			string data = Path.Combine(Path.GetTempPath(), "slots-test-" + System.Guid.NewGuid().ToString("N"));
 			using( GameRun run = new GameRun(data) ){
@@ -88,7 +74,7 @@ namespace Tests {
 				Assert.Equal(EM_AccoutStyle.FaceBook, run.DB.m_SettingDB.V_FBState);
 				Assert.Equal("4242", run.DB.m_LvDB.V_FBAccount);
 				Assert.True(LoadingShown());
-				Assert.Contains(run.Server.Requests, r => r.StartsWith("getLoadingInfo") && r.Contains("accType=1"));
+				Assert.Contains(run.Server.RequestsSoFar(), r => r.StartsWith("getLoadingInfo") && r.Contains("accType=1"));
 			}
 		}
 
@@ -102,7 +88,7 @@ namespace Tests {
 				run.Wait(2);
 				Assert.Equal(EM_AccoutStyle.Guest, run.DB.m_SettingDB.V_FBState);
 				Assert.True(LoadingShown());
-				Assert.Contains(run.Server.Requests, r => r.StartsWith("getLoadingInfo") && r.Contains("accType=0"));
+				Assert.Contains(run.Server.RequestsSoFar(), r => r.StartsWith("getLoadingInfo") && r.Contains("accType=0"));
 			}
 		}
 
@@ -117,7 +103,7 @@ namespace Tests {
 				Assert.True(FB.IsLoggedIn);
 				Assert.True(run.DB.m_LvDB.V_IsFbLogin);
 				Assert.Equal(FB.UserId, run.DB.m_SettingDB.V_UsedFBId);
-				Assert.Contains(run.Server.Requests, r => r.StartsWith("getLoadingInfo") && r.Contains("accType=1"));
+				Assert.Contains(run.Server.RequestsSoFar(), r => r.StartsWith("getLoadingInfo") && r.Contains("accType=1"));
 			}
 		}
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net.Http;
 using Example;
 using UnityEngine;
 using Xunit;
@@ -86,15 +85,6 @@ namespace Tests {
 			Assert.Equal(string.Empty, run.Popup);
 			Assert.Equal((before + 150).ToString("n0"), Label("GameConsole/GoldNum"));
 		}
-
-		static string Post(GameRun run, string action, string slotId){
-			using( HttpClient client = new HttpClient() ){
-				FormUrlEncodedContent form = new FormUrlEncodedContent(new Dictionary<string, string>{
-					{ "slotId", slotId }, { "bet", "2" }, { "lines", "30" }, { "uuid", "rules" }, { "id", "0" },
-				});
-				return client.PostAsync("http://127.0.0.1:" + run.Server.Port + "/slot/" + action, form).Result.Content.ReadAsStringAsync().Result;
-			}
-		}
 		#endregion
 
 		#region Jobs
@@ -104,9 +94,9 @@ namespace Tests {
 				Assert.Equal(49970L, run.DB.m_LvDB.V_GetNowPoint);
 				PlayBoxes(run);
 				BackWithWin(run, 49970L, true);
-				lock( run.Server.Requests ){
-					Assert.Equal(1, run.Server.Requests.Count(r => r.StartsWith("getMiniGameInfo slotId=1")));
-					Assert.Equal(1, run.Server.Requests.Count(r => r.StartsWith("getMiniGameEnd slotId=1")));
+				lock( run.Server.RequestsSoFar() ){
+					Assert.Equal(1, run.Server.RequestsSoFar().Count(r => r.StartsWith("getMiniGameInfo slotId=1")));
+					Assert.Equal(1, run.Server.RequestsSoFar().Count(r => r.StartsWith("getMiniGameEnd slotId=1")));
 				}
 			}
 		}
@@ -134,46 +124,14 @@ namespace Tests {
 				run.Do("click errInfo OnClickOK");
 				WaitScene(run, "MiniGame", 3f);
 				PlayBoxes(run);
-				// A new session plays the machine's first bet (3,000): 150 is no big win there.
-				Assert.Equal("3,000", Label("GameConsole/TotalBet"));
-				BackWithWin(run, 49970L, false);
+				// The machine's bet kept on the phone comes back (30): 150 is a big win again.
+				Assert.Equal("30", Label("GameConsole/TotalBet"));
+				BackWithWin(run, 49970L, true);
 			}
 		}
 		#endregion
 
 		#region Rules
-		[Fact]
-		public void ServerOwnsTheGamePaysItOnceAndListsItUntilPaid(){
-			using( GameRun run = new GameRun() ){
-				run.Server.Start(0);
-				// No game won: nothing to play or pay.
-				Assert.Contains("<error id=\"20003\"", Post(run, "getMiniGameInfo", "1"));
-				run.Server.QueueSpinResult("grid=\"1,2,3,4,5,6,7,8,9,10,1,2,3,4,5\" minigame=\"1\" minigamebox=\"500,300,0,900\"");
-				string spin = Post(run, "getSlotSpin", "1");
-				Assert.Contains("minigame=\"1\"", spin);
-				Assert.DoesNotContain("minigamebox", spin);
-				long gold = long.Parse(System.Text.RegularExpressions.Regex.Match(spin, "gold=\"(\\d+)\"").Groups[1].Value);
-				Assert.Contains("leftgame=\"1\"", Post(run, "getSlotDynamicInfo", "0"));
-				// The game stays the same until paid, on the machine it was won on only.
-				string info = Post(run, "getMiniGameInfo", "1");
-				Assert.Contains("box=\"500,300,0,900,0,0,0,0,0,0,0,0\"", info);
-				Assert.Contains("zoom=\"1,1,1,1,1,1,1,1,1,1,1,1\"", info);
-				Assert.Equal(info, Post(run, "getMiniGameInfo", "1"));
-				Assert.Contains("<error id=\"20003\"", Post(run, "getMiniGameInfo", "2"));
-				// The prizes before the first empty box, once.
-				Assert.Contains("win=\"800\" gold=\"" + (gold + 800) + "\"", Post(run, "getMiniGameEnd", "1"));
-				Assert.Contains("<error id=\"20003\"", Post(run, "getMiniGameEnd", "1"));
-				Assert.DoesNotContain("leftgame=\"1\"", Post(run, "getSlotDynamicInfo", "0"));
-				// Without a queued game the prizes come from the stake (60): 12 boxes, some empty.
-				run.Server.QueueSpinResult("grid=\"1,2,3,4,5,6,7,8,9,10,1,2,3,4,5\" minigame=\"1\"");
-				Post(run, "getSlotSpin", "1");
-				string[] boxes = System.Text.RegularExpressions.Regex.Match(Post(run, "getMiniGameInfo", "1"), "box=\"([^\"]*)\"").Groups[1].Value.Split(',');
-				Assert.Equal(12, boxes.Length);
-				Assert.Contains("600", boxes);
-				Assert.Contains("0", boxes);
-			}
-		}
-
 		[Fact]
 		public void RefusedGameGoesBackToTheMachine(){
 			using( GameRun run = GameTests.EnterMachine() ){

@@ -132,7 +132,7 @@ namespace Tests {
 				Dictionary<int, HashSet<string>> seen = new Dictionary<int, HashSet<string>>();
 				for( int i = 0; i < 150 && run.Popup != "FreeSpinEnd"; i++ ){
 					run.Wait(0.1f);
-					int spins = run.Server.Requests.Count(r => r.StartsWith("getSlotSpin"));
+					int spins = run.Server.RequestsSoFar().Count(r => r.StartsWith("getSlotSpin"));
 					if( !seen.ContainsKey(spins) ){
 						seen[spins] = new HashSet<string>();
 					}

@@ -18,11 +18,11 @@ public static class FB
 	/// <summary>Name of the local user; the host or a test may set it.</summary>
 	public static string LocalUserName = System.Environment.GetEnvironmentVariable("SLOTS_FB_USER_NAME") ?? "Local Player";
 
-	/// <summary>Friends the player picks in the request dialog when a request names nobody (env
-	/// SLOTS_FB_FRIENDS, comma-separated ids); the host or a test may set it.</summary>
 	/// <summary>Names of the pages the local user likes (env SLOTS_FB_LIKES, comma list); a test may set it.</summary>
 	public static string[] LikedPages = (System.Environment.GetEnvironmentVariable("SLOTS_FB_LIKES") ?? string.Empty).Split(new char[] { ',' }, System.StringSplitOptions.RemoveEmptyEntries);
 
+	/// <summary>The local user's friends, also those picked in the request dialog when a request names
+	/// nobody (env SLOTS_FB_FRIENDS, comma-separated ids); the host or a test may set it.</summary>
 	public static string[] PickedFriends = (System.Environment.GetEnvironmentVariable("SLOTS_FB_FRIENDS") ?? "100000002,100000003").Split(new char[] { ',' }, System.StringSplitOptions.RemoveEmptyEntries);
 
 	static string s_UserId = string.Empty;
@@ -125,7 +125,7 @@ public static class FB
 		FBRunner.Later(delegate { Answer(callback, text, null); });
 	}
 
-	// The local user with the fields asked for (id, name, first_name, friends: none); without a field
+	// The local user with the fields asked for (id, name, first_name, friends: the picked friends); without a field
 	// list, id, name and first_name.
 	static Dictionary<string, object> Me(string fields)
 	{
@@ -160,7 +160,10 @@ public static class FB
 			case "first_name": me["first_name"] = LocalUserName.Split(' ')[0]; break;
 			case "friends":
 				Dictionary<string, object> friends = new Dictionary<string, object>();
-				friends["data"] = new List<object>();
+				List<object> data = new List<object>();
+				foreach (string friend in PickedFriends)
+					data.Add(new Dictionary<string, object> { { "id", friend }, { "first_name", "Friend" + friend.Substring(friend.Length - 1) } });
+				friends["data"] = data;
 				me["friends"] = friends;
 				break;
 			}

@@ -139,10 +139,10 @@ namespace GameServer
 		}
 		#endregion
 
-		#region Spin results (to be filled)
+		#region Spin results
 		readonly Queue<string> m_SpinQueue = new Queue<string>();
 
-		/// <summary>Queues a spin result for the spin action (not answered yet): the grid and the feature
+		/// <summary>Queues a spin result for the spin action: the grid and the feature
 		/// fields its reply will carry. Also reachable as POST /admin/queueSpin with the field result.</summary>
 		public void QueueSpinResult(string result)
 		{
@@ -353,8 +353,21 @@ namespace GameServer
 		// The answer of each action; the lobby's and the machine's are added in their own files.
 		readonly Dictionary<string, Func<Dictionary<string, string>, string>> m_Actions = new Dictionary<string, Func<Dictionary<string, string>, string>>();
 
-		/// <summary>The next reply to an action, given by a test's call (an empty root, an error element...).</summary>
-		public readonly Dictionary<string, string> NextReply = new Dictionary<string, string>();
+		// The next reply to an action, given by a test's call (an empty root, an error element...).
+		readonly Dictionary<string, string> m_NextReply = new Dictionary<string, string>();
+
+		public void SetNextReply(string action, string reply)
+		{
+			lock (m_Lock)
+				m_NextReply[action] = reply;
+		}
+
+		/// <summary>A copy of the requests so far, taken while the server goes on logging.</summary>
+		public List<string> RequestsSoFar()
+		{
+			lock (Requests)
+				return new List<string>(Requests);
+		}
 
 		partial void AddLobbyActions();
 
@@ -374,9 +387,9 @@ namespace GameServer
 					AddMiniGameActions();
 				}
 				string next;
-				if (NextReply.TryGetValue(action, out next))
+				if (m_NextReply.TryGetValue(action, out next))
 				{
-					NextReply.Remove(action);
+					m_NextReply.Remove(action);
 					return next;
 				}
 				Func<Dictionary<string, string>, string> answer;
