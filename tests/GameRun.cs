@@ -14,7 +14,11 @@ namespace Tests {
 		public readonly string DataPath;
 		int m_Port;
 
+		// A data folder of its own goes with the run; one given by the test is kept for its next run.
+		readonly bool m_OwnData;
+
 		public GameRun(string dataPath = null){
+			m_OwnData = dataPath == null;
 			DataPath = dataPath ?? Path.Combine(Path.GetTempPath(), "slots-test-" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(DataPath);
 			EngineHost.Reset();
@@ -60,6 +64,12 @@ namespace Tests {
 		public void Dispose(){
 			EngineHost.Reset();
 			Server.Stop();
+			if( m_OwnData ){
+				try {
+					Directory.Delete(DataPath, true);
+				} catch( IOException ) {
+				}
+			}
 		}
 	}
 }

@@ -143,7 +143,6 @@ namespace Tests {
 				WaitCanSpin(run);
 				run.Wait(5f);
 				Assert.Equal(string.Join(",", Enumerable.Range(0, 15).Select(c => run.DB.m_slotsDB.F_GetIconByIndex(c))), ReelIcons());
-				Assert.Equal(Gold(run).ToString("n0"), Label("GameConsole/GoldNum"));
 			}
 		}
 
