@@ -120,10 +120,8 @@ public class UserInitMgr : ViewBase, EventHandler {
 	#region FB初始化
 	void CallFBInit () {
 
+		// Counted once, from OnInitComplete; FBHelper's timeout calls back if the SDK does not.
 		m_ControlMgr.m_FbHelper.FB_CallFBInit(OnInitComplete);
-		// Set right away as well as in the callback, so FB init counts once even if the callback
-		// never comes.
-		m_CheckFBFinsh = true;
 	}
 	
 	void OnInitComplete(string xml) {

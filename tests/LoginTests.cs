@@ -53,6 +53,10 @@ namespace Tests {
 				run.Server.Version = "9.0";
 				run.Start(2);
 				Assert.Equal("NewVersionUpdate", run.Popup);
+				// Left open past FBHelper's 8 s timeout, the start waits for the answer.
+				run.Wait(9);
+				Assert.Equal("NewVersionUpdate", run.Popup);
+				Assert.False(LoadingInfoPosted(run));
 				run.Do("click NewVersionUpdate OnClickYes");
 				Assert.Contains(EngineHost.OpenedUrls, u => u.EndsWith("/update"));
 				// Closing it lets the start go on.

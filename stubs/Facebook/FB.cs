@@ -3,8 +3,8 @@
 // SLOTS_FB_USER_NAME), and API / AppRequest answer from what they were given (a request to nobody: the
 // friends picked in the dialog, FB.PickedFriends; the liked pages, FB.LikedPages; an API call's form, such as
 // a wall post, is printed and kept in FB.LastFormData). The session is kept on
-// the phone (a file in the data folder) and Init brings it back, as the SDK does with its token. Init
-// answers at once; the other callbacks run on the next frame.
+// the phone (a file in the data folder) and Init brings it back, as the SDK does with its token. The
+// callbacks, Init's too, run on the next frame, as the SDK answers later.
 using System.Collections.Generic;
 using System.IO;
 using Facebook.MiniJSON;
@@ -39,7 +39,7 @@ public static class FB
 		Log("Init");
 		s_UserId = File.Exists(SessionFile) ? File.ReadAllText(SessionFile).Trim() : string.Empty;
 		if (onInitComplete != null)
-			onInitComplete();
+			FBRunner.Later(delegate { onInitComplete(); });
 	}
 
 	public static void Login(string scope, FacebookDelegate callback)
