@@ -57,13 +57,23 @@ namespace Example {
 				}
 				EngineHost.Run(seconds);
 				break;
+			case "alert":
+				// As a caller of AlertMgr opens a popup: its style, then the rest of the line as the parameter.
+				EM_AlertStyle style;
+				if( words.Length < 2 || !Enum.TryParse(words[1], out style) ){
+					print("usage: alert STYLE [PARAM]");
+					break;
+				}
+				ControlManager.instance.m_AlertMgr.F_ShowAlert(style, words.Length > 2 ? string.Join(" ", words, 2, words.Length - 2) : string.Empty);
+				EngineHost.Run(EngineHost.FrameStep);
+				break;
 			case "screen":
 				print(Screen());
 				break;
 			case "quit":
 				return false;
 			default:
-				print("commands: click PATH [METHOD [ARG]], press PATH, release PATH, key Escape, shake X Y Z, wait SECONDS, screen, quit");
+				print("commands: click PATH [METHOD [ARG]], press PATH, release PATH, key Escape, shake X Y Z, alert STYLE [PARAM], wait SECONDS, screen, quit");
 				break;
 			}
 			return !EngineHost.QuitRequested;

@@ -26,6 +26,12 @@ public class ErrInfo_pre : ViewBase, AlertHandler, EventHandler
         InfoLab.text = m_ControlMgr.m_DBMgr.F_GetStrById(m_TextId);
         OkBtnLab.text = "OK";
 
+        // The bet a machine needs, which MissionBox_pre keeps in V_HighRoller.
+        if (m_TextId == (int)EM_ErrType.LevelBetErr)
+        {
+            InfoLab.text = string.Format(InfoLab.text, m_ControlMgr.m_DBMgr.m_LvDB.V_HighRoller.ToString("n0"));
+        }
+
         // For maintenance the version check keeps the server's own text and button.
         if (m_TextId == (int)EM_ErrType.NetConnectAgain && m_ControlMgr.m_PhoneHelper.V_MaintainText != string.Empty)
         {

@@ -253,6 +253,7 @@ public class MissionDB : DataBase
 				MissionInfo info = new MissionInfo();
 				info.Id = -1 - i;//never matches a server id
 				info.IsCome = true;
+				info.islcok = true;//no download state, and a tap starts no download
 				info.name = node.GetAttribute("name");
 				info.ComeIcon = node.GetAttribute("icon");
 				m_ComeList.Add(info);

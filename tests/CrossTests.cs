@@ -121,7 +121,7 @@ namespace Tests {
 		[Fact]
 		public void MessageBoxShowsTitleAndText(){
 			using( GameRun run = new GameRun().Start(0.05f) ){
-				ControlManager.instance.m_AlertMgr.F_ShowAlert(EM_AlertStyle.MessageBox, "Hello^World");
+				run.Do("alert MessageBox Hello^World");
 				run.Wait(0.1f);
 				string screen = run.Screen();
 				Assert.Contains(": Hello", screen);
@@ -134,7 +134,7 @@ namespace Tests {
 		[Fact]
 		public void SpinnerTurnsAndStaysOpen(){
 			using( GameRun run = new GameRun().Start(0.05f) ){
-				ControlManager.instance.m_AlertMgr.F_ShowAlert(EM_AlertStyle.LoadingAnim);
+				run.Do("alert LoadingAnim");
 				run.Wait(1);
 				Assert.Equal("LoadingAnim", run.Popup);
 				Assert.NotEqual(0f, Example.Host.Find("LoadingAnim").transform.localEulerAngles.z);
@@ -144,7 +144,7 @@ namespace Tests {
 		[Fact]
 		public void VideoCoinsShowTheNoOfferPanel(){
 			using( GameRun run = new GameRun().Start(0.05f) ){
-				ControlManager.instance.m_AlertMgr.F_ShowAlert(EM_AlertStyle.NotEnoughCoinsAd);
+				run.Do("alert NotEnoughCoinsAd");
 				run.Wait(0.1f);
 				MoneyNotEnoughAd_pre ad = Example.Host.Find("NotEnoughCoinsAd").GetComponent<MoneyNotEnoughAd_pre>();
 				Assert.True(ad.MoneyNotEnoughNoOffer.activeSelf);

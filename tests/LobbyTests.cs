@@ -105,7 +105,7 @@ namespace Tests {
 				run.Wait(0.1f);
 				run.Do("click Mission_0");
 				Assert.Equal("errInfo", run.Popup);
-				Assert.Contains("Reach a bet of", run.Screen());
+				Assert.Contains("Reach a bet of 5,000 to play it.", run.Screen());
 				Assert.Equal(5000, run.DB.m_LvDB.V_HighRoller);
 				run.Do("click errInfo OnClickOK");
 				pharaoh.MinBet = 0f;
@@ -145,6 +145,12 @@ namespace Tests {
 				Assert.True(File.Exists(pack));
 				Assert.False(res.V_IsDownFile);
 				Assert.False(Example.Host.Find("Mission_1/DownObj") != null);
+				// A coming-soon tile (Volcano) shows no download after one, and a tap offers none.
+				run.Do("click MissionGroup_0 OnClickUp");
+				Assert.Null(Example.Host.Find("Mission_13/DownObj"));
+				run.Do("click Mission_13");
+				Assert.Equal(string.Empty, run.Popup);
+				run.Do("click MissionGroup_2 OnClickDown");
 				// While a pack downloads no other starts.
 				res.V_IsDownFile = true;
 				res.V_DownLoadName = "Ocean";
