@@ -34,6 +34,7 @@ namespace Example {
 			Finish(bar.MiniMove, bar.gameObject, "OnEndMove", 1f);
 			Finish(bar.MajorMove, bar.gameObject, string.Empty, 1f);
 			Finish(bar.GrandMove, bar.gameObject, string.Empty, 1f);
+			bar.GrandMinBetLab.transform.parent = bar.GrandMinBet.transform;
 			bar.GrandMinBet.SetActive(false);
 		}
 		#endregion

@@ -37,6 +37,12 @@ namespace Example {
 		static partial void SetUpGameAlert(EM_AlertStyle style, GameObject prefab){
 			SetUpFeatureAlert(style, prefab);
 			switch( style ){
+			case EM_AlertStyle.RaceEndIsWin:
+				// The result shows only the layout its rank needs.
+				EndHasBonus_pre raceEnd = prefab.GetComponent<EndHasBonus_pre>();
+				raceEnd.First.SetActive(false);
+				raceEnd.Second.SetActive(false);
+				break;
 			case EM_AlertStyle.SpecRuleShow:
 				// After 4 s the card fades out, and the fade's end closes it.
 				TweenAlpha hide = prefab.GetComponent<ShowSpecRule_pre>().HideAnim;
@@ -76,8 +82,8 @@ namespace Example {
 				// The pick tiles, and the result screen that tells the popup when it is done.
 				SpinBonusNew_pre pick = prefab.GetComponent<SpinBonusNew_pre>();
 				GameObject tile = Child(Child(prefab, "Prefabs", false), "SelectShowNum", true);
-				tile.AddComponent<SpinBonusBtnNew_pre>();
-				tile.AddComponent<BoxCollider>();
+				// The tile's own collider, which a pick switches off.
+				tile.AddComponent<SpinBonusBtnNew_pre>().ClickBox = tile.AddComponent<BoxCollider>();
 				pick.Pre_SelectShowNum = tile;
 				pick.EndGameObj = Child(prefab, "SpinBonusEnd", false).AddComponent<SpinBonueEnd_pre>();
 				EngineHost.FillBlanks(prefab);

@@ -89,6 +89,12 @@ namespace Example {
 				print("no active object " + words[1]);
 				return;
 			}
+			BoxCollider box = obj.GetComponent<BoxCollider>();
+			if( box != null && !box.enabled ){
+				// A disabled collider takes no touch.
+				print(words[1] + " takes no touch");
+				return;
+			}
 			if( arg == null ){
 				obj.SendMessage(method, SendMessageOptions.DontRequireReceiver);
 			}else{

@@ -568,11 +568,12 @@ public enum EM_AdVideoTypeRet
 }
 
 /// <summary>
-/// The wild icon's id (EM_SoltsIconInfo 11).
+/// The wild icon's id (EM_SoltsIconInfo 11), as a number so that Wild.ToString() is the icon text
+/// F_GetIconByIndex gives.
 /// </summary>
-public enum EM_WildIconType
+public static class EM_WildIconType
 {
-	Wild = 11,
+	public const int Wild = 11;
 }
 
 /// <summary>

@@ -161,6 +161,9 @@ namespace Tests {
 			using( GameRun run = EnterMachine(before: r => r.Server.StartLevel = 5, machine: "Dragon") ){
 				run.Wait(5f);
 				Assert.Equal("8", Label("JackPotBar/MiniGo"));
+				// From the highest bet (levels 2 and 3 opened 200 and 500) down to 100.
+				run.Do("click MinBox");
+				run.Do("click MinBox");
 				Assert.Equal("3,000", Label("GameConsole/TotalBet"));
 				// Three jackpot symbols fill all three tiers at this bet: one popup a tier.
 				run.Server.QueueSpinResult(NoWin + " jpcells=\"1,4,7\"");
@@ -179,6 +182,8 @@ namespace Tests {
 				Assert.Equal("0", Label("JackPotBar/MiniGo"));
 				Assert.Equal("0", Label("JackPotBar/GrandGo"));
 				// Below the minimum bet (60) Grand is off: its hint shows and it does not move on.
+				run.Do("click AddBox");
+				run.Do("click AddBox");
 				run.Do("click AddBox");
 				Assert.NotNull(Host.Find("JackPotBar/GrandMinBet"));
 				run.Server.QueueSpinResult(NoWin + " jpcells=\"1,4,7\"");
@@ -247,6 +252,7 @@ namespace Tests {
 				SpinTo(run, NoWin, "PlayerLvUp");
 				Assert.Equal("3", Label("PlayerLvUp/LvNum"));
 				Assert.Equal("5,000", Label("PlayerLvUp/BonusNum"));
+				Assert.Equal("New bet: 500", Label("PlayerLvUp/BetNUm"));
 				run.Do("click PlayerLvUp OnClickShowBonus");
 				WaitPopup(run, "OpenNewMission", 6f);
 				Assert.Equal(52000, Gold(run));
@@ -314,6 +320,8 @@ namespace Tests {
 		public void LowBalanceNoticeDropsTheBet(){
 			using( GameRun run = EnterMachine(before: r => r.Server.StartLevel = 5) ){
 				run.Wait(5f);
+				run.Do("click MinBox");
+				run.Do("click MinBox");
 				Assert.Equal("3,000", Label("GameConsole/TotalBet"));
 				run.Server.SetAllGold(3500);
 				SpinTo(run, NoWin, "MoneyNotEnough", 5f);

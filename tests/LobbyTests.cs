@@ -261,7 +261,16 @@ namespace Tests {
 				Assert.Equal(0, Count(run, "checkBuyItem"));
 				run.Do("click ShopPayEnd OnClickOK");
 
+				// A purchase the server's check refuses (stu 0) pays nothing.
+				run.Do("click DataMgr BuyItemInfo_CallBack {\"ret\":\"true\",\"code\":\"2\",\"desc\":\"coins_6\",\"sign\":\"forged\"}");
+				run.Wait(1);
+				Assert.Equal(1, Count(run, "checkBuyItem"));
+				Assert.Contains("The purchase did not go through.", run.Screen());
+				Assert.Equal(gold, Gold(run));
+				run.Do("click ShopPayEnd OnClickOK");
+
 				AndroidBridge.PayAnswerForTests = true;
+				run.Server.PayCheckForTests = true;
 				run.Do("click GoldGiftsFriendBox OnClickBuy");
 				run.Wait(1);
 				run.Do("click Shop OnClickBuy");

@@ -78,13 +78,16 @@ namespace Tests {
 		public void ChangeWildShootsWildsOntoTheCells(){
 			using( GameRun run = EnterMachine("Wonder") ){
 				// Cells 4 and 9 turn wild; line 1 (cells 1,4,7) pays three 5s with the wild.
-				HashSet<string> flying = new HashSet<string>();
+				HashSet<string> flying = new HashSet<string>(), changing = new HashSet<string>();
 				Spin(run, "grid=\"1,5,2,3,11,4,6,5,7,11,2,8,9,10,3\" changewild=\"4,9\"", () => {
 					foreach( ShootWild_pre shot in Host.Find("SlotsReward").GetComponentsInChildren<ShootWild_pre>() ){
 						flying.Add(shot.name);
 					}
+					changing.UnionWith(Effects<UISprite>("ChangeIconSpr").Select(s => s.transform.parent.name));
 				});
 				Assert.Equal(new HashSet<string>{ "wildAnimShoot_4", "wildAnimShoot_9" }, flying);
+				// The wild icons (11) on the grid start the change with its sheet.
+				Assert.Equal(new HashSet<string>{ "wildAnim_4", "wildAnim_9" }, changing);
 				Assert.Empty(Host.Find("SlotsReward").GetComponentsInChildren<ShootWild_pre>());
 				// The landed wilds stay with their burst until the next spin.
 				foreach( string cell in new[]{ "wildAnim_4", "wildAnim_9" } ){

@@ -36,6 +36,10 @@ namespace GameServer
 		/// <summary>host:port of the FTP server holding the resource packs (slot downurl).</summary>
 		public string Ftp = "127.0.0.1:2121";
 
+		/// <summary>The stand-in cannot ask the store: checkBuyItem refuses every purchase (stu 0) unless a
+		/// test's own call sets this, as AndroidBridge.PayAnswerForTests does for the billing plug-in.</summary>
+		public bool PayCheckForTests;
+
 		/// <summary>The data file; read at Start.</summary>
 		public string DataFile = Path.Combine(AppContext.BaseDirectory, "Data", "data.xml");
 		#endregion
@@ -483,7 +487,7 @@ namespace GameServer
 			node.SetAttribute("cutexpup", ExpInLevel(player.Lv).ToString());
 			node.SetAttribute("isfb", player.FirstFb ? "1" : "0");
 			node.SetAttribute("isfblike", player.FbLike ? "1" : "0");
-			node.SetAttribute("bet", start.GetAttribute("bet"));
+			node.SetAttribute("bet", BetsAt(player.Lv));
 			node.SetAttribute("stu", "0");
 			node.SetAttribute("dailyBonus", start.GetAttribute("dailyBonus"));
 			node.SetAttribute("days", player.Days.ToString());

@@ -430,9 +430,20 @@ namespace GameServer
 			reply.Append(" pay=\"").Append(ClaimGold).Append('"');
 			reply.Append(" lvbonus=\"").Append(bonus).Append('"');
 			reply.Append(" openLevel=\"").Append(Esc(openLevel)).Append('"');
-			reply.Append(" bet=\"").Append(Esc(start.GetAttribute("bet"))).Append('"');
+			reply.Append(" bet=\"").Append(Esc(BetsAt(player.Lv))).Append('"');
 			reply.Append("/></root>");
 			return reply.ToString();
+		}
+
+		// The bets open at a level: the data file's start bets, then one of its levelbet a level above 1.
+		string BetsAt(int lv)
+		{
+			XmlElement start = (XmlElement)m_Data.DocumentElement.SelectSingleNode("player");
+			List<string> bets = new List<string>(start.GetAttribute("bet").Split(','));
+			string[] more = start.GetAttribute("levelbet").Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+			for (int i = 0; i < more.Length && i < lv - 1; i++)
+				bets.Add(more[i]);
+			return string.Join(",", bets);
 		}
 		#endregion
 

@@ -216,17 +216,16 @@ namespace GameServer
 		#endregion
 
 		#region Statistics, VIP, shop
-		// The next level's exp still needed, its coins (1000 a level) and its bet (the data file's bets
-		// open one a level).
+		// The next level's exp still needed, its coins (1000 a level) and its highest bet (BetsAt).
 		string GetSelfLog(Dictionary<string, string> fields)
 		{
 			Player player = FindPlayer(fields);
-			string[] bets = ((XmlElement)m_Data.DocumentElement.SelectSingleNode("player")).GetAttribute("bet").Split(',');
+			string[] bets = BetsAt(player.Lv + 1).Split(',');
 			long next = TotalExpUpTo(player.Lv) + ExpInLevel(player.Lv) - player.Exp;
 			XmlDocument reply;
 			Add(Root(out reply), "log", "highwin", player.HighWin, "highratio", player.HighRatio, "freespin", player.FreeSpins,
 				"minigame", player.MiniGames, "nextexp", next, "nextbonus", 1000 * (player.Lv + 1),
-				"nextbet", bets[Math.Min(player.Lv, bets.Length - 1)], "racewin", player.RaceWin);
+				"nextbet", bets[bets.Length - 1], "racewin", player.RaceWin);
 			return Xml(reply);
 		}
 
@@ -250,7 +249,7 @@ namespace GameServer
 			XmlElement item = (XmlElement)m_Data.DocumentElement.SelectSingleNode("shop/item[@pid='" + Get(fields, "pid", string.Empty).Replace("'", string.Empty) + "']");
 			XmlDocument reply;
 			XmlElement root = Root(out reply);
-			if (item == null || Get(fields, "token", string.Empty) == string.Empty)
+			if (item == null || !PayCheckForTests || Get(fields, "token", string.Empty) == string.Empty)
 			{
 				Add(root, "pay", "stu", 0, "gold", player.Gold);
 				return Xml(reply);
