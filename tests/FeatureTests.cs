@@ -225,6 +225,10 @@ namespace Tests {
 				run.Wait(3f);
 				run.Do("click SpinBonusNew/new_4");
 				run.Wait(1.5f);
+				// A picked tile takes no second pick.
+				run.Do("click SpinBonusNew/new_4");
+				run.Wait(1.5f);
+				Assert.Equal("1", Label("SpinBonusNew/LifeText"));
 				run.Do("click SpinBonusNew/new_0");
 				run.Wait(4.5f);
 				Assert.Equal("300", Label("SpinBonusEnd/WinNum"));
