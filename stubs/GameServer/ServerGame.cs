@@ -418,7 +418,6 @@ namespace GameServer
 				}
 				player.Gold += bonus;
 			}
-			XmlElement start = (XmlElement)m_Data.DocumentElement.SelectSingleNode("player");
 			long levelStart = TotalExpUpTo(player.Lv);
 			StringBuilder reply = new StringBuilder("<root><player");
 			reply.Append(" gold=\"").Append(player.Gold).Append('"');
