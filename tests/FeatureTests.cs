@@ -198,7 +198,10 @@ namespace Tests {
 
 		[Fact]
 		public void CollectionBarFillsAndPaysItsBonus(){
-			using( GameRun run = AtSmallBet("Jungle", 2) ){
+			using( GameRun run = AtSmallBet("Jungle", 3) ){
+				// Filled on entry at level 3's highest bet, 500: the machine's iconbet holds every bet.
+				Assert.Equal("0", Label("DiamondBar/NowDiamond"));
+				Assert.Equal("5000", Label("DiamondBar/Bonus"));
 				run.Server.QueueSpinResult("grid=\"16,2,3,4,5,6,7,8,9,10,1,2,3,4,5\" diamond=\"0\" iconnow=\"9\"");
 				run.Do("click SpinBox");
 				run.Wait(6f);
