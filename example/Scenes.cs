@@ -91,6 +91,10 @@ namespace Example {
 			}
 
 			dataMgr.AddComponent<PhoneHelper>().m_CheckVerAdd = CheckVerAdd;
+			// ResHelper's FTP login: the pack server's account.
+			ResHelper resHelper = dataMgr.AddComponent<ResHelper>();
+			resHelper.m_FtpUserName = GameServer.FtpHost.User;
+			resHelper.m_FtpPassWord = GameServer.FtpHost.Password;
 
 			// The on-screen debug console: a label template cloned into a grid.
 			DebugManger debug = Child(dataMgr, "DebugConsole", true).AddComponent<DebugManger>();

@@ -66,6 +66,8 @@ public class CastMgr : MonoBehaviour
 		// "casting" message arrives.
 		JavaCallBack("remove");
 		StartCast();
+		// The first frame compares with the reading at start, not with zero (gravity reads about one).
+		old_v = Input.acceleration;
 	}
 
 	private void StartCast()

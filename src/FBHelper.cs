@@ -49,6 +49,7 @@ public class FBHelper : ViewBase {
 		// Timing starts here; if it runs out the caller is still called back, with V_IsInitSuccess
 		// false.
 		m_StartInit = true;
+		m_FBCount = 0;
 	}
 	
 	//初始化结果回调
@@ -237,8 +238,8 @@ public class FBHelper : ViewBase {
 			dict = (Dictionary<string, object>)Datas[i];
 			
 			itemName = (string)dict["name"];
-			// The page name has its spaces removed and is lowercased before the compare, which can
-			// match more than once.
+			// The page name has its spaces removed and is lowercased before the compare; the first
+			// match asks for the bonus.
 			itemName =  itemName.Replace(" ",string.Empty);
 			itemName = itemName.ToLower();
 			
@@ -247,6 +248,7 @@ public class FBHelper : ViewBase {
 				//请求服务器加金币
 				
 				m_ControlMgr.m_DBMgr.m_LvDB.F_GetUserFBLikeBonus();
+				break;
 			}
 		}
 		
@@ -257,6 +259,7 @@ public class FBHelper : ViewBase {
 	// 请求fb的信息
 	public void FB_GetUserNickNameAndFriend(NetManager.RequestCallbackStringTable CompleteCallBack){
 		m_StartNick = true;
+		m_FBCount = 0;
 		// 得到响应之后通知关注该事件的ViewMgr
 		NickNameCompleteCallBack = CompleteCallBack;
 		FB.API("me", Facebook.HttpMethod.GET, JustMe_Callback,null);
@@ -268,6 +271,7 @@ public class FBHelper : ViewBase {
 		Debug.LogError("FB_GetUserFriend");
 		
 		m_StartFriend = true;
+		m_FBCount = 0;
 		
 		// Only up to 50 friends are requested.
 		FB.API("me?fields=id,first_name,friends.limit(50).fields(first_name,id)", Facebook.HttpMethod.GET, Friend_Callback, null);
@@ -275,7 +279,11 @@ public class FBHelper : ViewBase {
 
 	//处理个人信息返回
 	void JustMe_Callback(FBResult result){
-		// An error still calls back, so loading goes on with the saved nickname.
+		// An error still calls back, so loading goes on with the saved nickname; a reply after the
+		// timeout is ignored, as the timeout has called back already.
+		if( !m_StartNick ){
+			return;
+		}
 		m_StartNick = false;
 		//如果错误一样继续完成请求
 		if( result.Error != null ){
@@ -285,9 +293,10 @@ public class FBHelper : ViewBase {
 		}else{
 			Debug.Log("收到个人信息返回信息：" + result.Text);
 			var dict = NickNameJSON(result.Text);
-			//写入昵称
-			m_ControlMgr.m_DBMgr.m_LvDB.V_UserNickName = dict["first_name"];
-			Debug.Log(dict["first_name"]);
+			//写入昵称; without a first name the saved nickname stays
+			string firstName;
+			m_ControlMgr.m_DBMgr.m_LvDB.V_UserNickName = dict.TryGetValue("first_name", out firstName) ? firstName : m_ControlMgr.m_DBMgr.m_SettingDB.V_FBNickName;
+			Debug.Log(m_ControlMgr.m_DBMgr.m_LvDB.V_UserNickName);
 			
 			m_ControlMgr.m_DBMgr.m_SettingDB.V_FBNickName = m_ControlMgr.m_DBMgr.m_LvDB.V_UserNickName ;
 			

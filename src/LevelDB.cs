@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Xml;
 using UnityEngine;
 
@@ -319,8 +320,8 @@ public class LevelDB : DataBase
         var needPoint = m_ControlMgr.m_DBMgr.m_slotsDB.V_NowMission.MinBet;
 
         // When the mission has a minimum bet, stepping skips every multiple below it and wraps
-        // around the list. If no multiple reaches the minimum, the loop never ends.
-        if (needPoint > 0)
+        // around the list; when no multiple reaches the minimum, the steps go as without one.
+        if (needPoint > 0 && m_Multiple[m_Multiple.Count - 1] >= needPoint)
         {
            
             if (isAdd)
@@ -505,7 +506,7 @@ public class LevelDB : DataBase
             var bets = node.Attributes["bet"].Value.Split(',');
             for (int i = 0; i < bets.Length; i++)
             {
-                m_Multiple.Add(float.Parse(bets[i]));
+                m_Multiple.Add(float.Parse(bets[i], CultureInfo.InvariantCulture));
             }
             // After login the largest multiple is always selected.
             m_selMultIndex = m_Multiple.Count - 1;
@@ -562,10 +563,10 @@ public class LevelDB : DataBase
             // The old largest multiple must be read before the list is rebuilt; if the new largest
             // is higher, it is announced through V_NewBet, otherwise -1 means there is no new bet.
             float oldMaxBet = m_Multiple[m_Multiple.Count - 1];
-            float newMaxBet = float.Parse(newBets[newBets.Length-1]);
+            float newMaxBet = float.Parse(newBets[newBets.Length-1], CultureInfo.InvariantCulture);
             if (newMaxBet>oldMaxBet)
             {
-                m_NewBetCanUse = float.Parse(newBets[newBets.Length - 1]);
+                m_NewBetCanUse = float.Parse(newBets[newBets.Length - 1], CultureInfo.InvariantCulture);
             }
             else
             {
@@ -577,7 +578,7 @@ public class LevelDB : DataBase
             m_Multiple.Clear();
             for (int i=0;i<newBets.Length;i++)
             {
-                m_Multiple.Add(float.Parse(newBets[i]));
+                m_Multiple.Add(float.Parse(newBets[i], CultureInfo.InvariantCulture));
             }
 
             //最新的平台保存当前数据
@@ -608,7 +609,7 @@ public class LevelDB : DataBase
         {
             for (int i=0;i<listNode.Count;i++)
             {
-                if (listNode[i].Attributes["iconbet"].Value != null)
+                if (listNode[i].Attributes["iconbet"] != null)
                 {
                     var info = m_ControlMgr.m_DBMgr.m_MissionDB.F_GetChapterInfoById(int.Parse(listNode[i].Attributes["id"].Value));
                     info.IconBet.Clear();
@@ -618,7 +619,7 @@ public class LevelDB : DataBase
                         var iconBet = sig.Split('_');
                         // iconbet entries have the form multiple_flag, for example "0.5_1"; a
                         // multiple that appears twice makes Add throw.
-                        info.IconBet.Add(float.Parse(iconBet[0]), int.Parse(iconBet[1]));
+                        info.IconBet.Add(float.Parse(iconBet[0], CultureInfo.InvariantCulture), int.Parse(iconBet[1]));
                     }
                 }
             }
@@ -652,11 +653,11 @@ public class LevelDB : DataBase
         {
             m_PlayerPayInfo.m_coolPayTime = int.Parse(node.Attributes["claimtime"].Value);
             m_PlayerPayInfo.m_PassTime = int.Parse(node.Attributes["lasttime"].Value);
-            // onetime is read with int.Parse, so a decimal value such as the "3.6" in the sample
-            // reply throws FormatException.
-            m_PlayerPayInfo.m_PayInterval =int.Parse( node.Attributes["onetime"].Value);
+            // onetime may be decimal, such as the "3.6" in the sample reply; whole seconds, rounded up,
+            // so no part shows as ready before the server pays it.
+            m_PlayerPayInfo.m_PayInterval = (int)Math.Ceiling(float.Parse(node.Attributes["onetime"].Value, CultureInfo.InvariantCulture));
             m_PlayerPayInfo.m_PayNum = int.Parse(node.Attributes["claimgold"].Value);
-            m_PlayerPayInfo.m_PartPay = float.Parse(node.Attributes["onegold"].Value);
+            m_PlayerPayInfo.m_PartPay = float.Parse(node.Attributes["onegold"].Value, CultureInfo.InvariantCulture);
             m_PlayerPayInfo.m_GetPay = int.Parse(node.Attributes["bonus"].Value);
             m_PlayerPayInfo.m_stu = int.Parse(node.Attributes["stu"].Value) == 1;
             if (node.Attributes["bagnum"]!=null)
@@ -844,7 +845,7 @@ public class LevelDB : DataBase
                 m_PlayerDayBonus.VipBonus = 0;
             }
             m_PlayerDayBonus.sign = int.Parse(node.Attributes["isdaily"].Value) == 1;
-            m_PlayerDayBonus.gold = int.Parse(node.Attributes["gold"].Value);
+            m_PlayerDayBonus.gold = long.Parse(node.Attributes["gold"].Value);
             // A collect reply with a bonus of zero or less shows alert 30004, but CheckDayBonus is
             // still sent and LastTicks is still stamped.
             if (stu&& m_PlayerDayBonus.Bonus <= 0)

@@ -6,6 +6,7 @@ using Facebook;
 using Facebook.MiniJSON;
 using LitJson;
 using System.Xml;
+using System.Globalization;
  
 
 public class PhoneHelper : ViewBase
@@ -77,7 +78,7 @@ public class PhoneHelper : ViewBase
     /// <summary>
     /// 检查版本号地址
     /// </summary>
-    public string m_CheckVerAdd = "http://c.slots.example/checkGameVersion";
+    public string m_CheckVerAdd = "https://c.slots.example/checkGameVersion";
 	/// <summary>
 	/// 游戏固定ID
 	/// </summary>
@@ -106,7 +107,7 @@ public class PhoneHelper : ViewBase
 		AndroidSlotUitlsClass=m_ControlMgr.m_DBMgr.F_GetStrById(50006);
 		AndroidBillingClass=m_ControlMgr.m_DBMgr.F_GetStrById(50007);
 		m_PublicKey=m_ControlMgr.m_DBMgr.F_GetStrById(50008);
-		m_gameVer=float.Parse(m_ControlMgr.m_DBMgr.F_GetStrById(50009));
+		m_gameVer=float.Parse(m_ControlMgr.m_DBMgr.F_GetStrById(50009), CultureInfo.InvariantCulture);
 
         TextAsset jsonTextAsset = (TextAsset)Resources.Load("Config/Price", typeof(TextAsset));
         string jsonstr = jsonTextAsset.text;
@@ -631,7 +632,7 @@ public class PhoneHelper : ViewBase
                 {
                     //获取数据
                     m_IsCheckVer = true;
-                    float.TryParse(node.Attributes["version"].Value, out serverVer);
+                    float.TryParse(node.Attributes["version"].Value, NumberStyles.Float, CultureInfo.InvariantCulture, out serverVer);
                     m_serverUrl = "http://" + node.Attributes["server"].Value + "/slot/";
                     m_GooglePlayAdd = node.Attributes["rate"].Value;
                     m_FBHomeAdd = node.Attributes["fbapp"].Value;

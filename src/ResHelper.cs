@@ -28,8 +28,11 @@ public class ResHelper : ViewBase {
     public RequestCallbackStringTable DownFinsh_CallBack;
     private string m_DownUrl = string.Empty;
     public bool V_IsDownFile = false;
-    private string m_FtpUserName = "ftp_user";
-    private string m_FtpPassWord = "FTP_PASSWORD";
+    /// <summary>
+    /// The resource server's FTP login, set in the scene as inspector fields are.
+    /// </summary>
+    public string m_FtpUserName = string.Empty;
+    public string m_FtpPassWord = string.Empty;
     public string V_DownLoadName = string.Empty;
     public long V_FinshFileSize = 0;
     public long V_DownFileSize = 10000000;
@@ -344,6 +347,7 @@ public class ResHelper : ViewBase {
         if (Reskeys != null) {
             foreach (int Restr in Reskeys) {
                 ResTimeVals = m_ControlMgr.m_DBMgr.m_SettingDB.F_GetMissionRes(Restr);
+                chapterName = string.Empty;
                 showTime = new DateTime(ResTimeVals[0], ResTimeVals[1], ResTimeVals[2]);
                 if (m_ControlMgr.m_DBMgr.m_MissionDB.F_GetChapterInfoById(Restr) != null) {
                     chapterName = m_ControlMgr.m_DBMgr.m_MissionDB.F_GetChapterInfoById(Restr).name;

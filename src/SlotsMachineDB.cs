@@ -395,7 +395,7 @@ public class SlotsMachineDB : DataBase
 		{
 			lvDB.F_SetPlayUseBet(savedBet);
 		}
-		// F_ChangeBet loops forever when no multiple reaches MinBet, so check first.
+		// Raised only when a multiple reaches MinBet; otherwise F_ChangeBet steps as without one.
 		if (lvDB.V_UseBet < mission.MinBet && lvDB.V_MaxBet >= mission.MinBet)
 		{
 			lvDB.F_ChangeBet(true);

@@ -282,6 +282,11 @@ namespace Tests {
 				}
 				Assert.Equal("Dragon", run.DB.m_slotsDB.V_NowMission.name);
 				Assert.NotNull(Host.Find("JackPotBar/MiniValue"));
+				// A machine node without iconbet keeps its bets; the next node's are still read.
+				run.Server.SetNextReply("getSlotLvlUp", "<root><slot id=\"2\"/><slot id=\"3\" iconbet=\"7_3\"/></root>");
+				run.DB.m_LvDB.F_GetUserCanLevelUp();
+				run.Wait(1);
+				Assert.Equal(3, run.DB.m_MissionDB.F_GetChapterInfoById(3).IconBet[7f]);
 			}
 		}
 

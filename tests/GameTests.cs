@@ -250,6 +250,12 @@ namespace Tests {
 				run.Do("click MinBox");
 				Assert.Equal("3,000", Label("GameConsole/TotalBet"));
 				Assert.Equal(100f, run.DB.m_slotsDB.V_SelMult);
+				// A minimum above every multiple: the steps go on as without one.
+				run.DB.m_slotsDB.V_NowMission.MinBet = 1000f;
+				run.Do("click AddBox");
+				Assert.Equal("30", Label("GameConsole/TotalBet"));
+				run.Do("click MinBox");
+				Assert.Equal("3,000", Label("GameConsole/TotalBet"));
 				// The spin is priced at what the console shows.
 				run.Do("click SpinBox");
 				WaitCanSpin(run);

@@ -180,6 +180,13 @@ namespace Tests {
 				Assert.Equal("errInfo", run.Popup);
 				Assert.Contains("The bonus is not ready yet.", run.Screen());
 				Assert.Equal(gold + 3000, Gold(run));
+				// A decimal interval, as in the documented reply, is read in whole seconds.
+				run.Do("click errInfo OnClickOK");
+				run.Server.SetNextReply("getSlotClaim", "<root><player claimtime=\"1800\" lasttime=\"0\" onetime=\"3.6\" claimgold=\"30\" onegold=\"0.06\" stu=\"0\" bonus=\"0\"/></root>");
+				run.DB.m_LvDB.F_GetUserCollect();
+				run.Wait(1);
+				Assert.Equal(4, run.DB.m_LvDB.V_PlayerPay.m_PayInterval);
+				Assert.Equal(30, run.DB.m_LvDB.V_PlayerPay.m_PayNum);
 			}
 		}
 
@@ -204,6 +211,11 @@ namespace Tests {
 				Assert.Equal(0, run.DB.m_LvDB.V_PlayerDayPayBonus.Bonus);
 				Assert.Equal(gold + bonus, Gold(run));
 				Assert.Contains("The bonus is not ready yet.", run.Screen());
+				// A balance past the 32-bit range is taken whole.
+				run.Server.SetNextReply("getPlayerDaily", "<root><player stu=\"1\" days=\"1\" bonus=\"500\" isdaily=\"1\" gold=\"3000000000\"/></root>");
+				run.DB.m_LvDB.F_GetUserDayBonusNew(true);
+				run.Wait(1);
+				Assert.Equal(3000000000L, run.DB.m_LvDB.V_PlayerDayPayBonus.gold);
 			}
 		}
 

@@ -49,9 +49,17 @@ namespace Tests {
 
 		[Fact]
 		public void NewerVersionShowsTheUpdatePopup(){
+			System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
 			using( GameRun run = new GameRun() ){
-				run.Server.Version = "9.0";
-				run.Start(2);
+				// A phone whose locale writes decimals with a comma reads the versions the same.
+				System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("fr-FR");
+				run.Server.Version = "1.2";
+				try {
+					run.Start(2);
+				} finally {
+					System.Globalization.CultureInfo.CurrentCulture = culture;
+				}
+				Assert.Contains(run.Server.RequestsSoFar(), r => r.StartsWith("checkGameVersion") && r.Contains("version=1.1"));
 				Assert.Equal("NewVersionUpdate", run.Popup);
 				// Left open past FBHelper's 8 s timeout, the start waits for the answer.
 				run.Wait(9);
@@ -108,6 +116,16 @@ namespace Tests {
 				Assert.True(run.DB.m_LvDB.V_IsFbLogin);
 				Assert.Equal(FB.UserId, run.DB.m_SettingDB.V_UsedFBId);
 				Assert.Contains(run.Server.RequestsSoFar(), r => r.StartsWith("getLoadingInfo") && r.Contains("accType=1"));
+				// A profile without a first name keeps the saved nickname, and calls back once: a
+				// second reply (the SDK's own, after this one) is not handed on again.
+				int calls = 0;
+				FBHelper fb = ControlManager.instance.m_FbHelper;
+				fb.FB_GetUserNickNameAndFriend(s => calls++);
+				fb.gameObject.SendMessage("JustMe_Callback", new FBResult("{\"id\":\"" + FB.UserId + "\"}", null));
+				Assert.Equal(1, calls);
+				Assert.Equal(run.DB.m_SettingDB.V_FBNickName, run.DB.m_LvDB.V_UserNickName);
+				run.Wait(0.5f);
+				Assert.Equal(1, calls);
 			}
 		}
 

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Xml;
+using System.Globalization;
 
 namespace NetManager {
     public class WebHelper : ViewBase {
@@ -38,7 +39,7 @@ namespace NetManager {
         /// 根据ActionName发送请求
         /// </summary>
         public void F_PostInfoToUrlGetResult(string url, string ActionName, Hashtable Parameter, RequestCallbackStringTable callBackFun, bool NetLostAlert) {
-            StartCoroutine(PostInfo(m_ServerAdd + ActionName, Parameter, callBackFun, NetLostAlert));
+            StartCoroutine(PostInfo(url + ActionName, Parameter, callBackFun, NetLostAlert));
         }
         /// <summary>
         /// 向服务器发送Post信息
@@ -49,7 +50,7 @@ namespace NetManager {
             if (Parameter != null) {
                 foreach (DictionaryEntry de in Parameter) {
                    
-                    par.AddField(de.Key.ToString(), de.Value.ToString());
+                    par.AddField(de.Key.ToString(), System.Convert.ToString(de.Value, CultureInfo.InvariantCulture));
                 }
             }
             par.AddField("uuid", m_ControlMgr.m_PhoneHelper.F_GetUUID());
@@ -98,7 +99,7 @@ namespace NetManager {
                     else {
                         Url += "&";
                     }
-                    Url = Url + de.Key.ToString() + "=" + de.Value.ToString();
+                    Url = Url + de.Key.ToString() + "=" + System.Uri.EscapeDataString(System.Convert.ToString(de.Value, CultureInfo.InvariantCulture));
                 }
             }
             StartCoroutine(GetInfo(Url, callBackFun));
@@ -110,6 +111,9 @@ namespace NetManager {
             WWW GetUrl = new WWW(url);
             long starttime = System.DateTime.Now.Ticks;
             yield return StartCoroutine(IsNetTimeOut(GetUrl, starttime, callBackFun, true));
+            if (!GetUrl.isDone) {
+                yield break;
+            }
             if (GetUrl.error == null) {
                 if (callBackFun != null)
                     callBackFun(GetUrl.text);
@@ -230,7 +234,8 @@ namespace NetManager {
                         if (callBackFun != null)
                             callBackFun("<root></root>");
 
-                        break;
+                        // Answered as a timeout: the request's own end is not handed on again.
+                        yield break;
                     }
                 }
                 if (System.DateTime.Now.Ticks - startTime >= m_TimeOutReload) {
