@@ -67,6 +67,7 @@ public class SlotsWinLineMgr : ViewBase , EventHandler
         CheckSpecInStart();
         initSoundEff();
         InitGetAudio();
+        initMultiWildSoundEff();
     }
 
     void Update()
@@ -79,6 +80,7 @@ public class SlotsWinLineMgr : ViewBase , EventHandler
             m_FreeNoRewardTimeGo += Time.deltaTime;
             if (m_FreeNoRewardTimeGo > m_FreeNoRewardTime)
             {
+                m_FreeNoRewardTimeGo = 0;
                 m_FreeSpinEndNoReward = false;
                 m_ifFirstMultiWild = false;
                 m_ControlMgr.m_DBMgr.m_slotsDB.V_FirstEndFreeSpin = false;

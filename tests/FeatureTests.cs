@@ -137,6 +137,25 @@ namespace Tests {
 				run.Do("click SpinBox");
 				Assert.True(Playing("BGMusic"));
 				Assert.Equal(49950, Gold(run));
+				// A round that ends without a win shows its last spin 2 s before the end popup, the
+				// second such round too.
+				for( int round = 0; round < 2; round++ ){
+					run.Wait(6f);
+					WaitCanSpin(run);
+					run.Server.QueueSpinResult("grid=\"13,2,3,4,13,6,7,8,13,10,1,2,3,4,5\" newfree=\"1\" freepos=\"0,4,8\"");
+					SpinTo(run, NoWin, "NewFreeSpin", 30f);
+					int spins = Spins(run);
+					run.Do("click NewFreeSpin OnClickStart");
+					for( int i = 0; i < 100 && Spins(run) == spins; i++ ){
+						run.Wait(0.05f);
+					}
+					float took = 0f;
+					for( ; took < 10f && run.Popup != "FreeSpinEnd"; took += 0.05f ){
+						run.Wait(0.05f);
+					}
+					Assert.InRange(took, 2.5f, 8f);
+					run.Do("click FreeSpinEnd OnClickClose");
+				}
 			}
 		}
 
