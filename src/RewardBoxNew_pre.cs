@@ -285,6 +285,9 @@ public class RewardBoxNew_pre : ViewBase
         m_ShowScatter = false;
         m_ShowWild = false;
         m_ShowLongIcon = false;
+        m_ShowIcon_8 = false;
+        m_ShowIcon_9 = false;
+        m_ShowSpinBonus = false;
         m_showBox = false;
         
             UIAtlas t_specAltas = InitWildAnimRes("boxAnim", BoxAtlas, false, true);
