@@ -326,9 +326,8 @@ public class SlotsRewardMgr : ViewBase, EventHandler
         // from.
         m_StartShootIcon = 0;
         bool ifActivre = false;
-        // Loops over the 15 cells of a 5x3 grid. In shootThree mode the inner loop does not depend
-        // on i, so every listed row is created 15 times and m_StartShootIcon ends on the last cell
-        // of the last listed row.
+        // Loops over the 15 cells of a 5x3 grid. In shootThree mode the listed rows are created
+        // once and the loop ends; m_StartShootIcon ends on the last cell of the last listed row.
         for (int i = 0; i < 15; i++)
         {
             if (m_ControlMgr.m_DBMgr.m_slotsDB.V_ChangeWildConfig.shootThree != string.Empty)
@@ -347,6 +346,7 @@ public class SlotsRewardMgr : ViewBase, EventHandler
                     CreatWildObj(m_StartShootIcon, ChangeIconAnim_pre);
                 }
                 ifActivre = true;
+                break;
             }
             else if (m_ControlMgr.m_DBMgr.m_slotsDB.F_GetIconByIndex(i) == EM_WildIconType.Wild.ToString())
             {
