@@ -1483,13 +1483,13 @@ public class Slots_5_3Pre : ViewBase, EventHandler {
     }
 
     /// <summary>
-    /// Unlike the others it does not zero the count, so a second call for the same reel adds
-    /// another highlight.
+    /// Like the others it zeroes the count, so a second call for the same reel adds no highlight.
     /// </summary>
     private void EndBeforeBounsAnim(int index)
     {
         if (m_bonusList[index] > 0)
         {
+            m_bonusList[index] = 0;
             CreateFreeSpinAniObj(index);
         }
     }
