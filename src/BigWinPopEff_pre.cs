@@ -115,9 +115,8 @@ public class BigWinPopEff_pre : ViewBase, AlertHandler, EventHandler
         m_waitTime = new System.Timers.Timer();
         m_waitTime.Interval = m_delayTime;
         m_waitTime.Elapsed += new System.Timers.ElapsedEventHandler(theout);
-        // AutoReset keeps the flag being set every two seconds until the object goes away; Update
-        // closes on the first frame that sees it.
-        m_waitTime.AutoReset = true;
+        // The timer fires once; Update closes on the first frame that sees the flag.
+        m_waitTime.AutoReset = false;
         m_waitTime.Enabled = false;
     }
 

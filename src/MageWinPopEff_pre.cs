@@ -163,9 +163,8 @@ public class MageWinPopEff_pre : ViewBase, AlertHandler, EventHandler
             m_waitTime.Interval = m_delayTime;
             m_waitTime.Elapsed += new ElapsedEventHandler(theout);
 
-            // AutoReset keeps the flag being set every two seconds, so OnClickClose can run again
-            // on later frames until the object goes away.
-            m_waitTime.AutoReset = true;
+            // The timer fires once; OnClickClose runs on the frames that see the flag.
+            m_waitTime.AutoReset = false;
 
             m_waitTime.Enabled = false;
     }
