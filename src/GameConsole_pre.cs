@@ -1228,8 +1228,8 @@ public class GameConsole_pre : ViewBase,EventHandler
     		m_ChangeWinNum = m_winNum;
     		// Speed is a quarter of the gap per second, so the win counter finishes in about 4
     		// seconds whatever the size of the win; for example a win of 800 rolls at 200 per
-    		// second. The win is cast to int here, so a fractional part does not change the speed.
-    		m_WinChangeSpeed = ChangeGoldSpeedByValue((int)m_NewWinNum);
+    		// second. A fractional win keeps its fraction, so a win below one coin still rolls.
+    		m_WinChangeSpeed = ChangeGoldSpeedByValue(m_NewWinNum);
     		m_IsWinChange = true;
     	}
     }
