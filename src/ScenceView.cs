@@ -34,6 +34,7 @@ public class ScenceView : ViewBase, EventHandler
 	private bool	m_ifCheckActive;
 	private SettingDB.ActivityInfo m_activityTemp;
 	private int		m_ActivityNum;
+	private bool	m_ActiveSkipped;
 
 	private string	m_BigBg			= "big_bg";
 	private string	m_BigBgSnow		= "big_bg_snow";
@@ -211,6 +212,7 @@ public class ScenceView : ViewBase, EventHandler
 				m_ControlMgr.m_AlertMgr.F_ShowAlert(EM_AlertStyle.ActiveInfo, settingDB.V_ShowActiveIndex.ToString(), gameObject, "CloseActive", true);
 				return false;
 			}
+			m_ActiveSkipped = true;
 			CloseActive();
 			return false;
 		}
@@ -220,9 +222,10 @@ public class ScenceView : ViewBase, EventHandler
 	void CloseActive()
 	{
 		SettingDB settingDB = m_ControlMgr.m_DBMgr.m_SettingDB;
-		// Cancel moves on to the next activity. Any other result skips all the rest by setting the
-		// index to the count.
-		if (m_ControlMgr.m_AlertMgr.V_getLastAlertRetVal == EM_AlertRetVal.Cancel) {
+		// Cancel, or a skipped activity that showed no alert, moves on to the next activity. Any
+		// other result skips all the rest by setting the index to the count.
+		if (m_ActiveSkipped || m_ControlMgr.m_AlertMgr.V_getLastAlertRetVal == EM_AlertRetVal.Cancel) {
+			m_ActiveSkipped = false;
 			settingDB.V_ShowActiveIndex++;
 			if (settingDB.V_ShowActiveIndex < settingDB.V_ActivityInfoNum) {
 				StartShowActive();
