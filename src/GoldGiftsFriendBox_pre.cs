@@ -7,7 +7,7 @@ public class GoldGiftsFriendBox_pre : ViewBase, EventHandler
     public TweenPosition GoldChangeObj;
     public ScenceAddCoins_pre addCoinsAnim;
 
-    private float m_GoldNum;
+    private long m_GoldNum;
 
     void Start()
     {
@@ -34,11 +34,11 @@ public class GoldGiftsFriendBox_pre : ViewBase, EventHandler
     /// </summary>
     private bool m_NewGoldAddNum;    //true为增加,false为减少
 
-    private float m_newGoldNum;
+    private long m_newGoldNum;
     private float m_ChangeGoldNum; 
     private float m_GoldChangeSpeed; 
 
-    private float m_ChangeingGold; //过程金币数
+    private double m_ChangeingGold; //过程金币数
 
     private float m_updateBagTimeGo;
     private float m_updateBagTime = 5;
@@ -48,10 +48,10 @@ public class GoldGiftsFriendBox_pre : ViewBase, EventHandler
     {
         if (m_StartChange)
         {
-            // The running value is float, but the shown value is truncated to a whole number each
+            // The running value is a double, but the shown value is truncated to a whole number each
             // frame.
             m_ChangeingGold += Time.deltaTime * m_GoldChangeSpeed;
-            m_GoldNum = (int)m_ChangeingGold;
+            m_GoldNum = (long)m_ChangeingGold;
             if (m_NewGoldAddNum)
             {
                 if (m_GoldNum >= m_newGoldNum)

@@ -227,10 +227,16 @@ namespace Tests {
 
 		[Fact]
 		public void PromotionShowsAndItsOfferGoesToBilling(){
-			using( GameRun run = ToLobby(closePopups: false) ){
+			// A promotion of rate 0 comes first: it is never shown, and the next one is.
+			using( GameRun run = ToLobby(closePopups: false, before: r => {
+				string data = Path.Combine(r.DataPath, "data.xml");
+				File.WriteAllText(data, File.ReadAllText(r.Server.DataFile).Replace("<active id=\"1\"", "<active id=\"2\" rate=\"0\" back=\"\" goto=\"\" close=\"\" pid=\"coins_2\" gotoinfo=\"0,0,1,1\" closeinfo=\"0,0,1,1\" limit=\"0\" /><active id=\"1\""));
+				r.Server.DataFile = data;
+			}) ){
 				run.Do("click DayBouns OnClickClose");
 				run.Wait(2.5f);
 				Assert.Equal("ActiveInfo", run.Popup);
+				Assert.Equal(1, run.DB.m_SettingDB.V_ShowActiveIndex);
 				Assert.Equal("active/1_back.png", Get<UISprite>("ActiveInfo/ActiveBackImg").spriteName);
 				long gold = Gold(run);
 				run.Do("click ActiveInfo OnClickGoto");
@@ -288,6 +294,12 @@ namespace Tests {
 				run.Wait(3);
 				Assert.Equal(gold + 2000, Gold(run));
 				Assert.Equal((gold + 2000).ToString("n0"), Text("GoldGiftsFriendBox/GoldNum"));
+				// A balance past 16,777,216 is shown to the coin.
+				run.DB.m_LvDB.F_ChangePlayerPoint(20000001L - Gold(run));
+				run.Wait(1);
+				run.Do("click ScenceView OnClickGetMoreGold");
+				run.Wait(3);
+				Assert.Equal("20,002,001", Text("GoldGiftsFriendBox/GoldNum"));
 			}
 		}
 
