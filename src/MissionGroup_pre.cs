@@ -112,6 +112,7 @@ public class MissionGroup_pre : ViewBase
 		m_ifStartShowEach = true;
 		m_IconShowGo = 0;
 		m_IconShowEachGo = 0;
+		m_missionAniIndex = 0;
 	}
 
 	public void StartShow(object source, ElapsedEventArgs e)
