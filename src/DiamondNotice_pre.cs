@@ -83,6 +83,6 @@ public class DiamondNotice_pre : ViewBase, EventHandler
 	
 	void OnBecameVisible()
 	{	
-		Destroy(gameObject,2.0f);
+		Destroy(transform.parent.gameObject,2.0f);
 	}
 }
