@@ -41,10 +41,12 @@ public class CastWindow : ViewBase,AlertHandler,EventHandler
 		if(CastMgr.IsCasting())
 		{
 			m_iscast.SetActive(true);
+			m_nocast.SetActive(false);
 		}
 		else
 		{
 			m_nocast.SetActive(true);
+			m_iscast.SetActive(false);
 		}
 	}
 

@@ -410,7 +410,11 @@ public class MissionBox_pre : ViewBase ,EventHandler
 			if (m_missionInfo != null)
 			{
 				// isNew picks one badge: 1 feature, 2 new, 4 high roller, 5 hot; any other value
-				// clears all four.
+				// clears all four. The others are cleared first, so one badge shows at a time.
+				FeatureGameIcon.enabled = false;
+				NewGameIcon.enabled = false;
+				HighRollerIcon.enabled = false;
+				HotIcon.enabled = false;
 				if (m_missionInfo.isNew == 1)
 				{
 					FeatureGameIcon.enabled = true;

@@ -72,7 +72,8 @@ public class MoneyNotEnoughAd_pre : ViewBase, AlertHandler, EventHandler
             }
             else if ((int)Parameter1 == (int)EM_AdVideoTypeRet.NoNet)
             {
-                // No network reuses the no-offer panel and leaves the spinner as it is.
+                // No network reuses the no-offer panel.
+                WaitAdmin.SetActive(false);
                 MoneyNotEnoughNoOffer.SetActive(true);
             }
             else if ((int)Parameter1 == (int)EM_AdVideoTypeRet.GetVideoMainFirst) //获取主页金币成功
