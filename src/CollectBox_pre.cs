@@ -163,6 +163,13 @@ public class CollectBox_pre : ViewBase, EventHandler
             CollectNum.text = string.Format("{0} {1}", m_ControlMgr.m_DBMgr.F_GetStrById(10024), m_CanGetGold.ToString("n0"));
         }
 
+        // The countdown text is set after CheckCanGetInfo, so the condition text shows the
+        // previous second's value.
+        if (m_NextPassTime > 0)
+        {
+            TimeSpan Time = new TimeSpan(0, 0, m_NextPassTime);
+            m_CoolStr = string.Format("{0:00}:{1:00}", Time.Minutes, Time.Seconds);
+        }
         TimeDown.sliderValue = m_TimeSlider;
     }
 
@@ -174,13 +181,6 @@ public class CollectBox_pre : ViewBase, EventHandler
     {
         m_GetPart = m_PayInfo.m_PassTime / m_PayInfo.m_PayInterval;
         m_AllPart = m_PayInfo.m_coolPayTime / m_PayInfo.m_PayInterval;
-        // The countdown text is set before the condition text that shows it.
-        m_NextPassTime = m_PayInfo.m_PayInterval - (m_PayInfo.m_PassTime % m_PayInfo.m_PayInterval);
-        if (m_NextPassTime > 0)
-        {
-            TimeSpan Time = new TimeSpan(0, 0, m_NextPassTime);
-            m_CoolStr = string.Format("{0:00}:{1:00}", Time.Minutes, Time.Seconds);
-        }
         // Once all parts are filled the full pay amount is offered instead of parts times the part
         // pay.
         if (m_GetPart >= m_AllPart)
@@ -201,6 +201,7 @@ public class CollectBox_pre : ViewBase, EventHandler
                 ContionNum.text = string.Format(m_ControlMgr.m_DBMgr.F_GetStrById(10001), m_NextGetGold, m_CoolStr);
             }
         }
+        m_NextPassTime = m_PayInfo.m_PayInterval - (m_PayInfo.m_PassTime % m_PayInfo.m_PayInterval);
         m_TimeSlider = (float)m_PayInfo.m_PassTime / (float)m_PayInfo.m_coolPayTime;
     }
 

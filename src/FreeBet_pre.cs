@@ -188,7 +188,7 @@ public class FreeBet_pre : ViewBase, AlertHandler
         ImgFreeBet.enabled = true;
         if (!m_FreeBetAnim.IsPlayingAnim)
         {
-            // The callback fires on each pass of the animation.
+            // The callback fires on each frame of the animation.
             m_FreeBetAnim.F_StartPlayAnim(true, true, this.gameObject, "PlayAnimLastFrame");
         }
     }
