@@ -75,11 +75,13 @@ namespace Tests {
 
 		[Fact]
 		public void ShakeClosesThePopupThenSpins(){
-			using( GameRun run = GameTests.EnterMachine() ){
+			// The phone held upright reads gravity before the machine opens: no shake at its start.
+			using( GameRun run = GameTests.EnterMachine(before: r => EngineHost.Acceleration = new Vector3(0, -1, 0)) ){
 				run.Wait(0.5f);
 				Assert.Equal("SpecRuleShow", run.Popup);
+				Assert.DoesNotContain("ShowCollectBtn(False,0)", AndroidBridge.Calls);
 				// The first jolt closes the rule card (and the TV's collect button); no spin while it shows.
-				run.Do("shake 0 -1 0");
+				run.Do("shake 0 0 0");
 				Assert.Equal(string.Empty, run.Popup);
 				Assert.Contains("ShowCollectBtn(False,0)", AndroidBridge.Calls);
 				WaitCanSpin(run);

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Xml;
 using Example;
 using UnityEngine;
 using Xunit;
@@ -18,10 +19,22 @@ namespace Tests {
 		#region Helpers
 		/// <summary>
 		/// From the start to that machine (GameTests.EnterMachine), at the
-		/// smallest bet (30 lines x 1).
+		/// smallest bet (30 lines x 1); a key sets that attribute of the machine's config in its pack.
 		/// </summary>
-		static GameRun EnterMachine(string name){
-			GameRun run = GameTests.EnterMachine(machine: name);
+		static GameRun EnterMachine(string name, string key = null, string value = null){
+			GameRun run = GameTests.EnterMachine(machine: name, before: key == null ? null : (Action<GameRun>)(r => {
+				XmlDocument data = new XmlDocument();
+				data.Load(GameServer.Packs.DataFile);
+				((XmlElement)data.SelectSingleNode("//slot[@name='" + name + "']/config")).SetAttribute(key, value);
+				string given = GameServer.Packs.DataFile;
+				GameServer.Packs.DataFile = Path.Combine(r.DataPath, "data.xml");
+				try {
+					data.Save(GameServer.Packs.DataFile);
+					File.WriteAllBytes(Path.Combine(r.DataPath, "ms", name + ".assetbundle"), GameServer.Packs.Build(name));
+				} finally {
+					GameServer.Packs.DataFile = given;
+				}
+			}));
 			Assert.Equal(name, run.DB.m_slotsDB.V_NowMission.name);
 			run.Wait(1f);
 			run.Do("click AddBox");
@@ -99,6 +112,14 @@ namespace Tests {
 				Assert.Equal("4", Host.Find("SlotLine/LineBonus").GetComponent<UILabel>().text);
 				Spin(run, "grid=\"1,2,3,4,5,6,7,8,9,10,1,2,3,4,5\"");
 				Assert.Empty(Effects<RewardAnim_pre>("wildAnim_4"));
+			}
+			// A machine that shoots three at a time turns each cell of a listed reel once.
+			using( GameRun run = EnterMachine("Wonder", "WildShootThree", "1") ){
+				int most = 0;
+				Spin(run, "grid=\"1,5,2,3,5,4,6,5,7,8,2,9,10,3,1\" changewildrow=\"1\"", () => {
+					most = Math.Max(most, Effects<UISprite>("ChangeIconSpr").Count(s => s.transform.parent.name == "wildAnim_4"));
+				});
+				Assert.Equal(1, most);
 			}
 		}
 
