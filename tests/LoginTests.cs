@@ -60,6 +60,7 @@ namespace Tests {
 					System.Globalization.CultureInfo.CurrentCulture = culture;
 				}
 				Assert.Contains(run.Server.RequestsSoFar(), r => r.StartsWith("checkGameVersion") && r.Contains("version=1.1"));
+				Assert.DoesNotContain(EngineHost.LogLines, l => l.StartsWith("[Exception]"));
 				Assert.Equal("NewVersionUpdate", run.Popup);
 				// Left open past FBHelper's 8 s timeout, the start waits for the answer.
 				run.Wait(9);
