@@ -1501,10 +1501,10 @@ public class SlotsMachineDB : DataBase
 		List<string> list = new List<string>();
 		foreach (string sig in value.Split(','))
 		{
-			string temp = sig.Trim();
-			if (temp != string.Empty)
+			string entry = sig.Trim();
+			if (entry != string.Empty)
 			{
-				list.Add(temp);
+				list.Add(entry);
 			}
 		}
 		return list;
@@ -1546,12 +1546,12 @@ public class SlotsMachineDB : DataBase
 
 	static string JoinList(List<int> list)
 	{
-		string[] temp = new string[list.Count];
+		string[] texts = new string[list.Count];
 		for (int i = 0; i < list.Count; i++)
 		{
-			temp[i] = list[i].ToString();
+			texts[i] = list[i].ToString();
 		}
-		return string.Join(",", temp);
+		return string.Join(",", texts);
 	}
 
 	#endregion
