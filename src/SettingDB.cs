@@ -661,10 +661,10 @@ public class SettingDB : DataBase
 	private Vector4 ParseVector4(string value)
 	{
 		float[] v = new float[4];
-		string[] strPaper = value.Split(',');
-		for (int i = 0; i < 4 && i < strPaper.Length; i++)
+		string[] fields = value.Split(',');
+		for (int i = 0; i < 4 && i < fields.Length; i++)
 		{
-			v[i] = ParseFloat(strPaper[i], 0f);
+			v[i] = ParseFloat(fields[i], 0f);
 		}
 		return new Vector4(v[0], v[1], v[2], v[3]);
 	}

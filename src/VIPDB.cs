@@ -82,9 +82,9 @@ public class VIPDB : DataBase
         XmlNodeList nodelist = m_xmlDoc.SelectNodes("root/vip");
         if (nodelist != null)
         {
-            string[] strPaper;
+            string[] fields;
             int num = 0;
-            float rootNum = 0.0f;
+            float rate = 0.0f;
             for (int i = 0; i < nodelist.Count; i++)
             {
                 m_VipInfo.Lv = int.Parse(nodelist[i].Attributes["vipid"].Value);
@@ -93,67 +93,67 @@ public class VIPDB : DataBase
                     // vipvalue is a comma list: exp, discount, exp bonus, race reward and an
                     // optional week reward. Fewer than four entries throws
                     // IndexOutOfRangeException.
-                    strPaper = nodelist[i].Attributes["vipvalue"].Value.Split(',');
-                    m_VipInfo.NowExp = long.Parse(strPaper[0]);
+                    fields = nodelist[i].Attributes["vipvalue"].Value.Split(',');
+                    m_VipInfo.NowExp = long.Parse(fields[0]);
                     // Fractions become whole percents, truncated: "0.15" gives 15%. An unparsable
                     // entry keeps the previous text.
-                    if (float.TryParse(strPaper[1], out rootNum))
+                    if (float.TryParse(fields[1], out rate))
                     {
-                        rootNum *= 100f;
-                        num = (int)rootNum;
+                        rate *= 100f;
+                        num = (int)rate;
                         m_VipInfo.Discount = (num + "%");
                     }
-                    if (float.TryParse(strPaper[2], out rootNum))
+                    if (float.TryParse(fields[2], out rate))
                     {
-                        rootNum *= 100f;
-                        num = (int)rootNum;
+                        rate *= 100f;
+                        num = (int)rate;
                         m_VipInfo.AddExp = (num + "%");
                     }
-                    if (float.TryParse(strPaper[3], out rootNum))
+                    if (float.TryParse(fields[3], out rate))
                     {
-                        rootNum *= 100f;
-                        num = (int)rootNum;
+                        rate *= 100f;
+                        num = (int)rate;
                         m_VipInfo.RaceReward = (num + "%");
                     }
                     // The week reward is optional, so a four-entry list keeps the previous
                     // WeekReward.
-                    if (strPaper.Length > 4)
+                    if (fields.Length > 4)
                     {
-                        if (float.TryParse(strPaper[4], out rootNum))
+                        if (float.TryParse(fields[4], out rate))
                         {
-                            rootNum *= 100f;
-                            num = (int)rootNum;
+                            rate *= 100f;
+                            num = (int)rate;
                             m_VipInfo.WeekReward = (num + "%");
                         }
                     }
 
                     // nextvip uses the same layout as vipvalue, describing the next level.
-                    strPaper = nodelist[i].Attributes["nextvip"].Value.Split(',');
-                    m_VipInfo.NextExp = long.Parse(strPaper[0]);
-                    if (float.TryParse(strPaper[1], out rootNum))
+                    fields = nodelist[i].Attributes["nextvip"].Value.Split(',');
+                    m_VipInfo.NextExp = long.Parse(fields[0]);
+                    if (float.TryParse(fields[1], out rate))
                     {
-                        rootNum *= 100f;
-                        num = (int)rootNum;
+                        rate *= 100f;
+                        num = (int)rate;
                         m_VipInfo.NextDiscount = (num + "%");
                     }
-                    if (float.TryParse(strPaper[2], out rootNum))
+                    if (float.TryParse(fields[2], out rate))
                     {
-                        rootNum *= 100f;
-                        num = (int)rootNum;
+                        rate *= 100f;
+                        num = (int)rate;
                         m_VipInfo.NextAddExp = (num + "%");
                     }
-                    if (float.TryParse(strPaper[3], out rootNum))
+                    if (float.TryParse(fields[3], out rate))
                     {
-                        rootNum *= 100f;
-                        num = (int)rootNum;
+                        rate *= 100f;
+                        num = (int)rate;
                         m_VipInfo.NextRaceReward = (num + "%");
                     }
-                    if (strPaper.Length > 4)
+                    if (fields.Length > 4)
                     {
-                        if (float.TryParse(strPaper[4], out rootNum))
+                        if (float.TryParse(fields[4], out rate))
                         {
-                            rootNum *= 100f;
-                            num = (int)rootNum;
+                            rate *= 100f;
+                            num = (int)rate;
                             m_VipInfo.NextWeekReward = (num + "%");
                         }
                     }
