@@ -379,8 +379,7 @@ public class LevelDB : DataBase
     public float F_GetCanUseMaxBet()
     {
         int maxIndex = m_Multiple.Count - 1;
-        float maxBet = m_Multiple[maxIndex];
-        return maxBet;
+        return m_Multiple[maxIndex];
     }
 
     public void F_SetPlayUseBet(float UseBet)
