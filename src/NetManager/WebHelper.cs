@@ -77,7 +77,7 @@ namespace NetManager {
                     Debug.LogError("请求发生网络错误，url为：" + url+"\n错误信息为：" + PostUrl.error);
 
                     if (NetLostAlert) {
-                        HandleErrInfo(99999, string.Empty);
+                        HandleErrInfo((int)EM_ErrType.NetConnectLost, string.Empty);
                     }
                     if (callBackFun != null)
                         callBackFun("<root></root>");
@@ -121,7 +121,7 @@ namespace NetManager {
             else {
                 Debug.LogError("请求发生网络错误，url为：" + url + "\n错误信息为：" + GetUrl.error);
 
-                HandleErrInfo(99999,string.Empty);
+                HandleErrInfo((int)EM_ErrType.NetConnectLost,string.Empty);
                 if (callBackFun != null)
                     callBackFun("<root></root>");
             }
@@ -143,7 +143,7 @@ namespace NetManager {
                         errData = error.Attributes["msg"].Value;
                     }
 
-                    if (errId == 20001) {
+                    if (errId == (int)EM_ErrType.MontyNotEnought) {
                         m_ControlMgr.m_DBMgr.m_SettingDB.NotEnoughCoinsInfo_CallBack(xml);
                         m_notEnoughId = m_ControlMgr.m_DBMgr.m_SettingDB.V_NotEnoughCoinId;
                         m_ifShop = m_ControlMgr.m_DBMgr.m_SettingDB.V_IfShopFirst;
@@ -228,7 +228,7 @@ namespace NetManager {
                 if (System.DateTime.Now.Ticks - startTime >= m_TimeOutWait) {
                     if (System.DateTime.Now.Ticks - startTime < m_TimeOutReload) {
                         if (NetLostAlert) {
-                            HandleErrInfo(99999,string.Empty);
+                            HandleErrInfo((int)EM_ErrType.NetConnectLost,string.Empty);
                         }
                         Debug.LogError("网络超时");
                         if (callBackFun != null)
