@@ -90,10 +90,10 @@ namespace NetManager {
         /// </summary>
         public void F_PostInfoGetResultByUrl(string Url, Hashtable Parameter, RequestCallbackStringTable callBackFun) {
             if (Parameter != null) {
-                bool isflag = true;
+                bool isFirst = true;
                 foreach (DictionaryEntry de in Parameter) {
-                    if (isflag) {
-                        isflag = false;
+                    if (isFirst) {
+                        isFirst = false;
                         Url += "?";
                     }
                     else {
