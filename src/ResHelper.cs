@@ -434,7 +434,7 @@ public class ResHelper : ViewBase {
             FtpWebRequest lengthRequest = (FtpWebRequest)FtpWebRequest.Create(remoteUri);
             lengthRequest.Method = "SIZE";
             lengthRequest.Credentials = new NetworkCredential(m_FtpUserName, m_FtpPassWord);
-            FtpWebResponse response = (FtpWebResponse)lengthRequest.GetResponse() as FtpWebResponse;
+            FtpWebResponse response = (FtpWebResponse)lengthRequest.GetResponse();
 
             V_DownFileSize = response.ContentLength;
             response.Close();
@@ -461,7 +461,7 @@ public class ResHelper : ViewBase {
         FtpWebResponse response2 = null;
         Stream ftpStream = null;
         try {
-            response2 = (FtpWebResponse)m_FtpDownRequest.GetResponse() as FtpWebResponse;
+            response2 = (FtpWebResponse)m_FtpDownRequest.GetResponse();
             ftpStream = response2.GetResponseStream();
 
 
