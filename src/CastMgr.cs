@@ -217,8 +217,7 @@ public class CastMgr : MonoBehaviour
 			if(Application.platform == RuntimePlatform.Android)
 			{
 				// Any exception from the Java call counts as not casting.
-				bool isCast = m_ajc.CallStatic<bool>("CheckCast");
-				return isCast;
+				return m_ajc.CallStatic<bool>("CheckCast");
 			}
 			return false;
 		}

@@ -93,8 +93,7 @@ public class ResHelper : ViewBase {
                 //加载成功，保存到字典中
                 if (!m_ResPack.ContainsKey(packName))
                 {
-                    AssetBundle res = bundle.assetBundle;
-                     m_ResPack.Add(packName, res);
+                     m_ResPack.Add(packName, bundle.assetBundle);
                 }
             
                 if (callBackObj != null)
@@ -158,9 +157,7 @@ public class ResHelper : ViewBase {
     public string F_GetStringInResPack(string packName, string ResName) {
         TextAsset text_=(TextAsset)getObjFromResPack(packName, ResName);
         if (text_ != null) {
-            string ReturnValue = text_.text;
-
-            return ReturnValue;
+            return text_.text;
         } else {
             Debug.LogError("在资源包：" + packName + "中没有找到配置文件：" + ResName);
             return null;
