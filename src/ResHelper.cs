@@ -342,12 +342,12 @@ public class ResHelper : ViewBase {
         DateTime showTime;
         showTime = new DateTime();
         if (Reskeys != null) {
-            foreach (int Restr in Reskeys) {
-                ResTimeVals = m_ControlMgr.m_DBMgr.m_SettingDB.F_GetMissionRes(Restr);
+            foreach (int ResId in Reskeys) {
+                ResTimeVals = m_ControlMgr.m_DBMgr.m_SettingDB.F_GetMissionRes(ResId);
                 chapterName = string.Empty;
                 showTime = new DateTime(ResTimeVals[0], ResTimeVals[1], ResTimeVals[2]);
-                if (m_ControlMgr.m_DBMgr.m_MissionDB.F_GetChapterInfoById(Restr) != null) {
-                    chapterName = m_ControlMgr.m_DBMgr.m_MissionDB.F_GetChapterInfoById(Restr).name;
+                if (m_ControlMgr.m_DBMgr.m_MissionDB.F_GetChapterInfoById(ResId) != null) {
+                    chapterName = m_ControlMgr.m_DBMgr.m_MissionDB.F_GetChapterInfoById(ResId).name;
                 }
                 pathName = path + "/" + chapterName + ".assetbundle";
                 pathName = Path.Combine(m_ControlMgr.m_DBMgr.V_ResPath, pathName);
@@ -355,10 +355,10 @@ public class ResHelper : ViewBase {
 
                     if (DateTime.Now.Subtract(showTime).TotalDays >= DayTime) {
                         File.Delete(pathName);
-                        m_ControlMgr.m_DBMgr.m_SettingDB.F_DelMissionRes(Restr);
+                        m_ControlMgr.m_DBMgr.m_SettingDB.F_DelMissionRes(ResId);
                     }
                 } else {
-                    m_ControlMgr.m_DBMgr.m_SettingDB.F_DelMissionRes(Restr);
+                    m_ControlMgr.m_DBMgr.m_SettingDB.F_DelMissionRes(ResId);
                 }
             }
         }
