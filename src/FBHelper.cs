@@ -140,7 +140,7 @@ public class FBHelper : ViewBase {
 		string strTitle = string.Empty;
 		string strLink = string.Empty;
 		string strPicture = "http://www.belravex.com/fbimgs/" + m_ControlMgr.m_PhoneHelper.m_CheckVerId+ "/feedicon.png" ;
-		string strPhoto = m_ControlMgr.m_DBMgr.m_LvDB.V_UserNickName;
+		string strNickName = m_ControlMgr.m_DBMgr.m_LvDB.V_UserNickName;
 		string strLevel = m_ControlMgr.m_DBMgr.m_LvDB.V_Level.ToString();
 		string strLastWin = m_ControlMgr.m_DBMgr.m_slotsDB.V_LastWin.ToString("n0");
 		string strRaceRewardRMB = m_ControlMgr.m_DBMgr.m_RaceDB.V_GetRaceEndInfo.Reward;
@@ -152,8 +152,8 @@ public class FBHelper : ViewBase {
 		case EM_ShareStyle.LevelUp:{
 			
 			strTitle = m_ControlMgr.m_DBMgr.F_GetStrById(40003);
-			strCaption = string.Format(m_ControlMgr.m_DBMgr.F_GetStrById(40004),strPhoto,strLevel,strGameName);
-			strDescription = string.Format(m_ControlMgr.m_DBMgr.F_GetStrById(40005),strPhoto,strLevel,strGameName);
+			strCaption = string.Format(m_ControlMgr.m_DBMgr.F_GetStrById(40004),strNickName,strLevel,strGameName);
+			strDescription = string.Format(m_ControlMgr.m_DBMgr.F_GetStrById(40005),strNickName,strLevel,strGameName);
 			
 			strLink = strCaption;
 		}break;
@@ -161,8 +161,8 @@ public class FBHelper : ViewBase {
 		case EM_ShareStyle.Same5:{
 			
 			strTitle = m_ControlMgr.m_DBMgr.F_GetStrById(40000);
-			strCaption = string.Format(m_ControlMgr.m_DBMgr.F_GetStrById(40001),strPhoto,strLastWin,strGameName);
-			strDescription = string.Format(m_ControlMgr.m_DBMgr.F_GetStrById(40002),strPhoto,strGameName);
+			strCaption = string.Format(m_ControlMgr.m_DBMgr.F_GetStrById(40001),strNickName,strLastWin,strGameName);
+			strDescription = string.Format(m_ControlMgr.m_DBMgr.F_GetStrById(40002),strNickName,strGameName);
 			
 			strLink = strCaption;
 		}break;
@@ -171,9 +171,9 @@ public class FBHelper : ViewBase {
 			
 			strTitle = m_ControlMgr.m_DBMgr.F_GetStrById(40006);
 			strCaption = string.Format(m_ControlMgr.m_DBMgr.F_GetStrById(40007),
-			                           strPhoto,strRaceRewardRMB,strRaceRank,strGameName);
+			                           strNickName,strRaceRewardRMB,strRaceRank,strGameName);
 			strDescription = string.Format(m_ControlMgr.m_DBMgr.F_GetStrById(40008),
-			                               strPhoto,strRaceRewardRMB,strGameName);
+			                               strNickName,strRaceRewardRMB,strGameName);
 			
 			strLink = strCaption;
 		}break;
