@@ -422,8 +422,8 @@ public class PhoneHelper : ViewBase
                 string ToFriendFbId=string.Empty;
 				string InvitFriendFbId=string.Empty;
                 List<object> tos = new List<object>();
-                string targetUrl = result.Text;
-                var responseObject = Json.Deserialize(targetUrl) as Dictionary<string, object>;
+                string responseText = result.Text;
+                var responseObject = Json.Deserialize(responseText) as Dictionary<string, object>;
                 if (responseObject.ContainsKey("request"))
                 {
                     request = (string)responseObject["request"];
@@ -489,8 +489,8 @@ public class PhoneHelper : ViewBase
                 Debug.LogError("送礼物成功：" + result.Text);
                 string ToFriendFbId = string.Empty; 
                 List<object> tos = new List<object>();
-                string targetUrl = result.Text;
-                var responseObject = Json.Deserialize(targetUrl) as Dictionary<string, object>;
+                string responseText = result.Text;
+                var responseObject = Json.Deserialize(responseText) as Dictionary<string, object>;
                 if (responseObject.ContainsKey("to"))
                 {
                     tos = (List<object>)responseObject["to"];
