@@ -36,13 +36,13 @@ public class AlertMgr : MonoBehaviour {
 	EM_AlertRetVal m_LastRetVal = EM_AlertRetVal.OK;
 
 	#region 显示
-	public void F_ShowAlert(EM_AlertStyle style, string param = "", GameObject callBackObj = null, string callBackFun = "", bool flag = true){
+	public void F_ShowAlert(EM_AlertStyle style, string param = "", GameObject callBackObj = null, string callBackFun = "", bool showBack = true){
 		AlertInfo info = new AlertInfo();
 		info.Style = style;
 		info.Param = param;
 		info.CallBackObj = callBackObj;
 		info.CallBackFun = callBackFun;
-		info.ShowBack = flag;
+		info.ShowBack = showBack;
 
 		if( F_IsHasAlert() || m_JustClosed || m_Waiting.Count > 0 ){
 			m_Waiting.Enqueue(info);
