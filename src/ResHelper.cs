@@ -93,8 +93,7 @@ public class ResHelper : ViewBase {
                 //加载成功，保存到字典中
                 if (!m_ResPack.ContainsKey(packName))
                 {
-                    AssetBundle res = bundle.assetBundle;
-                     m_ResPack.Add(packName, res);
+                     m_ResPack.Add(packName, bundle.assetBundle);
                 }
             
                 if (callBackObj != null)
@@ -158,9 +157,7 @@ public class ResHelper : ViewBase {
     public string F_GetStringInResPack(string packName, string ResName) {
         TextAsset text_=(TextAsset)getObjFromResPack(packName, ResName);
         if (text_ != null) {
-            string ReturnValue = text_.text;
-
-            return ReturnValue;
+            return text_.text;
         } else {
             Debug.LogError("在资源包：" + packName + "中没有找到配置文件：" + ResName);
             return null;
@@ -345,12 +342,12 @@ public class ResHelper : ViewBase {
         DateTime showTime;
         showTime = new DateTime();
         if (Reskeys != null) {
-            foreach (int Restr in Reskeys) {
-                ResTimeVals = m_ControlMgr.m_DBMgr.m_SettingDB.F_GetMissionRes(Restr);
+            foreach (int ResId in Reskeys) {
+                ResTimeVals = m_ControlMgr.m_DBMgr.m_SettingDB.F_GetMissionRes(ResId);
                 chapterName = string.Empty;
                 showTime = new DateTime(ResTimeVals[0], ResTimeVals[1], ResTimeVals[2]);
-                if (m_ControlMgr.m_DBMgr.m_MissionDB.F_GetChapterInfoById(Restr) != null) {
-                    chapterName = m_ControlMgr.m_DBMgr.m_MissionDB.F_GetChapterInfoById(Restr).name;
+                if (m_ControlMgr.m_DBMgr.m_MissionDB.F_GetChapterInfoById(ResId) != null) {
+                    chapterName = m_ControlMgr.m_DBMgr.m_MissionDB.F_GetChapterInfoById(ResId).name;
                 }
                 pathName = path + "/" + chapterName + ".assetbundle";
                 pathName = Path.Combine(m_ControlMgr.m_DBMgr.V_ResPath, pathName);
@@ -358,10 +355,10 @@ public class ResHelper : ViewBase {
 
                     if (DateTime.Now.Subtract(showTime).TotalDays >= DayTime) {
                         File.Delete(pathName);
-                        m_ControlMgr.m_DBMgr.m_SettingDB.F_DelMissionRes(Restr);
+                        m_ControlMgr.m_DBMgr.m_SettingDB.F_DelMissionRes(ResId);
                     }
                 } else {
-                    m_ControlMgr.m_DBMgr.m_SettingDB.F_DelMissionRes(Restr);
+                    m_ControlMgr.m_DBMgr.m_SettingDB.F_DelMissionRes(ResId);
                 }
             }
         }
@@ -434,7 +431,7 @@ public class ResHelper : ViewBase {
             FtpWebRequest lengthRequest = (FtpWebRequest)FtpWebRequest.Create(remoteUri);
             lengthRequest.Method = "SIZE";
             lengthRequest.Credentials = new NetworkCredential(m_FtpUserName, m_FtpPassWord);
-            FtpWebResponse response = (FtpWebResponse)lengthRequest.GetResponse() as FtpWebResponse;
+            FtpWebResponse response = (FtpWebResponse)lengthRequest.GetResponse();
 
             V_DownFileSize = response.ContentLength;
             response.Close();
@@ -461,7 +458,7 @@ public class ResHelper : ViewBase {
         FtpWebResponse response2 = null;
         Stream ftpStream = null;
         try {
-            response2 = (FtpWebResponse)m_FtpDownRequest.GetResponse() as FtpWebResponse;
+            response2 = (FtpWebResponse)m_FtpDownRequest.GetResponse();
             ftpStream = response2.GetResponseStream();
 
 
