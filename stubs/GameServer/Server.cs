@@ -1,7 +1,7 @@
 // Stand-in for the slot game's server: answers the client's version check and its /slot/<action>
-// posts over HTTP on 127.0.0.1, in the XML shapes the client's parsers read (docs: gaps/server.md,
-// gaps/dbs.md). Player state lives in memory. Machines, shop, promotions and news come from
-// Data/data.xml, whose comment lists the element shapes chosen for the parsers the game still lacks.
+// posts over HTTP on 127.0.0.1, in the XML shapes the client's parsers read. Player state lives in
+// memory. Machines, shop, promotions and news come from Data/data.xml, whose comment lists the
+// element shapes.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
