@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Tests {
 	/// <summary>
-	/// Scene Game, the features on the reels that a spin result starts (jobs 53 to 57): each from the
+	/// Scene Game, the features on the reels that a spin result starts: each from the
 	/// start with a queued result, on Wonder (tile 12: shooting change wild, standing and multi wilds,
 	/// clone, blocks, big icons, the combination movie, reveal, middle big icon, anticipation) or
 	/// Ocean (tile 1: lock wilds across free spins).
