@@ -13,8 +13,7 @@ namespace Tests {
 		[Fact]
 		public void GuestLoadingFillsTheDataAndLoadsTheLobby(){
 			using( GameRun run = new GameRun().Start(2.5f) ){
-				string tips = run.Screen();
-				Assert.Contains("LoadingNum:", tips);
+				Assert.Contains("LoadingNum:", run.Screen());
 				run.Wait(3);
 				Assert.Equal("Scence", Application.loadedLevelName);
 				Assert.Equal("10001", run.DB.m_LvDB.V_UserId);

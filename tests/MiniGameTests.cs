@@ -105,9 +105,8 @@ namespace Tests {
 		public void InterruptedMiniGameIsResumedOnEnteringTheMachine(){
 			using( GameRun run = SpinToMiniGame() ){
 				// The phone goes off in the mini-game; the game starts again on the same data.
-				string dataPath = run.DataPath;
 				EngineHost.Reset();
-				EngineHost.DataPath = dataPath;
+				EngineHost.DataPath = run.DataPath;
 				Scenes.StartGame();
 				WaitScene(run, "Scence", 10f);
 				run.Wait(1.5f);
