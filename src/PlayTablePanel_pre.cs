@@ -76,20 +76,16 @@ public class PlayTablePanel_pre : ViewBase, EventHandler
                 this.m_indexTemp = (int)Parameter2 + 2;
                 this.m_indexTemp %= this.m_NeedGroupNum;
                 this.m_PlayTableLists[this.m_indexTemp].ShowGroupMission();
-                PlayTablePanel_pre playTablePanelPre = this;
-                int num1 = playTablePanelPre.m_indexTemp - 1;
-                playTablePanelPre.m_indexTemp = num1;
+                this.m_indexTemp--;
                 // The left neighbour of the newly shown entry is checked; if it sits at the right
                 // edge, the next entry is moved past it and both bounds shift right.
-                if (num1 < 0)
+                if (this.m_indexTemp < 0)
                     this.m_indexTemp += this.m_NeedGroupNum;
                 Transform transform = this.m_PlayTableLists[this.m_indexTemp].transform;
                 if ((double)transform.localPosition.x == (double)this.m_MaxPosX)
                 {
-                    PlayTablePanel_pre playTablePanelPre2 = this;
-                    int num2 = playTablePanelPre2.m_indexTemp + 1;
-                    playTablePanelPre2.m_indexTemp = num2;
-                    this.m_indexTemp = num2 % this.m_NeedGroupNum;
+                    this.m_indexTemp++;
+                    this.m_indexTemp %= this.m_NeedGroupNum;
                     // Float equality works because every position is a multiple of m_infoWidth and
                     // is never tweened here.
                     this.m_PlayTableLists[this.m_indexTemp].transform.localPosition = new Vector3(this.m_MaxPosX + (float)this.m_infoWidth, 0.0f, -1f);
@@ -111,18 +107,13 @@ public class PlayTablePanel_pre : ViewBase, EventHandler
                 if (this.m_indexTemp < 0)
                     this.m_indexTemp += this.m_NeedGroupNum;
                 this.m_PlayTableLists[this.m_indexTemp].ShowGroupMission();
-                PlayTablePanel_pre playTablePanelPre = this;
-                int num1 = playTablePanelPre.m_indexTemp + 1;
-                playTablePanelPre.m_indexTemp = num1;
-                int num2 = num1 % this.m_NeedGroupNum;
-                playTablePanelPre.m_indexTemp = num2;
+                this.m_indexTemp++;
+                this.m_indexTemp %= this.m_NeedGroupNum;
                 Transform transform = this.m_PlayTableLists[this.m_indexTemp].transform;
                 if ((double)transform.localPosition.x == (double)this.m_MinPosX)
                 {
-                    PlayTablePanel_pre playTablePanelPre2 = this;
-                    int num3 = playTablePanelPre2.m_indexTemp - 1;
-                    playTablePanelPre2.m_indexTemp = num3;
-                    if (num3 < 0)
+                    this.m_indexTemp--;
+                    if (this.m_indexTemp < 0)
                         this.m_indexTemp += this.m_NeedGroupNum;
                     this.m_PlayTableLists[this.m_indexTemp].transform.localPosition = new Vector3(this.m_MinPosX - (float)this.m_infoWidth, 0.0f, -1f);
                     this.m_MinPosX -= (float)this.m_infoWidth;
