@@ -34,7 +34,7 @@ public class PlayTablePanel_pre : ViewBase, EventHandler
     {
         this.safeUseDB();
         this.m_BackGround = BackGround;
-        this.m_ControlMgr.m_EventMgr.SendEvent(EM_GAMEEVENT.PlayTableInfo, (object)false, (object)null);
+        this.m_ControlMgr.m_EventMgr.SendEvent(EM_GAMEEVENT.PlayTableInfo, false, null);
         this.InitAllPlayTable();
         this.m_scenceBG = BG.GetComponent<PlayTableSonBG_pre>();
         this.m_scenceBG.OnClickPlayTable();
@@ -54,8 +54,8 @@ public class PlayTablePanel_pre : ViewBase, EventHandler
 
     private void Start()
     {
-        this.RegisterEventHandle(EM_GAMEEVENT.MissionGroupMove, (EventHandler)this);
-        this.RegisterEventHandle(EM_GAMEEVENT.ScenceTouchStop, (EventHandler)this);
+        this.RegisterEventHandle(EM_GAMEEVENT.MissionGroupMove, this);
+        this.RegisterEventHandle(EM_GAMEEVENT.ScenceTouchStop, this);
     }
 
     public void HandleEventMsg(EM_GAMEEVENT EventId, object Parameter1, object Parameter2)
@@ -82,7 +82,7 @@ public class PlayTablePanel_pre : ViewBase, EventHandler
                 if (this.m_indexTemp < 0)
                     this.m_indexTemp += this.m_NeedGroupNum;
                 Transform transform = this.m_PlayTableLists[this.m_indexTemp].transform;
-                if ((double)transform.localPosition.x == (double)this.m_MaxPosX)
+                if (transform.localPosition.x == this.m_MaxPosX)
                 {
                     this.m_indexTemp++;
                     this.m_indexTemp %= this.m_NeedGroupNum;
@@ -110,7 +110,7 @@ public class PlayTablePanel_pre : ViewBase, EventHandler
                 this.m_indexTemp++;
                 this.m_indexTemp %= this.m_NeedGroupNum;
                 Transform transform = this.m_PlayTableLists[this.m_indexTemp].transform;
-                if ((double)transform.localPosition.x == (double)this.m_MinPosX)
+                if (transform.localPosition.x == this.m_MinPosX)
                 {
                     this.m_indexTemp--;
                     if (this.m_indexTemp < 0)
@@ -126,7 +126,7 @@ public class PlayTablePanel_pre : ViewBase, EventHandler
                     index += this.m_NeedGroupNum;
                 this.ScenceTouchStart(index);
             }
-            this.m_ControlMgr.m_EventMgr.SendEvent(EM_GAMEEVENT.ScenceTouchStart, (object)null, (object)null);
+            this.m_ControlMgr.m_EventMgr.SendEvent(EM_GAMEEVENT.ScenceTouchStart, null, null);
         }
         else
         {
@@ -156,7 +156,7 @@ public class PlayTablePanel_pre : ViewBase, EventHandler
     public void OnEndPlayTableEnd()
     {
         this.DestroyAllPlayTable();
-        this.m_ControlMgr.m_EventMgr.SendEvent(EM_GAMEEVENT.PlayTableInfo, (object)true, (object)null);
+        this.m_ControlMgr.m_EventMgr.SendEvent(EM_GAMEEVENT.PlayTableInfo, true, null);
     }
 
     private void Update()
@@ -166,10 +166,10 @@ public class PlayTablePanel_pre : ViewBase, EventHandler
         this.m_ScenceTouchStartDelayGo += Time.deltaTime;
         // Once armed, this re-sends ScenceTouchStart every 2 seconds; the timer resets each time
         // rather than stopping.
-        if ((double)this.m_ScenceTouchStartDelayGo <= (double)this.m_ScenceTouchStartDelay)
+        if (this.m_ScenceTouchStartDelayGo <= this.m_ScenceTouchStartDelay)
             return;
         this.m_ScenceTouchStartDelayGo = 0.0f;
-        this.m_ControlMgr.m_EventMgr.SendEvent(EM_GAMEEVENT.ScenceTouchStart, (object)null, (object)null);
+        this.m_ControlMgr.m_EventMgr.SendEvent(EM_GAMEEVENT.ScenceTouchStart, null, null);
     }
 
     private void DestroyAllPlayTable()
@@ -180,10 +180,10 @@ public class PlayTablePanel_pre : ViewBase, EventHandler
         using (List<PlayTableSon_pre>.Enumerator enumerator = this.m_PlayTableLists.GetEnumerator())
         {
             while (enumerator.MoveNext())
-                UnityEngine.Object.Destroy((UnityEngine.Object)enumerator.Current.gameObject);
+                UnityEngine.Object.Destroy(enumerator.Current.gameObject);
         }
         this.m_PlayTableLists.Clear();
-        UnityEngine.Object.Destroy((UnityEngine.Object)this.m_scenceBG.gameObject);
+        UnityEngine.Object.Destroy(this.m_scenceBG.gameObject);
     }
 
     private void InitAllPlayTable()
@@ -211,7 +211,7 @@ public class PlayTablePanel_pre : ViewBase, EventHandler
     {
         GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate((UnityEngine.Object)this.PlayTablePre);
         PlayTableSon_pre component = gameObject.GetComponent<PlayTableSon_pre>();
-        if ((UnityEngine.Object)component != (UnityEngine.Object)null)
+        if (component != null)
         {
             if (this.m_PlayTableName.Length == 1)
                 component.F_InitPlayTable(this.m_PlayTableName[0], this.m_PlayTableEnd, this.m_PlayTableLeft, this.m_PlayTableRight, this.m_BackGround);
@@ -222,10 +222,10 @@ public class PlayTablePanel_pre : ViewBase, EventHandler
             this.m_PlayTableLists.Add(component);
         }
         else
-            Debug.LogError((object)("PlayTable序号为：" + (object)index));
+            Debug.LogError("PlayTable序号为：" + index);
         // The name and position are set even when the prefab has no PlayTableSon_pre, so the list
         // can end up shorter than m_NeedGroupNum.
-        gameObject.name = "MissionGroup_" + (object)index;
+        gameObject.name = "MissionGroup_" + index;
         gameObject.transform.parent = this.ChildRoot;
         gameObject.transform.localPosition = new Vector3((float)(this.m_infoWidth * index), 0.0f, -1f);
         gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
@@ -237,7 +237,7 @@ public class PlayTablePanel_pre : ViewBase, EventHandler
         UICenterOnChild component = this.ChildRoot.GetComponent<UICenterOnChild>();
         // Runs only while entry 0 is still at the left edge, so it doesn't re-wrap after the
         // carousel has moved.
-        if ((UnityEngine.Object)component == (UnityEngine.Object)null || (double)this.m_PlayTableLists[index].transform.localPosition.x != (double)this.m_MinPosX)
+        if (component == null || this.m_PlayTableLists[index].transform.localPosition.x != this.m_MinPosX)
             return;
         // The last entry is moved to -m_infoWidth so there is a neighbour on the left at start;
         // the bounds shift to match.
