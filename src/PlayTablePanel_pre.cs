@@ -81,8 +81,8 @@ public class PlayTablePanel_pre : ViewBase, EventHandler
                 // edge, the next entry is moved past it and both bounds shift right.
                 if (this.m_indexTemp < 0)
                     this.m_indexTemp += this.m_NeedGroupNum;
-                Transform transform = this.m_PlayTableLists[this.m_indexTemp].transform;
-                if (transform.localPosition.x == this.m_MaxPosX)
+                Transform entry = this.m_PlayTableLists[this.m_indexTemp].transform;
+                if (entry.localPosition.x == this.m_MaxPosX)
                 {
                     this.m_indexTemp++;
                     this.m_indexTemp %= this.m_NeedGroupNum;
@@ -109,8 +109,8 @@ public class PlayTablePanel_pre : ViewBase, EventHandler
                 this.m_PlayTableLists[this.m_indexTemp].ShowGroupMission();
                 this.m_indexTemp++;
                 this.m_indexTemp %= this.m_NeedGroupNum;
-                Transform transform = this.m_PlayTableLists[this.m_indexTemp].transform;
-                if (transform.localPosition.x == this.m_MinPosX)
+                Transform entry = this.m_PlayTableLists[this.m_indexTemp].transform;
+                if (entry.localPosition.x == this.m_MinPosX)
                 {
                     this.m_indexTemp--;
                     if (this.m_indexTemp < 0)
@@ -209,8 +209,8 @@ public class PlayTablePanel_pre : ViewBase, EventHandler
 
     private void InitPlayTable(int index)
     {
-        GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate((UnityEngine.Object)this.PlayTablePre);
-        PlayTableSon_pre component = gameObject.GetComponent<PlayTableSon_pre>();
+        GameObject obj = (GameObject)UnityEngine.Object.Instantiate((UnityEngine.Object)this.PlayTablePre);
+        PlayTableSon_pre component = obj.GetComponent<PlayTableSon_pre>();
         if (component != null)
         {
             if (this.m_PlayTableName.Length == 1)
@@ -225,10 +225,10 @@ public class PlayTablePanel_pre : ViewBase, EventHandler
             Debug.LogError("PlayTable序号为：" + index);
         // The name and position are set even when the prefab has no PlayTableSon_pre, so the list
         // can end up shorter than m_NeedGroupNum.
-        gameObject.name = "MissionGroup_" + index;
-        gameObject.transform.parent = this.ChildRoot;
-        gameObject.transform.localPosition = new Vector3((float)(this.m_infoWidth * index), 0.0f, -1f);
-        gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
+        obj.name = "MissionGroup_" + index;
+        obj.transform.parent = this.ChildRoot;
+        obj.transform.localPosition = new Vector3((float)(this.m_infoWidth * index), 0.0f, -1f);
+        obj.transform.localScale = new Vector3(1f, 1f, 1f);
     }
 
     private void ShowLastGroup()
