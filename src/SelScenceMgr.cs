@@ -77,9 +77,9 @@ public class SelScenceMgr : ViewBase, EventHandler
 				if (m_MissionGroupList[m_indexTemp].transform.localPosition.x == m_MaxPosX) {
 					m_indexTemp++;
 					m_indexTemp %= m_NeedGroupNum;
-					m_MissionGroupList[m_indexTemp].transform.localPosition = new Vector3(m_MaxPosX + 1070f, 0f, -1f);
-					m_MinPosX += 1070f;
-					m_MaxPosX += 1070f;
+					m_MissionGroupList[m_indexTemp].transform.localPosition = new Vector3(m_MaxPosX + m_infoWidth, 0f, -1f);
+					m_MinPosX += m_infoWidth;
+					m_MaxPosX += m_infoWidth;
 				}
 
 				nextIndex = current + 1;
@@ -101,9 +101,9 @@ public class SelScenceMgr : ViewBase, EventHandler
 				if (m_MissionGroupList[m_indexTemp].transform.localPosition.x == m_MinPosX) {
 					m_indexTemp--;
 					if (m_indexTemp < 0) m_indexTemp += m_NeedGroupNum;
-					m_MissionGroupList[m_indexTemp].transform.localPosition = new Vector3(m_MinPosX - 1070f, 0f, -1f);
-					m_MinPosX -= 1070f;
-					m_MaxPosX -= 1070f;
+					m_MissionGroupList[m_indexTemp].transform.localPosition = new Vector3(m_MinPosX - m_infoWidth, 0f, -1f);
+					m_MinPosX -= m_infoWidth;
+					m_MaxPosX -= m_infoWidth;
 				}
 
 				nextIndex = current - 1;
@@ -145,7 +145,7 @@ public class SelScenceMgr : ViewBase, EventHandler
 		}
 		m_MinPosX = 0f;
 		// For N groups the start span is 0 to (N-1)*1070, e.g. 3 groups give 0 to 2140.
-		m_MaxPosX = (m_NeedGroupNum - 1) * 1070;
+		m_MaxPosX = (m_NeedGroupNum - 1) * m_infoWidth;
 		ShowLastGroup();
 	}
 
@@ -216,17 +216,17 @@ public class SelScenceMgr : ViewBase, EventHandler
 			// At the left edge the last group wraps to x -1070 to be the left neighbour. At the
 			// right edge group 0 wraps past the end to be the right neighbour.
 			if (m_MissionGroupList[index].transform.localPosition.x == m_MinPosX) {
-				m_MissionGroupList[m_NeedGroupNum - 1].transform.localPosition = new Vector3(-1070f, 0f, -1f);
-				m_MinPosX -= 1070f;
-				m_MaxPosX -= 1070f;
+				m_MissionGroupList[m_NeedGroupNum - 1].transform.localPosition = new Vector3(-m_infoWidth, 0f, -1f);
+				m_MinPosX -= m_infoWidth;
+				m_MaxPosX -= m_infoWidth;
 				m_MissionGroupList[m_NeedGroupNum - 1].ShowGroupMission(m_Left);
 				m_MissionGroupList[index].ShowGroupMission(m_Middle);
 				m_MissionGroupList[index + 1].ShowGroupMission(m_AHRight);
 				ScenceTouchStart(index);
 			} else if (m_MissionGroupList[index].transform.localPosition.x == m_MaxPosX) {
-				m_MissionGroupList[0].transform.localPosition = new Vector3((float)(m_NeedGroupNum * 1070), 0f, -1f);
-				m_MinPosX += 1070f;
-				m_MaxPosX += 1070f;
+				m_MissionGroupList[0].transform.localPosition = new Vector3((float)(m_NeedGroupNum * m_infoWidth), 0f, -1f);
+				m_MinPosX += m_infoWidth;
+				m_MaxPosX += m_infoWidth;
 				m_MissionGroupList[index - 1].ShowGroupMission(m_Left);
 				m_MissionGroupList[index].ShowGroupMission(m_Middle);
 				m_MissionGroupList[0].ShowGroupMission(m_AHRight);
