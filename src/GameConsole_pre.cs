@@ -473,7 +473,7 @@ public class GameConsole_pre : ViewBase,EventHandler
                 // Cleared before StartGoldChange so the bonus is not also held back from the
                 // balance in the Bonus == 0 path on later calls.
                 m_ControlMgr.m_DBMgr.m_LvDB.V_GetLvUpBonue = false;
-                StartGoldChange((int)m_ControlMgr.m_DBMgr.m_LvDB.V_LvUpGetBonus);
+                StartGoldChange(m_ControlMgr.m_DBMgr.m_LvDB.V_LvUpGetBonus);
                 // Doubling after StartGoldChange halves the roll to about 2 seconds.
                 // StartGoldChange resets the speed on the next call, so the doubling does not
                 // build up across events.
@@ -517,12 +517,12 @@ public class GameConsole_pre : ViewBase,EventHandler
 			 	// example a 5000 coin change rolls at 500 per second. This overwrites the speed
 			 	// that StartGoldChange set.
 			 	ChangeNum = ChangeNum / 10;
-				m_GoldChangeSpeed = (float)ChangeNum;
+				m_GoldChangeSpeed = ChangeNum;
 
 				//赢钱数量的变动
 				ChangeNum = Mathf.Abs(m_NewWinNum);
 			 	ChangeNum = ChangeNum / 10;
-				m_WinChangeSpeed = (float)ChangeNum;
+				m_WinChangeSpeed = ChangeNum;
 		 		break;
 		 		
 		 	//钻石条符号奖励，显示钱数不变，直接设置一个等待期
