@@ -98,7 +98,7 @@ public class ScenceView : ViewBase, EventHandler
 			if (m_ControlMgr.m_AlertMgr.F_IsHasAlert()) {
 				m_ControlMgr.m_EventMgr.SendEvent(EM_GAMEEVENT.EscCloseAlert, null, null);
 			} else {
-				m_ControlMgr.m_AlertMgr.F_ShowAlert(EM_AlertStyle.Quit, string.Empty, (GameObject)null, string.Empty, true);
+				m_ControlMgr.m_AlertMgr.F_ShowAlert(EM_AlertStyle.Quit, string.Empty, null, string.Empty, true);
 			}
 		}
 
@@ -170,7 +170,7 @@ public class ScenceView : ViewBase, EventHandler
 
 	void OnClickAbout()
 	{
-		m_ControlMgr.m_AlertMgr.F_ShowAlert(EM_AlertStyle.ContactUs, string.Empty, (GameObject)null, string.Empty, true);
+		m_ControlMgr.m_AlertMgr.F_ShowAlert(EM_AlertStyle.ContactUs, string.Empty, null, string.Empty, true);
 	}
 
 	void OnClickSetting()
@@ -185,7 +185,7 @@ public class ScenceView : ViewBase, EventHandler
 
 	void OnClickRank()
 	{
-		m_ControlMgr.m_AlertMgr.F_ShowAlert(EM_AlertStyle.topRankInfo, string.Empty, (GameObject)null, string.Empty, true);
+		m_ControlMgr.m_AlertMgr.F_ShowAlert(EM_AlertStyle.topRankInfo, string.Empty, null, string.Empty, true);
 	}
 
 	void OnClickQuit()
@@ -195,7 +195,7 @@ public class ScenceView : ViewBase, EventHandler
 
 	void OnClickOpenVip()
 	{
-		m_ControlMgr.m_AlertMgr.F_ShowAlert(EM_AlertStyle.VipInfo, string.Empty, (GameObject)null, string.Empty, true);
+		m_ControlMgr.m_AlertMgr.F_ShowAlert(EM_AlertStyle.VipInfo, string.Empty, null, string.Empty, true);
 	}
 
 	/// <summary>
