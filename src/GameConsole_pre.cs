@@ -1134,18 +1134,18 @@ public class GameConsole_pre : ViewBase,EventHandler
     	{
     		WaitSpinAnim.F_StartPlay();
     	}
-    	bool get = !m_isSpinRoll;
-    	SpinBox.enabled = get;
-    	AddBox.enabled = get;
-    	MinBox.enabled = get;
-    	BuyBox.enabled = get;
+    	bool canUse = !m_isSpinRoll;
+    	SpinBox.enabled = canUse;
+    	AddBox.enabled = canUse;
+    	MinBox.enabled = canUse;
+    	BuyBox.enabled = canUse;
     	if (m_ControlMgr.m_DBMgr.m_ShopDB.V_BuyEffect == "1")
   		{
-  			BuyEffect.SetActive(get);
+  			BuyEffect.SetActive(canUse);
   		}
-    	PlayTableBox.enabled = get;
+    	PlayTableBox.enabled = canUse;
     	//背景状态设置
-    	if (get)
+    	if (canUse)
     	{
     		SpinBG.spriteName = m_CanSpin;
 			AddBG.spriteName = m_CanAdd;

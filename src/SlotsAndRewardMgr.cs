@@ -91,10 +91,10 @@ public class SlotsAndRewardMgr : ViewBase, EventHandler
         obj.transform.localPosition = new Vector3(0f, -235f, -20f);
         obj.transform.localScale = new Vector3(1, 1, 1);
 
-        DiamondBar_pre temp = obj.GetComponent<DiamondBar_pre>();
-        if (temp != null)
+        DiamondBar_pre bar = obj.GetComponent<DiamondBar_pre>();
+        if (bar != null)
         {
-            temp.InitDiamond();
+            bar.InitDiamond();
         }
     }
 
@@ -108,10 +108,10 @@ public class SlotsAndRewardMgr : ViewBase, EventHandler
         obj.transform.localPosition = new Vector3(508f, -100f, -20f);
         obj.transform.localScale = new Vector3(1, 1, 1);
 
-        DiamondBar_pre temp = obj.GetComponent<DiamondBar_pre>();
-        if (temp != null)
+        DiamondBar_pre bar = obj.GetComponent<DiamondBar_pre>();
+        if (bar != null)
         {
-            temp.InitTellers();
+            bar.InitTellers();
         }
     }
 
@@ -125,10 +125,10 @@ public class SlotsAndRewardMgr : ViewBase, EventHandler
         obj.transform.localPosition = new Vector3(0, -569, 0);
         obj.transform.localScale = new Vector3(1, 1, 1);
 
-        JackPotBar_pre temp = obj.GetComponent<JackPotBar_pre>();
-        if (temp != null)
+        JackPotBar_pre bar = obj.GetComponent<JackPotBar_pre>();
+        if (bar != null)
         {
-            temp.InitJackPot();
+            bar.InitJackPot();
         }
     }
     #endregion
