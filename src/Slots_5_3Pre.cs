@@ -323,11 +323,11 @@ public class Slots_5_3Pre : ViewBase, EventHandler {
             {
                 // Icon index is reel * 3 + cell, so reel 2 cell 1 reads index 7; the reel counts
                 // therefore rely on three cells per reel.
-                if (m_ControlMgr.m_DBMgr.m_slotsDB.F_GetIconIntByIndex(i * 3 + j) == 12 || m_ControlMgr.m_DBMgr.m_slotsDB.F_GetIconIntByIndex(i * 3 + j) == 17)
+                if (m_ControlMgr.m_DBMgr.m_slotsDB.F_GetIconIntByIndex(i * 3 + j) == (int)EM_SoltsIconInfo.icon_bonus || m_ControlMgr.m_DBMgr.m_slotsDB.F_GetIconIntByIndex(i * 3 + j) == (int)EM_SoltsIconInfo.icon_SpinBonus)
                 {
 					m_bonusList[i]++;
                 }
-                if (m_ControlMgr.m_DBMgr.m_slotsDB.F_GetIconIntByIndex(i * 3 + j) == 13)
+                if (m_ControlMgr.m_DBMgr.m_slotsDB.F_GetIconIntByIndex(i * 3 + j) == (int)EM_SoltsIconInfo.icon_scattee)
                 {
 					m_scatterList[i]++;
                 }
@@ -350,11 +350,11 @@ public class Slots_5_3Pre : ViewBase, EventHandler {
 
             for (int j = 0; j < MAX_COLUMN; j++)
             {
-                if (m_ControlMgr.m_DBMgr.m_slotsDB.F_GetIconIntByIndex(i * 3 + j) == 12 || m_ControlMgr.m_DBMgr.m_slotsDB.F_GetIconIntByIndex(i * 3 + j) == 17)
+                if (m_ControlMgr.m_DBMgr.m_slotsDB.F_GetIconIntByIndex(i * 3 + j) == (int)EM_SoltsIconInfo.icon_bonus || m_ControlMgr.m_DBMgr.m_slotsDB.F_GetIconIntByIndex(i * 3 + j) == (int)EM_SoltsIconInfo.icon_SpinBonus)
                 {
                     m_bonusList[i]++;
                 }
-                if (m_ControlMgr.m_DBMgr.m_slotsDB.F_GetIconIntByIndex(i * 3 + j) == 13)
+                if (m_ControlMgr.m_DBMgr.m_slotsDB.F_GetIconIntByIndex(i * 3 + j) == (int)EM_SoltsIconInfo.icon_scattee)
                 {
                     m_scatterList[i]++;
                 }
