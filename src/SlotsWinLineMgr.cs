@@ -1414,10 +1414,10 @@ public class SlotsWinLineMgr : ViewBase , EventHandler
     }
     private void ShowBlockIcon()
     {
-        EM_IconBlockType temp = m_ControlMgr.m_DBMgr.m_slotsDB.V_IconBlock;
-        if (temp != EM_IconBlockType.noBlock)
+        EM_IconBlockType blockType = m_ControlMgr.m_DBMgr.m_slotsDB.V_IconBlock;
+        if (blockType != EM_IconBlockType.noBlock)
         {
-            SlotsReward.F_StartBlockIconAnim(temp);
+            SlotsReward.F_StartBlockIconAnim(blockType);
         }
     }
     /// <summary>
@@ -1425,10 +1425,10 @@ public class SlotsWinLineMgr : ViewBase , EventHandler
     /// </summary>
     private bool BigIconAdminPlay()
     {
-        EM_BigAdminType temp = m_ControlMgr.m_DBMgr.m_slotsDB.V_BigIconAdminType;
-        if (temp != EM_BigAdminType.noLow)
+        EM_BigAdminType bigAdminType = m_ControlMgr.m_DBMgr.m_slotsDB.V_BigIconAdminType;
+        if (bigAdminType != EM_BigAdminType.noLow)
         {
-            SlotsReward.F_StartBigIconAnim(temp, this.gameObject, "MoviePlayEnd");
+            SlotsReward.F_StartBigIconAnim(bigAdminType, this.gameObject, "MoviePlayEnd");
             return true;
         }
         return false;
