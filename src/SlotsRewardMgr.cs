@@ -369,14 +369,14 @@ public class SlotsRewardMgr : ViewBase, EventHandler
         // For example, reel 4 covers cells 12, 13 and 14.
         int begin = row * 3;
         int end = begin + 3;
-        int temp = 0;
-        List<int> tempList = m_ControlMgr.m_DBMgr.m_slotsDB.V_ChangeWildIndex;
-        for (int i = 0 ; i< tempList.Count;i++)
+        int cell = 0;
+        List<int> wildCells = m_ControlMgr.m_DBMgr.m_slotsDB.V_ChangeWildIndex;
+        for (int i = 0 ; i< wildCells.Count;i++)
         {
-            temp = tempList[i];
-            if (temp >= begin && temp < end)
+            cell = wildCells[i];
+            if (cell >= begin && cell < end)
             {
-                CreatWildObj(temp, RewardAnim_pre);
+                CreatWildObj(cell, RewardAnim_pre);
             }
         }
         
@@ -449,12 +449,12 @@ public class SlotsRewardMgr : ViewBase, EventHandler
 
     private void CreateShootgingAnim()
     {
-        int temp = 0;
-        List<int> tempList = m_ControlMgr.m_DBMgr.m_slotsDB.V_ChangeWildIndex;
-        for (int i = 0; i < tempList.Count; i++)
+        int cell = 0;
+        List<int> wildCells = m_ControlMgr.m_DBMgr.m_slotsDB.V_ChangeWildIndex;
+        for (int i = 0; i < wildCells.Count; i++)
         {
-            temp = tempList[i];
-            CreatShootWildObj(temp, ShootingAnim_pre);
+            cell = wildCells[i];
+            CreatShootWildObj(cell, ShootingAnim_pre);
         }
     }
 
@@ -786,7 +786,7 @@ public class SlotsRewardMgr : ViewBase, EventHandler
     private void CreateStandWildObj(int pos)
     {
         Vector3 newPos = m_ControlMgr.m_DBMgr.m_RewardConfig.F_GetPosByIconIndex(pos);
-        int tempIcon = m_ControlMgr.m_DBMgr.m_slotsDB.F_GetIconIntByIndex(pos);
+        int iconId = m_ControlMgr.m_DBMgr.m_slotsDB.F_GetIconIntByIndex(pos);
         int rowIndex = 0;
         int indexRow = 0;
         // rowIndex is the reel (pos / 3) and indexRow is the position within the reel (pos % 3).
@@ -810,7 +810,7 @@ public class SlotsRewardMgr : ViewBase, EventHandler
         StandWildAnim_pre newScp = newObj.GetComponent<StandWildAnim_pre>();
         if (newScp != null)
         {
-            newScp.F_Init(indexRow,tempIcon);
+            newScp.F_Init(indexRow,iconId);
         }
         else
         {
