@@ -229,10 +229,10 @@ public class SlotsRewardMgr : ViewBase, EventHandler
     /// </summary>
     private void InitScenceSpinEff()
     {
-        string gameType =  m_ControlMgr.m_DBMgr.m_slotsDB.V_NowMission.name;
+        string missionName =  m_ControlMgr.m_DBMgr.m_slotsDB.V_NowMission.name;
         if (m_ControlMgr.m_DBMgr.m_slotsDB.F_IsExitsSlotsType(EM_SlotsGameStyle.WildChange))
         {
-            m_ChangeIconAudio = (AudioClip)m_ControlMgr.m_ResHelper.F_GetAudioClipInResPack(gameType, "Cracker");
+            m_ChangeIconAudio = (AudioClip)m_ControlMgr.m_ResHelper.F_GetAudioClipInResPack(missionName, "Cracker");
         }
     }
     #endregion
@@ -725,8 +725,8 @@ public class SlotsRewardMgr : ViewBase, EventHandler
             // restores the "slots" texture once the count is 0 or less.
             if (m_ControlMgr.m_DBMgr.m_slotsDB.V_FreeSpinNum > 0)
             {
-                string gameType = m_ControlMgr.m_DBMgr.m_slotsDB.V_NowMission.name;
-                Texture2D tur = m_ControlMgr.m_ResHelper.F_GetTextureInResPack(gameType, m_ControlMgr.m_DBMgr.m_slotsDB.V_FreeSpinResName);
+                string missionName = m_ControlMgr.m_DBMgr.m_slotsDB.V_NowMission.name;
+                Texture2D tur = m_ControlMgr.m_ResHelper.F_GetTextureInResPack(missionName, m_ControlMgr.m_DBMgr.m_slotsDB.V_FreeSpinResName);
                 m_ControlMgr.m_AtlasMgr.F_ChangeImageTexture(BackGroundImg, tur);
                 RefrushOtherImg();
             }
@@ -742,8 +742,8 @@ public class SlotsRewardMgr : ViewBase, EventHandler
         {
             if (m_ControlMgr.m_DBMgr.m_slotsDB.V_FreeSpinNum <= 0)
             {
-                string gameType = m_ControlMgr.m_DBMgr.m_slotsDB.V_NowMission.name;
-                Texture2D tur = m_ControlMgr.m_ResHelper.F_GetTextureInResPack(gameType, "slots");
+                string missionName = m_ControlMgr.m_DBMgr.m_slotsDB.V_NowMission.name;
+                Texture2D tur = m_ControlMgr.m_ResHelper.F_GetTextureInResPack(missionName, "slots");
                 m_ControlMgr.m_AtlasMgr.F_ChangeImageTexture(BackGroundImg, tur);
                 RefrushOtherImg();
             }
