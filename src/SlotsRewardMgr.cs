@@ -232,7 +232,7 @@ public class SlotsRewardMgr : ViewBase, EventHandler
         string missionName =  m_ControlMgr.m_DBMgr.m_slotsDB.V_NowMission.name;
         if (m_ControlMgr.m_DBMgr.m_slotsDB.F_IsExitsSlotsType(EM_SlotsGameStyle.WildChange))
         {
-            m_ChangeIconAudio = (AudioClip)m_ControlMgr.m_ResHelper.F_GetAudioClipInResPack(missionName, "Cracker");
+            m_ChangeIconAudio = m_ControlMgr.m_ResHelper.F_GetAudioClipInResPack(missionName, "Cracker");
         }
     }
     #endregion
