@@ -1210,7 +1210,7 @@ public class SlotsWinLineMgr : ViewBase , EventHandler
         }
         else
         {
-            switch ((int)m_ControlMgr.m_DBMgr.m_slotsDB.V_NowMission.GameType)
+            switch (m_ControlMgr.m_DBMgr.m_slotsDB.V_NowMission.GameType)
             { 
                 case 2:
                     m_ControlMgr.m_DBMgr.F_ChangeScence("SameDouble");
