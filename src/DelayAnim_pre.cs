@@ -60,7 +60,7 @@ public class DelayAnim_pre : ViewBase
     {
         // A cached atlas is reused; the texture is only built from the resource pack on a miss.
         UIAtlas atlas = this.m_ControlMgr.m_AtlasMgr.F_IsResInResDic(resName);
-        if ((UnityEngine.Object)atlas == (UnityEngine.Object)null)
+        if (atlas == null)
         {
             string targetName = this.m_ControlMgr.m_DBMgr.m_slotsDB.V_NowMission.name;
             Texture2D textureInResPack = this.m_ControlMgr.m_ResHelper.F_GetTextureInResPack(targetName, resName);
@@ -98,6 +98,6 @@ public class DelayAnim_pre : ViewBase
         this.m_DelayAnim.F_StopPlayAnim();
         // The parent must hold a DiamondBar_pre; the object is destroyed right after notifying it.
         this.transform.parent.GetComponent<DiamondBar_pre>().EndDelayAnim();
-        UnityEngine.Object.Destroy((UnityEngine.Object)this.gameObject);
+        UnityEngine.Object.Destroy(this.gameObject);
     }
 }

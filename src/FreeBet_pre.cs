@@ -142,7 +142,7 @@ public class FreeBet_pre : ViewBase, AlertHandler
         }
 
         string iResName = m_ControlMgr.m_DBMgr.m_slotsDB.V_NowMission.name;
-        Texture2D iTask2d = (Texture2D)m_ControlMgr.m_ResHelper.F_GetTextureInResPack(iResName, MulityType);
+        Texture2D iTask2d = m_ControlMgr.m_ResHelper.F_GetTextureInResPack(iResName, MulityType);
         m_ControlMgr.m_AtlasMgr.F_ChangeImageAtlasFromResPack(ImgFreeBetMain, MulityType, iTask2d, "AllPngWH", string.Empty);
         ImgFreeBetMain.MakePixelPerfect();
     }
@@ -200,7 +200,7 @@ public class FreeBet_pre : ViewBase, AlertHandler
         if (wildAtlas == null)
         {
             string iResName = m_ControlMgr.m_DBMgr.m_slotsDB.V_NowMission.name;
-            Texture2D iTask2d = (Texture2D)m_ControlMgr.m_ResHelper.F_GetTextureInResPack(iResName, resName);
+            Texture2D iTask2d = m_ControlMgr.m_ResHelper.F_GetTextureInResPack(iResName, resName);
             wildAtlas = m_ControlMgr.m_AtlasMgr.F_ChangeAnimFromTexture2d(iTask2d, resName, modelAtlas, "line");
         }
         return wildAtlas;

@@ -46,7 +46,7 @@ public class JackPotMain_pre : ViewBase
         // Cells are created only for the "JackPotBar" bar name; any other name spawns no children.
         if (m_ControlMgr.m_DBMgr.m_slotsDB.V_JackPotBarName == "JackPotBar")
         {
-            GameObject TempGameObject = (GameObject)Object.Instantiate((Object)IconAdnim);
+            GameObject TempGameObject = (GameObject)Object.Instantiate(IconAdnim);
             TempGameObject.name = "JackPotSon";
             //add father
             TempGameObject.transform.parent = this.transform;

@@ -225,7 +225,7 @@ public class JackPotSon_pre :  ViewBase  {
     
     private void CreatJackPotBonus(int JackPotType, float Bonus)
     {
-        GameObject TempGameObject = (GameObject)UnityEngine.Object.Instantiate((UnityEngine.Object)JackPotBonus);
+        GameObject TempGameObject = (GameObject)UnityEngine.Object.Instantiate(JackPotBonus);
         TempGameObject.name = "JackPotBonus";
         //add father
         TempGameObject.transform.parent = this.transform;

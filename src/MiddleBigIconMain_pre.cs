@@ -61,7 +61,7 @@ public class MiddleBigIconMain_pre : ViewBase
 
     private void CreateMiddleBigIconSon(string BigIconType)
     {
-        GameObject TempGameObject = (GameObject)Object.Instantiate((Object)IconAdnim);
+        GameObject TempGameObject = (GameObject)Object.Instantiate(IconAdnim);
         TempGameObject.name = "MiddleBigIconSon";
         //add father
         TempGameObject.transform.parent = this.transform;
