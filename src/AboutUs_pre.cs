@@ -36,8 +36,7 @@ public class AboutUs_pre : ViewBase, AlertHandler, EventHandler
         safeUseDB();
         RegisterEventHandle(EM_GAMEEVENT.EscCloseAlert, this);
         // String 10037 is a format string that takes the game version as argument {0}.
-        string _Str = string.Format(m_ControlMgr.m_DBMgr.F_GetStrById(10037), m_ControlMgr.m_PhoneHelper.V_GameVer);
-        CopyInfo.text = _Str;
+        CopyInfo.text = string.Format(m_ControlMgr.m_DBMgr.F_GetStrById(10037), m_ControlMgr.m_PhoneHelper.V_GameVer);
     }
 
     /// <summary>

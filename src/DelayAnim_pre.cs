@@ -27,11 +27,9 @@ public class DelayAnim_pre : ViewBase
         this.m_DelayAnim.F_AddAnimAtlas(this.DelayImg.atlas);
         this.m_DelayAnim.F_SetPlayAnimObj(this.DelayImg);
         this.m_DelayAnim.AnimPlaySpeed = 15;
-        Transform transform = this.transform;
         // Placed relative to its current position, offset by minus the given point; z -5 puts it
         // in front of the bar.
-        Vector3 vector3_1 = new Vector3(this.transform.localPosition.x - PosX, this.transform.localPosition.y - PosY, -5f);
-        transform.localPosition = vector3_1;
+        this.transform.localPosition = new Vector3(this.transform.localPosition.x - PosX, this.transform.localPosition.y - PosY, -5f);
     }
 
     private void Start()

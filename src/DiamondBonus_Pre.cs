@@ -30,8 +30,7 @@ public class DiamondBonus_Pre : ViewBase, AlertHandler, EventHandler
         // Loaded here because F_ShowAlert runs before Update plays the clip.
         initSoundEff();
         DiamondLab.text = m_ControlMgr.m_DBMgr.m_slotsDB.V_IconFullNumOld.ToString();
-        string BonusNum = m_ControlMgr.m_DBMgr.m_slotsDB.V_IconColl.ToString();
-        BonusLab.text = BonusNum;
+        BonusLab.text = m_ControlMgr.m_DBMgr.m_slotsDB.V_IconColl.ToString();
 
         // A named diamond bonus takes priority over the bar-type captions.
         if (m_ControlMgr.m_DBMgr.m_slotsDB.V_DiamondBonusName != string.Empty)

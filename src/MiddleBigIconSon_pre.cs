@@ -26,10 +26,9 @@ public class MiddleBigIconSon_pre :  ViewBase  {
 
 
         m_Father = father;
-        string BigIconName = IconName;
         string MachineName = m_ControlMgr.m_DBMgr.m_slotsDB.V_NowMission.name;
-        Texture2D IconTex = m_ControlMgr.m_ResHelper.F_GetTextureInResPack(MachineName, BigIconName);
-        m_ControlMgr.m_AtlasMgr.F_ChangeImageAtlasFromResPack(m_BigIcon, BigIconName, IconTex, "AllPngWH", "line");
+        Texture2D IconTex = m_ControlMgr.m_ResHelper.F_GetTextureInResPack(MachineName, IconName);
+        m_ControlMgr.m_AtlasMgr.F_ChangeImageAtlasFromResPack(m_BigIcon, IconName, IconTex, "AllPngWH", "line");
 
         // Always placed at icon index 7 and scaled to 520 x 520.
         Vector3 Position = m_ControlMgr.m_DBMgr.m_RewardConfig.F_GetPosByIconIndex(7);
