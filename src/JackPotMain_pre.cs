@@ -52,10 +52,10 @@ public class JackPotMain_pre : ViewBase
             TempGameObject.transform.parent = this.transform;
             TempGameObject.transform.localPosition = new Vector3(0, 0, -1);
             TempGameObject.transform.localScale = new Vector3(1, 1, 1);
-            JackPotSon_pre TempStandWild = TempGameObject.GetComponent<JackPotSon_pre>();
-            if (TempStandWild != null)
+            JackPotSon_pre TempJackPotSon = TempGameObject.GetComponent<JackPotSon_pre>();
+            if (TempJackPotSon != null)
             {
-                TempStandWild.Init(pos, this.gameObject);
+                TempJackPotSon.Init(pos, this.gameObject);
             }
             else
             {

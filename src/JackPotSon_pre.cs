@@ -231,10 +231,10 @@ public class JackPotSon_pre :  ViewBase  {
         TempGameObject.transform.parent = this.transform;
         TempGameObject.transform.localPosition = new Vector3(0, 0, -1);
         TempGameObject.transform.localScale = new Vector3(1, 1, 1);
-        JackPotBonus_pre TempStandWild = TempGameObject.GetComponent<JackPotBonus_pre>();
-        if (TempStandWild != null)
+        JackPotBonus_pre TempJackPotBonus = TempGameObject.GetComponent<JackPotBonus_pre>();
+        if (TempJackPotBonus != null)
         {
-            TempStandWild.Init(JackPotType, Bonus, this.gameObject);
+            TempJackPotBonus.Init(JackPotType, Bonus, this.gameObject);
         }
         else
         {

@@ -67,11 +67,11 @@ public class MiddleBigIconMain_pre : ViewBase
         TempGameObject.transform.parent = this.transform;
         TempGameObject.transform.localPosition = new Vector3(0, 0, -1);
         TempGameObject.transform.localScale = new Vector3(1, 1, 1);
-        MiddleBigIconSon_pre TempStandWild = TempGameObject.GetComponent<MiddleBigIconSon_pre>();
-        if (TempStandWild != null)
+        MiddleBigIconSon_pre TempMiddleBigIconSon = TempGameObject.GetComponent<MiddleBigIconSon_pre>();
+        if (TempMiddleBigIconSon != null)
         {
-            TempStandWild.Init(BigIconType, this.gameObject);
-            m_MiddleBigIconScpList.Add(TempStandWild);
+            TempMiddleBigIconSon.Init(BigIconType, this.gameObject);
+            m_MiddleBigIconScpList.Add(TempMiddleBigIconSon);
         }
         else
         {
