@@ -94,7 +94,7 @@ public class DayBonusNew_pre : ViewBase, AlertHandler, EventHandler
         }
         else if (EventId == EM_GAMEEVENT.CheckDayBonus)
         {
-            int iCoinNums = 0;
+            int iSlotIndex = 0;
             m_PlayerDayBonus = m_ControlMgr.m_DBMgr.m_LvDB.V_PlayerDayPayBonus;
             // Ignores CheckDayBonus events that arrive before the player pressed Spin.
             if (m_IfStart)
@@ -104,14 +104,14 @@ public class DayBonusNew_pre : ViewBase, AlertHandler, EventHandler
                 {
                     if (m_PlayerDayBonus.dayBonus[i] == m_PlayerDayBonus.Bonus.ToString())
                     {
-                        iCoinNums = i;
+                        iSlotIndex = i;
                         break;
                     }
                 }
 
                 // Each slot is 24 degrees (15 slots). For example slot 3 adds 360 - 72 = 288
                 // degrees, giving 3888 with the default 3600.
-                m_dRotateAngle += 360 - iCoinNums * 24;
+                m_dRotateAngle += 360 - iSlotIndex * 24;
 
                 m_IfStartRotation = true;
                 // The angle follows an arctan curve centred on m_dCurveMid seconds, so the wheel
