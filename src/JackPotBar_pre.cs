@@ -112,9 +112,9 @@ public class JackPotBar_pre : ViewBase ,EventHandler
     {
         m_IfStartMove = true;
 
-        m_JackPotDataMini = m_ControlMgr.m_DBMgr.m_slotsDB.F_GetJackPotDataByIndex(1);
-        m_JackPotDataMajor = m_ControlMgr.m_DBMgr.m_slotsDB.F_GetJackPotDataByIndex(2);
-        m_JackPotDataGrand = m_ControlMgr.m_DBMgr.m_slotsDB.F_GetJackPotDataByIndex(4);
+        m_JackPotDataMini = m_ControlMgr.m_DBMgr.m_slotsDB.F_GetJackPotDataByIndex((int)EM_JackPotType.Mini);
+        m_JackPotDataMajor = m_ControlMgr.m_DBMgr.m_slotsDB.F_GetJackPotDataByIndex((int)EM_JackPotType.Major);
+        m_JackPotDataGrand = m_ControlMgr.m_DBMgr.m_slotsDB.F_GetJackPotDataByIndex((int)EM_JackPotType.Grand);
 
         MiniMove.Reset();
         MajorMove.Reset();
@@ -151,17 +151,17 @@ public class JackPotBar_pre : ViewBase ,EventHandler
             {
                 if (m_ControlMgr.m_DBMgr.m_slotsDB.F_GetJackPotCount() == 3)
                 {
-                    m_JackPotDataMini = m_ControlMgr.m_DBMgr.m_slotsDB.F_GetJackPotDataByIndex(1);
+                    m_JackPotDataMini = m_ControlMgr.m_DBMgr.m_slotsDB.F_GetJackPotDataByIndex((int)EM_JackPotType.Mini);
                     MiniValue.text = m_JackPotDataMini.JackPotValue.ToString("n2");
                     MiniGo.text = m_JackPotDataMini.JackPotGo.ToString();
                     MiniAll.text = m_JackPotDataMini.JackPotAll.ToString();
 
-                    m_JackPotDataMajor = m_ControlMgr.m_DBMgr.m_slotsDB.F_GetJackPotDataByIndex(2);
+                    m_JackPotDataMajor = m_ControlMgr.m_DBMgr.m_slotsDB.F_GetJackPotDataByIndex((int)EM_JackPotType.Major);
                     MajorValue.text = m_JackPotDataMajor.JackPotValue.ToString("n2");
                     MajorGo.text = m_JackPotDataMajor.JackPotGo.ToString();
                     MajorAll.text = m_JackPotDataMajor.JackPotAll.ToString();
 
-                    m_JackPotDataGrand = m_ControlMgr.m_DBMgr.m_slotsDB.F_GetJackPotDataByIndex(4);
+                    m_JackPotDataGrand = m_ControlMgr.m_DBMgr.m_slotsDB.F_GetJackPotDataByIndex((int)EM_JackPotType.Grand);
                     GrandValue.text = m_JackPotDataGrand.JackPotValue.ToString("n2");
                     GrandGo.text = m_JackPotDataGrand.JackPotGo.ToString();
                     GrandAll.text = m_JackPotDataGrand.JackPotAll.ToString();

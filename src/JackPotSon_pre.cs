@@ -182,10 +182,10 @@ public class JackPotSon_pre :  ViewBase  {
             if (!MiniCheck)
             {
                 MiniCheck = true;
-                float MiniBonus = m_ControlMgr.m_DBMgr.m_slotsDB.F_GetJackPotDataByIndex(1).JackPotBonus;
+                float MiniBonus = m_ControlMgr.m_DBMgr.m_slotsDB.F_GetJackPotDataByIndex((int)EM_JackPotType.Mini).JackPotBonus;
                 if (MiniBonus > 0)
                 {
-                    CreatJackPotBonus(1, MiniBonus);
+                    CreatJackPotBonus((int)EM_JackPotType.Mini, MiniBonus);
                     return;
                 }
             }
@@ -193,10 +193,10 @@ public class JackPotSon_pre :  ViewBase  {
             if (!MajorCheck)
             {
                 MajorCheck = true;
-                float MajorBonus = m_ControlMgr.m_DBMgr.m_slotsDB.F_GetJackPotDataByIndex(2).JackPotBonus;
+                float MajorBonus = m_ControlMgr.m_DBMgr.m_slotsDB.F_GetJackPotDataByIndex((int)EM_JackPotType.Major).JackPotBonus;
                 if (MajorBonus > 0)
                 {
-                    CreatJackPotBonus(2, MajorBonus);
+                    CreatJackPotBonus((int)EM_JackPotType.Major, MajorBonus);
                     return;
                 }
             }
@@ -206,10 +206,10 @@ public class JackPotSon_pre :  ViewBase  {
             {
                 GrandCheck = true;
                 // Grand uses data index 4, not 3.
-                float GrandBonus = m_ControlMgr.m_DBMgr.m_slotsDB.F_GetJackPotDataByIndex(4).JackPotBonus;
+                float GrandBonus = m_ControlMgr.m_DBMgr.m_slotsDB.F_GetJackPotDataByIndex((int)EM_JackPotType.Grand).JackPotBonus;
                 if (GrandBonus > 0)
                 {
-                    CreatJackPotBonus(4, GrandBonus);
+                    CreatJackPotBonus((int)EM_JackPotType.Grand, GrandBonus);
                     return;
                 }
             }
