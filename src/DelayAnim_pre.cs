@@ -27,11 +27,9 @@ public class DelayAnim_pre : ViewBase
         this.m_DelayAnim.F_AddAnimAtlas(this.DelayImg.atlas);
         this.m_DelayAnim.F_SetPlayAnimObj(this.DelayImg);
         this.m_DelayAnim.AnimPlaySpeed = 15;
-        Transform transform = this.transform;
         // Placed relative to its current position, offset by minus the given point; z -5 puts it
         // in front of the bar.
-        Vector3 vector3_1 = new Vector3(this.transform.localPosition.x - PosX, this.transform.localPosition.y - PosY, -5f);
-        transform.localPosition = vector3_1;
+        this.transform.localPosition = new Vector3(this.transform.localPosition.x - PosX, this.transform.localPosition.y - PosY, -5f);
     }
 
     private void Start()
@@ -60,7 +58,7 @@ public class DelayAnim_pre : ViewBase
     {
         // A cached atlas is reused; the texture is only built from the resource pack on a miss.
         UIAtlas atlas = this.m_ControlMgr.m_AtlasMgr.F_IsResInResDic(resName);
-        if ((UnityEngine.Object)atlas == (UnityEngine.Object)null)
+        if (atlas == null)
         {
             string targetName = this.m_ControlMgr.m_DBMgr.m_slotsDB.V_NowMission.name;
             Texture2D textureInResPack = this.m_ControlMgr.m_ResHelper.F_GetTextureInResPack(targetName, resName);
@@ -98,6 +96,6 @@ public class DelayAnim_pre : ViewBase
         this.m_DelayAnim.F_StopPlayAnim();
         // The parent must hold a DiamondBar_pre; the object is destroyed right after notifying it.
         this.transform.parent.GetComponent<DiamondBar_pre>().EndDelayAnim();
-        UnityEngine.Object.Destroy((UnityEngine.Object)this.gameObject);
+        UnityEngine.Object.Destroy(this.gameObject);
     }
 }

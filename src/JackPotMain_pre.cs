@@ -46,16 +46,16 @@ public class JackPotMain_pre : ViewBase
         // Cells are created only for the "JackPotBar" bar name; any other name spawns no children.
         if (m_ControlMgr.m_DBMgr.m_slotsDB.V_JackPotBarName == "JackPotBar")
         {
-            GameObject TempGameObject = (GameObject)Object.Instantiate((Object)IconAdnim);
+            GameObject TempGameObject = (GameObject)Object.Instantiate(IconAdnim);
             TempGameObject.name = "JackPotSon";
             //add father
             TempGameObject.transform.parent = this.transform;
             TempGameObject.transform.localPosition = new Vector3(0, 0, -1);
             TempGameObject.transform.localScale = new Vector3(1, 1, 1);
-            JackPotSon_pre TempStandWild = TempGameObject.GetComponent<JackPotSon_pre>();
-            if (TempStandWild != null)
+            JackPotSon_pre TempJackPotSon = TempGameObject.GetComponent<JackPotSon_pre>();
+            if (TempJackPotSon != null)
             {
-                TempStandWild.Init(pos, this.gameObject);
+                TempJackPotSon.Init(pos, this.gameObject);
             }
             else
             {
