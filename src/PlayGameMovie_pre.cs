@@ -23,9 +23,9 @@ public class PlayGameMovie_pre : ViewBase, AlertHandler, EventHandler
         m_MovieRim = m_ControlMgr.m_DBMgr.m_slotsDB.V_CombMovieRim;
         m_WaitAudio = m_ControlMgr.m_DBMgr.m_slotsDB.V_AudioMovie;
 
-        string sdfs = m_ControlMgr.m_DBMgr.m_slotsDB.V_NowMission.name;
+        string missionName = m_ControlMgr.m_DBMgr.m_slotsDB.V_NowMission.name;
 
-         m_Audio = m_ControlMgr.m_ResHelper.F_GetAudioClipInResPack(sdfs, m_WaitAudio);
+         m_Audio = m_ControlMgr.m_ResHelper.F_GetAudioClipInResPack(missionName, m_WaitAudio);
          
     }
     public void F_ClosedAlert()
@@ -94,8 +94,8 @@ public class PlayGameMovie_pre : ViewBase, AlertHandler, EventHandler
 
         Texture2D wantTexture = null;
 
-        string timeStr = m_ControlMgr.m_DBMgr.m_slotsDB.V_NowMission.name;
-        wantTexture = m_ControlMgr.m_ResHelper.F_GetTextureInResPack(timeStr, m_MovieRim);
+        string missionName = m_ControlMgr.m_DBMgr.m_slotsDB.V_NowMission.name;
+        wantTexture = m_ControlMgr.m_ResHelper.F_GetTextureInResPack(missionName, m_MovieRim);
         m_ControlMgr.m_AtlasMgr.F_ChangeImageAtlasFromResPack(MovieRimImg, m_MovieRim, wantTexture, "AllPngWH", string.Empty);
 
     }

@@ -20,10 +20,10 @@ public class ShowSpecRule_pre : ViewBase, AlertHandler, EventHandler
 
 
         string imgName = m_ControlMgr.m_DBMgr.m_slotsDB.V_SpecShowImg;
-        string timeStr = m_ControlMgr.m_DBMgr.m_slotsDB.V_NowMission.name;
+        string missionName = m_ControlMgr.m_DBMgr.m_slotsDB.V_NowMission.name;
 
 
-        Texture2D wantTexture = m_ControlMgr.m_ResHelper.F_GetTextureInResPack(timeStr, imgName); 
+        Texture2D wantTexture = m_ControlMgr.m_ResHelper.F_GetTextureInResPack(missionName, imgName); 
         m_ControlMgr.m_AtlasMgr.F_ChangeImageAtlasFromResPack(SpecImg, imgName, wantTexture, "AllPngWH", "line");
 
 
