@@ -96,12 +96,12 @@ public class MissionBox_pre : ViewBase ,EventHandler
 		m_missionInfo = m_ControlMgr.m_DBMgr.m_MissionDB.F_GetChapterInfoByIndex(index);
 	}
 
-	int i = 0;
+	int m_PlayAnimCount = 0;
 	public void MissionPlayAnim()
 	{
 		if (m_missionInfo != null)
 		{
-			i++;
+			m_PlayAnimCount++;
 			if (m_DownLoadedLevelAni == true)
 			{
 				MissionAnim.F_StartPlay();

@@ -52,11 +52,11 @@ public class RevealMain_pre : ViewBase
             TempGameObject.transform.parent = this.transform;
             TempGameObject.transform.localPosition = new Vector3(0, 0, -1);
             TempGameObject.transform.localScale = new Vector3(1, 1, 1);
-            RevealSon_pre TempStandWild = TempGameObject.GetComponent<RevealSon_pre>();
-            if (TempStandWild != null)
+            RevealSon_pre TempRevealSon = TempGameObject.GetComponent<RevealSon_pre>();
+            if (TempRevealSon != null)
             {
-                TempStandWild.Init(pos, this.gameObject);
-                m_RevealScpList.Add(TempStandWild);
+                TempRevealSon.Init(pos, this.gameObject);
+                m_RevealScpList.Add(TempRevealSon);
             }
             else
             {

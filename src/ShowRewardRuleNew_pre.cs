@@ -68,10 +68,10 @@ public class ShowRewardRuleNew_pre : ViewBase
 		m_LineBonus = "0";
 		m_SpecIconId = iconId;
 		List<int> cells = new List<int>();
-		foreach (string sig in cellList.Split(','))
+		foreach (string cellText in cellList.Split(','))
 		{
 			int cell;
-			if (int.TryParse(sig.Trim(), out cell))
+			if (int.TryParse(cellText.Trim(), out cell))
 			{
 				cells.Add(cell);
 			}

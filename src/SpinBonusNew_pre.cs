@@ -91,8 +91,8 @@ public class SpinBonusNew_pre : ViewBase, AlertHandler
         SpinBonusMain.MakePixelPerfect();
 
         // V_SpinBonusMain is an "x,y,z" string; fewer than three parts throws.
-        string[] temp = m_ControlMgr.m_DBMgr.m_slotsDB.V_SpinBonusMain.Split(',');
-        SpinBonusMain.transform.localPosition = new Vector3(float.Parse(temp[0]), float.Parse(temp[1]), float.Parse(temp[2]));
+        string[] mainPos = m_ControlMgr.m_DBMgr.m_slotsDB.V_SpinBonusMain.Split(',');
+        SpinBonusMain.transform.localPosition = new Vector3(float.Parse(mainPos[0]), float.Parse(mainPos[1]), float.Parse(mainPos[2]));
 
         if (m_ControlMgr.m_DBMgr.m_slotsDB.V_SpinBonus2 != string.Empty)
         {
@@ -209,9 +209,9 @@ public class SpinBonusNew_pre : ViewBase, AlertHandler
         // least as many positions as prize values, or m_PosList[i] throws.
         string[] btnPosList = m_ControlMgr.m_DBMgr.m_slotsDB.V_SpinBonusBtn.Split('|');
 
-        foreach (string temp in btnPosList)
+        foreach (string btnPos in btnPosList)
         {
-            string[] pos = temp.Split(',');
+            string[] pos = btnPos.Split(',');
 
             m_PosList.Add(new Vector3(float.Parse(pos[0]), float.Parse(pos[1]), float.Parse(pos[2])));
         }
@@ -375,9 +375,9 @@ public class SpinBonusNew_pre : ViewBase, AlertHandler
 
     private void InitAnim()
     {
-        string[] temp = m_ControlMgr.m_DBMgr.m_slotsDB.V_SpinBonusAnim.Split(',');
+        string[] animPos = m_ControlMgr.m_DBMgr.m_slotsDB.V_SpinBonusAnim.Split(',');
 
-        SpecAnimImg.transform.localPosition = new Vector3(float.Parse(temp[0]), float.Parse(temp[1]), float.Parse(temp[2]));
+        SpecAnimImg.transform.localPosition = new Vector3(float.Parse(animPos[0]), float.Parse(animPos[1]), float.Parse(animPos[2]));
         string resName = "SpinBonusAnim";
         SpecAnimImg.atlas = InitWildAnimRes(resName, m_speedUpAtlas);
         SpecAnimImg.spriteName = "01";

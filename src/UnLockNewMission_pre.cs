@@ -117,8 +117,8 @@ public class UnLockNewMission_pre : ViewBase, AlertHandler, EventHandler
                 else
                 {
                     OnClickClose();
-                    MissionDB.MissionInfo findIndex = m_ControlMgr.m_DBMgr.m_MissionDB.F_GetChapterInfoByName(m_ControlMgr.m_DBMgr.m_LvDB.V_LvUpOpenMission);
-                    int wantIndex = findIndex.Index;
+                    MissionDB.MissionInfo findMission = m_ControlMgr.m_DBMgr.m_MissionDB.F_GetChapterInfoByName(m_ControlMgr.m_DBMgr.m_LvDB.V_LvUpOpenMission);
+                    int wantIndex = findMission.Index;
 
                     // Six machines per group, so index 13 selects group 2.
                     m_ControlMgr.m_DBMgr.m_MissionDB.V_GroupScoreIndex = wantIndex / 6;
