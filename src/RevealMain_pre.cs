@@ -46,7 +46,7 @@ public class RevealMain_pre : ViewBase
     private void CreateRevealSon(Vector3 pos)
     {
        
-            GameObject TempGameObject = (GameObject)Object.Instantiate((Object)IconAdnim);
+            GameObject TempGameObject = (GameObject)Object.Instantiate(IconAdnim);
             TempGameObject.name = "RevealSon";
             //add father
             TempGameObject.transform.parent = this.transform;

@@ -266,7 +266,7 @@ public class SpinBonusNew_pre : ViewBase, AlertHandler
         Icon.transform.localPosition = new Vector3(SpecAnimImg.transform.localPosition.x, SpecAnimImg.transform.localPosition.y, -3);
         Icon.transform.localScale = new Vector3(1f,1f,1f);
 
-        SpinBonusBtnNew_pre SpinBonusBtnScript = Icon.GetComponent<SpinBonusBtnNew_pre>() as SpinBonusBtnNew_pre;
+        SpinBonusBtnNew_pre SpinBonusBtnScript = Icon.GetComponent<SpinBonusBtnNew_pre>();
 
         if (SpinBonusBtnScript != null)
         {
