@@ -29,12 +29,11 @@ public class NoviceTipsGame_pre : ViewBase
     public void F_Init()
     {
         this.m_IfNewNotice = true;
-        Transform transform1 = this.SpinBox.transform;
         float x = this.SpinBox.transform.localPosition.x;
         float y = this.SpinBox.transform.localPosition.y;
         // Pulling the spin box to z -130 lifts it above the dimmed backdrop so it stays clickable
         // while the tutorial runs.
-        transform1.localPosition = new Vector3(x, y, -130f);
+        this.SpinBox.transform.localPosition = new Vector3(x, y, -130f);
         this.Anim1_Obj.SetActive(true);
         this.Anim1.gameObject.SetActive(true);
         this.Anim1.F_StartPlay();
@@ -47,20 +46,17 @@ public class NoviceTipsGame_pre : ViewBase
         // Only alpha changes; the backdrop keeps its tint and is dimmed to half opacity for this
         // step.
         this.Background.GetComponentInChildren<UISprite>().color = new Color(color.r, color.g, color.b, 0.5f);
-        Transform transform1 = this.BackHome.transform;
         float x = this.BackHome.transform.localPosition.x;
         float y = this.BackHome.transform.localPosition.y;
         // The two home buttons go to z -70, in front of the backdrop placed at -60 below, so they
         // are the controls left exposed.
-        transform1.localPosition = new Vector3(x, y, -70f);
-        Transform transform2 = this.BackHomeRace.transform;
-        float num1 = this.BackHomeRace.transform.localPosition.x;
-        float num2 = this.BackHomeRace.transform.localPosition.y;
-        transform2.localPosition = new Vector3(num1, num2, -70f);
-        Transform transform3 = this.Background.transform;
-        float num3 = this.Background.transform.localPosition.x;
-        float num4 = this.Background.transform.localPosition.y;
-        transform3.localPosition = new Vector3(num3, num4, -60f);
+        this.BackHome.transform.localPosition = new Vector3(x, y, -70f);
+        float raceX = this.BackHomeRace.transform.localPosition.x;
+        float raceY = this.BackHomeRace.transform.localPosition.y;
+        this.BackHomeRace.transform.localPosition = new Vector3(raceX, raceY, -70f);
+        float backgroundX = this.Background.transform.localPosition.x;
+        float backgroundY = this.Background.transform.localPosition.y;
+        this.Background.transform.localPosition = new Vector3(backgroundX, backgroundY, -60f);
         this.Anim2_Obj.SetActive(true);
         this.Anim2.gameObject.SetActive(true);
         this.Anim2.F_StartPlay();
@@ -73,11 +69,10 @@ public class NoviceTipsGame_pre : ViewBase
         this.CoinPic.gameObject.SetActive(false);
         Color color = this.Background.GetComponentInChildren<UISprite>().color;
         this.Background.GetComponentInChildren<UISprite>().color = new Color(color.r, color.g, color.b, 0.3f);
-        Transform transform1 = this.SpinBox.transform;
         float x = this.SpinBox.transform.localPosition.x;
         float y = this.SpinBox.transform.localPosition.y;
         // The spin box returns to z -1, back among ordinary controls, once the spin step is done.
-        transform1.localPosition = new Vector3(x, y, -1f);
+        this.SpinBox.transform.localPosition = new Vector3(x, y, -1f);
         this.Anim1_Obj.SetActive(false);
         this.Anim1.gameObject.SetActive(false);
     }
@@ -107,15 +102,7 @@ public class NoviceTipsGame_pre : ViewBase
         {
             // The arctic bar reuses the tellers notice, shifted 70 units right of its laid-out
             // position.
-            Transform transform1 = this.TellersNotice.transform;
-            Vector3 vector3_1 = this.TellersNotice.transform.localPosition;
-            double x1 = (double)vector3_1.x + 70.0;
-            Vector3 vector3_2 = this.TellersNotice.transform.localPosition;
-            double y1 = (double)vector3_2.y;
-            Vector3 vector3_3 = this.TellersNotice.transform.localPosition;
-            double z = (double)vector3_3.z;
-            Vector3 vector3_4 = new Vector3((float)x1, (float)y1, (float)z);
-            transform1.localPosition = vector3_4;
+            this.TellersNotice.transform.localPosition = new Vector3(this.TellersNotice.transform.localPosition.x + 70f, this.TellersNotice.transform.localPosition.y, this.TellersNotice.transform.localPosition.z);
             this.TellersNotice.SetActive(true);
         }
         // Any non-empty enter-sound value turns the sound object on; the value itself is not read

@@ -26,16 +26,14 @@ public class NoviceTipsScence_pre : ViewBase
     private void OnClickStart()
     {
         this.WelcomeAlert.SetActive(false);
-        Transform transform1 = this.Background.transform;
         float x1 = this.Background.transform.localPosition.x;
         float y1 = this.Background.transform.localPosition.y;
         // Backdrop at z -80 and collect box at -90 keep the box in front of the dimmed backdrop
         // and clickable.
-        transform1.localPosition = new Vector3(x1, y1, -80f);
-        Transform transform2 = this.CollectBox.transform;
+        this.Background.transform.localPosition = new Vector3(x1, y1, -80f);
         float x2 = this.CollectBox.transform.localPosition.x;
         float y2 = this.CollectBox.transform.localPosition.y;
-        transform2.localPosition = new Vector3(x2, y2, -90f);
+        this.CollectBox.transform.localPosition = new Vector3(x2, y2, -90f);
         this.Anim1_Obj.SetActive(true);
         this.Anim1.gameObject.SetActive(true);
         this.Anim1.F_StartPlay();
@@ -62,16 +60,14 @@ public class NoviceTipsScence_pre : ViewBase
     {
         Color color = this.Background.GetComponentInChildren<UISprite>().color;
         this.Background.GetComponentInChildren<UISprite>().color = new Color(color.r, color.g, color.b, 0.4f);
-        Transform transform1 = this.CollectBox.transform;
         float x1 = this.CollectBox.transform.localPosition.x;
         float y1 = this.CollectBox.transform.localPosition.y;
         // The box drops back to z -1 and the backdrop to -60, ending the raised-control step
         // before the second pointer plays.
-        transform1.localPosition = new Vector3(x1, y1, -1f);
-        Transform transform2 = this.Background.transform;
+        this.CollectBox.transform.localPosition = new Vector3(x1, y1, -1f);
         float x2 = this.Background.transform.localPosition.x;
         float y2 = this.Background.transform.localPosition.y;
-        transform2.localPosition = new Vector3(x2, y2, -60f);
+        this.Background.transform.localPosition = new Vector3(x2, y2, -60f);
         this.Anim1_Obj.SetActive(false);
         this.Anim1.gameObject.SetActive(false);
         this.Anim2_Obj.SetActive(true);
@@ -86,12 +82,8 @@ public class NoviceTipsScence_pre : ViewBase
         // laid-out position stays.
         if (this.m_ControlMgr.m_DBMgr.m_MissionDB.F_GetChapterInfoByIndex(0).isNew == 0)
             return;
-        Transform transform = this.Anim2.transform;
-        Vector3 vector3_1 = new Vector3(20f, 170f, -100f);
-        transform.localPosition = vector3_1;
-        Transform obj = this.Anim2_Obj.transform;
-        Vector3 vector3_2 = new Vector3(288f, 106f, -100f);
-        obj.localPosition = vector3_2;
+        this.Anim2.transform.localPosition = new Vector3(20f, 170f, -100f);
+        this.Anim2_Obj.transform.localPosition = new Vector3(288f, 106f, -100f);
     }
 
     private void Update()
