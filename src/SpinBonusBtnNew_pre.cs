@@ -76,7 +76,7 @@ public class SpinBonusBtnNew_pre : ViewBase
     {
         // Only the tile with the last index tells the parent to enable clicks. Its duration is
         // random, so other tiles may still be moving at that moment.
-        if (m_Index == m_ControlMgr.m_DBMgr.m_slotsDB.v_SpinBonus[1].Count - 1)
+        if (m_Index == m_ControlMgr.m_DBMgr.m_slotsDB.v_SpinBonus[(int)EM_SpinBonusType.SpinBonus_Coin].Count - 1)
         {
             m_Parent.SendMessage("StartWork");
         }

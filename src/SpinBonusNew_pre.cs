@@ -192,7 +192,7 @@ public class SpinBonusNew_pre : ViewBase, AlertHandler
 
             // Prize values come from the data list in pick order, not tile order. For example, the
             // third pick shows v_SpinBonus[1][2], whichever tile was clicked.
-            m_CanSelectSpinBonus[m_SelectIndex].F_SetPicksNum(m_ControlMgr.m_DBMgr.m_slotsDB.v_SpinBonus[1][m_OpenTime].ToString(), true);
+            m_CanSelectSpinBonus[m_SelectIndex].F_SetPicksNum(m_ControlMgr.m_DBMgr.m_slotsDB.v_SpinBonus[(int)EM_SpinBonusType.SpinBonus_Coin][m_OpenTime].ToString(), true);
 
             PlayChangeIconEff();
         }
@@ -233,12 +233,12 @@ public class SpinBonusNew_pre : ViewBase, AlertHandler
     
         // Tiles are created in two halves one second apart. With 9 values, indices 0 to 3 come
         // first and 4 to 8 follow.
-        for (int i = 0; i < m_ControlMgr.m_DBMgr.m_slotsDB.v_SpinBonus[1].Count/2; i++)
+        for (int i = 0; i < m_ControlMgr.m_DBMgr.m_slotsDB.v_SpinBonus[(int)EM_SpinBonusType.SpinBonus_Coin].Count/2; i++)
         {
             CreateSpinBonus(i, m_PosList[i].x, m_PosList[i].y, m_PosList[i].z);
         }
         yield return new WaitForSeconds(1f);
-        for (int i = m_ControlMgr.m_DBMgr.m_slotsDB.v_SpinBonus[1].Count / 2; i < m_ControlMgr.m_DBMgr.m_slotsDB.v_SpinBonus[1].Count; i++)
+        for (int i = m_ControlMgr.m_DBMgr.m_slotsDB.v_SpinBonus[(int)EM_SpinBonusType.SpinBonus_Coin].Count / 2; i < m_ControlMgr.m_DBMgr.m_slotsDB.v_SpinBonus[(int)EM_SpinBonusType.SpinBonus_Coin].Count; i++)
         {
             CreateSpinBonus(i, m_PosList[i].x, m_PosList[i].y, m_PosList[i].z);
         }
@@ -249,7 +249,7 @@ public class SpinBonusNew_pre : ViewBase, AlertHandler
         // UpdateScore runs after m_OpenTime has been incremented, so index m_OpenTime - 1 is the
         // value just picked. For example, after the first pick, value [0] is added.
         LifeText.text = (m_CanOpenTime - m_OpenTime).ToString();
-        m_GetGoldNum += m_ControlMgr.m_DBMgr.m_slotsDB.v_SpinBonus[1][m_OpenTime -1];
+        m_GetGoldNum += m_ControlMgr.m_DBMgr.m_slotsDB.v_SpinBonus[(int)EM_SpinBonusType.SpinBonus_Coin][m_OpenTime -1];
         WinText.text = m_GetGoldNum.ToString();
     }
 
@@ -287,7 +287,7 @@ public class SpinBonusNew_pre : ViewBase, AlertHandler
         {
             if (m_CanSelectSpinBonus[i].m_BtnStyle != SpinBonusBtnNew_pre.PicksGameStartType.PicksNum)
             {
-                m_CanSelectSpinBonus[i].F_SetPicksNum(m_ControlMgr.m_DBMgr.m_slotsDB.v_SpinBonus[1][index].ToString(), false);
+                m_CanSelectSpinBonus[i].F_SetPicksNum(m_ControlMgr.m_DBMgr.m_slotsDB.v_SpinBonus[(int)EM_SpinBonusType.SpinBonus_Coin][index].ToString(), false);
                 index++; 
             }
         }
