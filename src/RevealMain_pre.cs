@@ -46,17 +46,17 @@ public class RevealMain_pre : ViewBase
     private void CreateRevealSon(Vector3 pos)
     {
        
-            GameObject TempGameObject = (GameObject)Object.Instantiate((Object)IconAdnim);
+            GameObject TempGameObject = (GameObject)Object.Instantiate(IconAdnim);
             TempGameObject.name = "RevealSon";
             //add father
             TempGameObject.transform.parent = this.transform;
             TempGameObject.transform.localPosition = new Vector3(0, 0, -1);
             TempGameObject.transform.localScale = new Vector3(1, 1, 1);
-            RevealSon_pre TempStandWild = TempGameObject.GetComponent<RevealSon_pre>();
-            if (TempStandWild != null)
+            RevealSon_pre TempRevealSon = TempGameObject.GetComponent<RevealSon_pre>();
+            if (TempRevealSon != null)
             {
-                TempStandWild.Init(pos, this.gameObject);
-                m_RevealScpList.Add(TempStandWild);
+                TempRevealSon.Init(pos, this.gameObject);
+                m_RevealScpList.Add(TempRevealSon);
             }
             else
             {

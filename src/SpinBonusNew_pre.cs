@@ -91,8 +91,8 @@ public class SpinBonusNew_pre : ViewBase, AlertHandler
         SpinBonusMain.MakePixelPerfect();
 
         // V_SpinBonusMain is an "x,y,z" string; fewer than three parts throws.
-        string[] temp = m_ControlMgr.m_DBMgr.m_slotsDB.V_SpinBonusMain.Split(',');
-        SpinBonusMain.transform.localPosition = new Vector3(float.Parse(temp[0]), float.Parse(temp[1]), float.Parse(temp[2]));
+        string[] mainPos = m_ControlMgr.m_DBMgr.m_slotsDB.V_SpinBonusMain.Split(',');
+        SpinBonusMain.transform.localPosition = new Vector3(float.Parse(mainPos[0]), float.Parse(mainPos[1]), float.Parse(mainPos[2]));
 
         if (m_ControlMgr.m_DBMgr.m_slotsDB.V_SpinBonus2 != string.Empty)
         {
@@ -192,7 +192,7 @@ public class SpinBonusNew_pre : ViewBase, AlertHandler
 
             // Prize values come from the data list in pick order, not tile order. For example, the
             // third pick shows v_SpinBonus[1][2], whichever tile was clicked.
-            m_CanSelectSpinBonus[m_SelectIndex].F_SetPicksNum(m_ControlMgr.m_DBMgr.m_slotsDB.v_SpinBonus[1][m_OpenTime].ToString(), true);
+            m_CanSelectSpinBonus[m_SelectIndex].F_SetPicksNum(m_ControlMgr.m_DBMgr.m_slotsDB.v_SpinBonus[(int)EM_SpinBonusType.SpinBonus_Coin][m_OpenTime].ToString(), true);
 
             PlayChangeIconEff();
         }
@@ -209,9 +209,9 @@ public class SpinBonusNew_pre : ViewBase, AlertHandler
         // least as many positions as prize values, or m_PosList[i] throws.
         string[] btnPosList = m_ControlMgr.m_DBMgr.m_slotsDB.V_SpinBonusBtn.Split('|');
 
-        foreach (string temp in btnPosList)
+        foreach (string btnPos in btnPosList)
         {
-            string[] pos = temp.Split(',');
+            string[] pos = btnPos.Split(',');
 
             m_PosList.Add(new Vector3(float.Parse(pos[0]), float.Parse(pos[1]), float.Parse(pos[2])));
         }
@@ -233,12 +233,12 @@ public class SpinBonusNew_pre : ViewBase, AlertHandler
     
         // Tiles are created in two halves one second apart. With 9 values, indices 0 to 3 come
         // first and 4 to 8 follow.
-        for (int i = 0; i < m_ControlMgr.m_DBMgr.m_slotsDB.v_SpinBonus[1].Count/2; i++)
+        for (int i = 0; i < m_ControlMgr.m_DBMgr.m_slotsDB.v_SpinBonus[(int)EM_SpinBonusType.SpinBonus_Coin].Count/2; i++)
         {
             CreateSpinBonus(i, m_PosList[i].x, m_PosList[i].y, m_PosList[i].z);
         }
         yield return new WaitForSeconds(1f);
-        for (int i = m_ControlMgr.m_DBMgr.m_slotsDB.v_SpinBonus[1].Count / 2; i < m_ControlMgr.m_DBMgr.m_slotsDB.v_SpinBonus[1].Count; i++)
+        for (int i = m_ControlMgr.m_DBMgr.m_slotsDB.v_SpinBonus[(int)EM_SpinBonusType.SpinBonus_Coin].Count / 2; i < m_ControlMgr.m_DBMgr.m_slotsDB.v_SpinBonus[(int)EM_SpinBonusType.SpinBonus_Coin].Count; i++)
         {
             CreateSpinBonus(i, m_PosList[i].x, m_PosList[i].y, m_PosList[i].z);
         }
@@ -249,7 +249,7 @@ public class SpinBonusNew_pre : ViewBase, AlertHandler
         // UpdateScore runs after m_OpenTime has been incremented, so index m_OpenTime - 1 is the
         // value just picked. For example, after the first pick, value [0] is added.
         LifeText.text = (m_CanOpenTime - m_OpenTime).ToString();
-        m_GetGoldNum += m_ControlMgr.m_DBMgr.m_slotsDB.v_SpinBonus[1][m_OpenTime -1];
+        m_GetGoldNum += m_ControlMgr.m_DBMgr.m_slotsDB.v_SpinBonus[(int)EM_SpinBonusType.SpinBonus_Coin][m_OpenTime -1];
         WinText.text = m_GetGoldNum.ToString();
     }
 
@@ -266,7 +266,7 @@ public class SpinBonusNew_pre : ViewBase, AlertHandler
         Icon.transform.localPosition = new Vector3(SpecAnimImg.transform.localPosition.x, SpecAnimImg.transform.localPosition.y, -3);
         Icon.transform.localScale = new Vector3(1f,1f,1f);
 
-        SpinBonusBtnNew_pre SpinBonusBtnScript = Icon.GetComponent<SpinBonusBtnNew_pre>() as SpinBonusBtnNew_pre;
+        SpinBonusBtnNew_pre SpinBonusBtnScript = Icon.GetComponent<SpinBonusBtnNew_pre>();
 
         if (SpinBonusBtnScript != null)
         {
@@ -287,7 +287,7 @@ public class SpinBonusNew_pre : ViewBase, AlertHandler
         {
             if (m_CanSelectSpinBonus[i].m_BtnStyle != SpinBonusBtnNew_pre.PicksGameStartType.PicksNum)
             {
-                m_CanSelectSpinBonus[i].F_SetPicksNum(m_ControlMgr.m_DBMgr.m_slotsDB.v_SpinBonus[1][index].ToString(), false);
+                m_CanSelectSpinBonus[i].F_SetPicksNum(m_ControlMgr.m_DBMgr.m_slotsDB.v_SpinBonus[(int)EM_SpinBonusType.SpinBonus_Coin][index].ToString(), false);
                 index++; 
             }
         }
@@ -375,9 +375,9 @@ public class SpinBonusNew_pre : ViewBase, AlertHandler
 
     private void InitAnim()
     {
-        string[] temp = m_ControlMgr.m_DBMgr.m_slotsDB.V_SpinBonusAnim.Split(',');
+        string[] animPos = m_ControlMgr.m_DBMgr.m_slotsDB.V_SpinBonusAnim.Split(',');
 
-        SpecAnimImg.transform.localPosition = new Vector3(float.Parse(temp[0]), float.Parse(temp[1]), float.Parse(temp[2]));
+        SpecAnimImg.transform.localPosition = new Vector3(float.Parse(animPos[0]), float.Parse(animPos[1]), float.Parse(animPos[2]));
         string resName = "SpinBonusAnim";
         SpecAnimImg.atlas = InitWildAnimRes(resName, m_speedUpAtlas);
         SpecAnimImg.spriteName = "01";
