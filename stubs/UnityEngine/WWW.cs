@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.WWW and WWWForm (no Unity here): real HTTP GET/POST with HttpClient in the background
-// (isDone turns true when the answer is in); file:// URLs and plain paths read local files. EngineHost.Run awaits them.
+// (isDone turns true at the frame after the answer is in, so a run goes the same way each time); file:// URLs and
+// plain paths read local files. EngineHost.Run awaits them.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -23,7 +24,8 @@ namespace UnityEngine
 
 		readonly string m_Url;
 		readonly Task m_Task;
-		volatile bool m_Done;
+		volatile bool m_Answered;
+		bool m_Done;
 		byte[] m_Bytes;
 		string m_Error;
 		AssetBundle m_Bundle;
@@ -62,7 +64,7 @@ namespace UnityEngine
 				if (!answer.IsSuccessStatusCode) m_Error = (int)answer.StatusCode + " " + answer.ReasonPhrase;
 			}
 			catch (Exception e) { m_Error = e is TaskCanceledException ? "Request timed out" : e.Message; }
-			m_Done = true;
+			m_Answered = true;
 		}
 
 		public string url { get { return m_Url; } }
@@ -89,17 +91,20 @@ namespace UnityEngine
 			}
 		}
 
-		// Blocks (real time) until the pending requests are answered; each request is awaited at most maxSeconds in all.
+		// Blocks (real time) until the pending requests are answered, then marks the answered ones done for the next frame;
+		// each request is awaited at most maxSeconds in all.
 		internal static void WaitPending(double maxSeconds)
 		{
-			s_Pending.RemoveAll(w => w.m_Done);
 			foreach (WWW w in s_Pending.ToArray())
 			{
 				double left = maxSeconds - w.m_Waited;
-				if (left <= 0) continue;
-				DateTime start = DateTime.UtcNow;
-				try { w.m_Task.Wait(TimeSpan.FromSeconds(left)); } catch (Exception) { }
-				w.m_Waited += (DateTime.UtcNow - start).TotalSeconds;
+				if (!w.m_Answered && left > 0)
+				{
+					DateTime start = DateTime.UtcNow;
+					try { w.m_Task.Wait(TimeSpan.FromSeconds(left)); } catch (Exception) { }
+					w.m_Waited += (DateTime.UtcNow - start).TotalSeconds;
+				}
+				w.m_Done = w.m_Answered;
 			}
 			s_Pending.RemoveAll(w => w.m_Done);
 		}
