@@ -814,9 +814,9 @@ public class GameConsole_pre : ViewBase,EventHandler
 
             if (m_ControlMgr.m_DBMgr.m_slotsDB.v_SpinBonus.Count > 0 && m_ControlMgr.m_DBMgr.m_slotsDB.V_SpinBonus != string.Empty)
             {
-                // Reads index [1][0], so v_SpinBonus needs at least two entries when Count > 0. A
-                // single entry would throw here.
-                float MissionPlus = (float)m_ControlMgr.m_DBMgr.m_slotsDB.v_SpinBonus[1][0];
+                // Reads the first pick value under the coin key, so a list without that key would
+                // throw here.
+                float MissionPlus = (float)m_ControlMgr.m_DBMgr.m_slotsDB.v_SpinBonus[(int)EM_SpinBonusType.SpinBonus_Coin][0];
                 m_newGoldNum -= MissionPlus;
             }
 
